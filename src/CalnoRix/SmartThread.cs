@@ -1,0 +1,377 @@
+/*
+ * Runs a caller-supplied worker callback over and over on a background thread, and runs UI work,
+ * progress and a final ending callback on the thread of the Control created in the constructor,
+ * through Control.Invoke. Start creates a new thread that runs _thread_func. Each pass of that
+ * loop raises dwCallCount, may call the UI callback, then calls the worker callback, and either
+ * callback can end the loop by setting bEnd on the shared ThreadArgs. End sets _bEnd and waits on
+ * _threadSynchronizer, which the loop signals when it leaves through the stop flag or an exception
+ * path. Suspend, Resume and Priority act on the live Thread and keep _state in step, so they
+ * depend on Start having been called.
+ */
+using System;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Reflection;
+using System.Threading;
+namespace CalnoRix
+{
+    public class SmartThread:System.ComponentModel.Component
+    {
+        /// <summary>
+        /// Native Windows CE thread calls from coredll.dll. They take a raw thread handle, which
+        /// GetThreadHandle supplies.
+        /// </summary>
+        [DllImport("coredll.dll",EntryPoint="SuspendThread",SetLastError=true)]
+        extern static private uint SuspendThread(IntPtr hThread);
+
+        [DllImport("coredll.dll",EntryPoint="ResumeThread",SetLastError=true)]
+        extern static private uint ResumeThread(IntPtr hThread);
+
+        [DllImport("coredll.dll",EntryPoint="CeGetThreadPriority",SetLastError=true)]
+        extern static private int CeGetThreadPriority(IntPtr hThread);
+
+        [DllImport("coredll.dll",EntryPoint="CeSetThreadPriority",SetLastError=true)]
+        extern static private bool CeSetThreadPriority(IntPtr hThread,int dwpriority);
+
+        /// <summary>
+        /// Stopped holds before Start and after the loop exits. Running holds after Start or
+        /// Resume. SuspendRequested holds only while SuspendThread is being called, and Suspended
+        /// holds after it returns.
+        /// </summary>
+        public enum ThreadState
+        {
+            Stopped=0,
+            Running=1,
+            SuspendRequested=2,
+            Suspended=3,
+        };
+        private System.ComponentModel.IContainer components;
+        private Thread _thread;
+        /// <summary>
+        /// Stop flag that the loop tests at the end of each pass. End sets it, and the loop sets it
+        /// itself when a callback sets bEnd.
+        /// </summary>
+        private bool _bEnd;
+        /// <summary>
+        /// Invoke runs delegates on the thread that created this control, so constructing the
+        /// component on the UI thread is what puts the callbacks there.
+        /// </summary>
+        private Control _ctlOwner;
+        private UIThreadHandler _uiThreadFunction;
+        private ThreadHandler _threadFunction;
+        private EndingHandler _onEnding;
+        private bool _bWorkerReportsProgress;
+        /// <summary>
+        /// Static, so every SmartThread instance shares one event. Start resets it, the loop's exit
+        /// paths Set it, and _End waits on it.
+        /// </summary>
+        private static AutoResetEvent _threadSynchronizer;
+        private ThreadState _state;
+
+
+
+        protected override void Dispose( bool disposing )
+        {
+            if( disposing )
+            {
+                if(components != null)
+                {
+                    components.Dispose();
+                }
+            }
+            base.Dispose( disposing );
+        }
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+        }
+        public SmartThread()
+        {
+            _ctlOwner = new Control();
+            _state = ThreadState.Stopped;
+            _bWorkerReportsProgress = false;
+            InitializeComponent();
+        }
+        /// <summary>
+        /// Designer constructor. It adds the component to the container, so disposing the container
+        /// also disposes the component.
+        /// </summary>
+        public SmartThread( IContainer container )
+        {
+            _ctlOwner = new Control();
+            _state = ThreadState.Stopped;
+            _bWorkerReportsProgress = false;
+            container.Add(this);
+            InitializeComponent();
+        }
+
+        public delegate void UIThreadHandler(ThreadArgs args);
+        public delegate void ThreadHandler(ThreadArgs args);
+        public delegate void EndingHandler( ThreadArgs args );
+        
+
+        /// <summary>
+        /// 因為若不是「UI 執行緒建立的控制項」，在 Pocket PC 上會發生錯誤(這點和 .NET Framework 不一樣)，
+        /// 所以需要使用此事件
+        /// </summary>
+        public event UIThreadHandler UIThreadFunction
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add { _uiThreadFunction += value; }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove { _uiThreadFunction -= value; }
+        }
+        /// <summary>
+        /// 此事件為工作執行緒執行的函式
+        /// </summary>
+        public event ThreadHandler ThreadFunction
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add { _threadFunction += value; }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove { _threadFunction -= value; }
+        }
+        /// <summary>
+        /// 此事件為結束程序(停止執行緒前)會執行的函式
+        /// </summary>
+        public event EndingHandler OnEnding
+        {
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add { _onEnding += value; }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove { _onEnding -= value; }
+        }
+        /// <summary>
+        /// 工作執行緒是否回報執行進度，若有需要，請設為 true
+        /// </summary>
+        public bool WorkerReportsProgress
+        {
+            get { return _bWorkerReportsProgress;  }
+            set { _bWorkerReportsProgress = value; }
+        }
+        /// <summary>
+        /// 回報工作執行緒的執行進度
+        /// </summary>
+        /// <param name="iProgress">回報的執行進度值</param>
+        public void ReportProgress(int iProgress)
+        {
+            // Builds a fresh ThreadArgs with dwCallCount 0. Invoke blocks the calling worker
+            // thread until the UI callback returns. When WorkerReportsProgress is true the loop no
+            // longer calls the UI callback itself, so this is the only route to it.
+            ThreadArgs e = new ThreadArgs();
+            e.bEnd = false;
+            e.dwCallCount = 0;
+            e.iProgressPercentage = iProgress;
+            if (_uiThreadFunction != null)
+                _ctlOwner.Invoke(_uiThreadFunction, new object[] { e });
+        }
+
+        public ThreadState State {get{return _state;}}
+        private void _thread_func()
+        {
+            // One ThreadArgs is reused for every pass, so values that a callback writes into it
+            // are still there on the next pass and in OnEnding.
+            ThreadArgs e = new ThreadArgs();
+            e.bEnd = false;
+            e.dwCallCount = 0;
+            try
+            {
+                do
+                {
+                    // Counting starts at 1 on the first pass, so the third pass sees dwCallCount
+                    // 3.
+                    e.dwCallCount++;
+
+                    // With progress reporting off, the UI callback runs once per pass before the
+                    // worker callback, and the loop waits for it through Invoke.
+                    if (_bWorkerReportsProgress == false)
+                    {
+                        if (_uiThreadFunction != null)
+                        {
+                            _ctlOwner.Invoke(_uiThreadFunction, new object[] { e });
+                            if (e.bEnd == true)
+                            {
+                                // A callback asked to stop. The loop marks itself stopped, runs
+                                // OnEnding on the UI thread and returns from the thread straight
+                                // away.
+                                _bEnd = true;
+                                _state = ThreadState.Stopped;
+                                if (_onEnding != null)
+                                    _ctlOwner.Invoke(_onEnding, new object[] { e });
+                                return;
+                            }
+                        }
+                    }
+
+                    if (_threadFunction != null)
+                    {
+                        _threadFunction(e);
+                        if (e.bEnd == true)
+                        {
+                            _bEnd = true;
+                            _state = ThreadState.Stopped;
+                            if (_onEnding != null)
+                                _ctlOwner.Invoke(_onEnding, new object[] { e });
+                            return;
+                        }
+                    }
+                } while (_bEnd == false);
+
+                // Reached after End set _bEnd. Set releases the waiting _End before OnEnding runs.
+                _threadSynchronizer.Set(); 
+                _state = ThreadState.Stopped;
+                if (_onEnding != null)
+                    _ctlOwner.Invoke(_onEnding, new object[] { e });
+            }
+            catch (System.TimeoutException)
+            {
+                // A TimeoutException is treated as a stop only when _bEnd is already set.
+                if (_bEnd == true)
+                {
+                    _threadSynchronizer.Set();
+                    _state = ThreadState.Stopped;
+                    if (_onEnding != null)
+                        _ctlOwner.Invoke(_onEnding, new object[] { e });
+                    return;
+                }
+            }
+            catch (System.Exception )
+            {
+                // Any other exception ends the thread the same way a normal stop does: it signals
+                // the event, marks the state Stopped and runs OnEnding.
+                _threadSynchronizer.Set();
+                _state = ThreadState.Stopped;
+                if (_onEnding != null)
+                    _ctlOwner.Invoke(_onEnding, new object[] { e });
+            }
+        }
+        /// <summary>
+        /// 開始執行緒
+        /// </summary>
+        public void Start()
+        {
+            // The stop flag is cleared and the shared event reset before the new thread can signal
+            // it. Each call creates a new Thread.
+            _bEnd = false;
+            _threadSynchronizer.Reset();
+            _thread = new Thread(new ThreadStart(_thread_func));
+            _thread.Start();
+            _state = ThreadState.Running;
+        }
+        private void _End()
+        {
+            // Returns at once when the thread was never started or has already stopped.
+            if (_thread == null)
+                return;
+            if (this._state == ThreadState.Stopped)
+                return;
+            // The loop sees this flag only at the end of its current pass, so a long worker
+            // callback delays the stop.
+            _bEnd = true;
+            try
+            {
+                // Waits up to 100000 ms (100 s) for the loop's signal. When the signal arrives,
+                // the flag is cleared again.
+                if (_threadSynchronizer.WaitOne(100000, true))
+                {
+                    _bEnd = false;
+                }
+            }
+            catch (System.Exception )
+            {
+                // If waiting throws, the thread is aborted.
+                _thread.Abort();
+                _bEnd = false;
+            }
+        }
+        /// <summary>
+        /// 結束執行緒
+        /// </summary>
+        public void End()
+        {
+            _End();
+        }
+        /// <summary>
+        /// 用來取得執行緒 handle 的 helper function
+        /// </summary>
+        /// <param name="e">執行緒物件</param>
+        /// <returns>執行緒 handle</returns>
+        private static IntPtr GetThreadHandle( Thread e )
+        {
+            // Reads a nonpublic instance field of Thread through reflection and casts its value to
+            // the native handle. GetField returns null when no such field exists, and the GetValue
+            // call then throws.
+            return (IntPtr)typeof( Thread ).GetField( "DONT_USE_InternalThread",  BindingFlags.Instance|BindingFlags.NonPublic).GetValue( e );
+        }
+
+        /// <summary>
+        /// 暫時停止執行緒
+        /// </summary>
+        public void Suspend()
+        {
+            // Acts only from Running. The lock on this instance keeps SuspendThread and
+            // ResumeThread calls from overlapping.
+            if (_state == ThreadState.Running)
+            {
+                _state = ThreadState.SuspendRequested;
+                lock ( this )
+                {
+                    SuspendThread( GetThreadHandle( _thread ) );
+                }
+
+                _state = ThreadState.Suspended;
+            }
+        }
+        /// <summary>
+        /// 繼續執行已停止執行的執行緒
+        /// </summary>
+        public void Resume()
+        {
+            // Acts only from Suspended, so a Resume without a prior Suspend does nothing.
+            if (_state == ThreadState.Suspended)
+            {
+                lock (this)
+                {
+                    ResumeThread(GetThreadHandle(_thread));
+                }
+                _state = ThreadState.Running;
+            }
+        }
+
+        /// <summary>
+        /// 取得與設定執行緒的優先權，使用 System.Threading.ThreadPriority
+        /// </summary>
+        public ThreadPriority Priority
+        {
+            get
+            {
+                // Falls back to Normal when _thread is null, because the resulting exception is
+                // caught, or when reading the property throws for any other reason.
+                try
+                {
+                    return _thread.Priority;
+                }
+                catch (System.Exception )
+                {
+                    return ThreadPriority.Normal;
+                }
+            }
+            set
+            {
+                // Ignored while Stopped, so a priority set before Start is not kept.
+                if (_state != ThreadState.Stopped)
+                    _thread.Priority = value;
+            }
+        }
+
+        /// <summary>
+        /// Creates the shared event once per process, in the non-signaled state.
+        /// </summary>
+        static SmartThread()
+        {
+            _threadSynchronizer = new AutoResetEvent(false);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace ImageContracts
+{
+    interface IImageSink
+    {
+        void UserNotSupported_SetImage(Image img);
+    }
+}
