@@ -18,14 +18,14 @@ using CalnoRix;
 using LicenseGuard;
 using System.Drawing.Imaging;
 using Microsoft.WindowsCE.Forms;
-using LZwepFyNKbI7HquTbJ;
+using App.Imaging;
 using System.Threading;
 #endregion
 
 namespace CalnoRix
 {
     //---------------------------------------------------------------------------------------
-    public class SmartButton : System.Windows.Forms.Control, SuspendLayoutInitial, ICalendarHost
+    public class SmartButton : System.Windows.Forms.Control, SuspendLayoutInitial, IUserImageSetter
     {
         //--------------------------------------------------------------------------------------
         internal class RepeatTimer

@@ -17,7 +17,7 @@ using LicenseGuard;
 
 namespace CalnoRix
 {
-    public class SmartCheckBox : Control, SuspendLayoutInitial, LZwepFyNKbI7HquTbJ.ICalendarHost
+    public class SmartCheckBox : Control, SuspendLayoutInitial, App.Imaging.IUserImageSetter
     {
         
         private System.ComponentModel.IContainer components;

@@ -182,7 +182,7 @@ namespace CalnoRix
 							{
 								try
 								{
-									((LZwepFyNKbI7HquTbJ.ICalendarHost)(Control)C).UserNotSupported_SetImage(value);							
+									((App.Imaging.IUserImageSetter)(Control)C).UserNotSupported_SetImage(value);							
 								}
 								catch(Exception e_error)
 								{

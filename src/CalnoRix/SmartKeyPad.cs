@@ -22,7 +22,7 @@ using System.Runtime.InteropServices;
 using LicenseGuard;
 namespace CalnoRix
 {
-    public partial class SmartKeyPad : Control, SuspendLayoutInitial, ICalendarHost
+    public partial class SmartKeyPad : Control, SuspendLayoutInitial, App.Imaging.IUserImageSetter
     {
         /// <summary>
         /// Native keybd_event from the Windows CE core library. This class passes a virtual-key

@@ -20,7 +20,7 @@ namespace CalnoRix
 	/// Represents the SmartLabel control.
 	/// </summary>
 	//-----------------------------------------------------
-	public class SmartLabel : Control, SuspendLayoutInitial, LZwepFyNKbI7HquTbJ.ICalendarHost
+	public class SmartLabel : Control, SuspendLayoutInitial, App.Imaging.IUserImageSetter
 	{
 		#region FIELDS
 

@@ -18,7 +18,7 @@ using Licensing;
 
 namespace CalnoRix
 {
-	public class SmartListBox : System.Windows.Forms.Control, SuspendLayoutInitial, ICalendarHost
+	public class SmartListBox : System.Windows.Forms.Control, SuspendLayoutInitial, App.Imaging.IUserImageSetter
 	{
         /// <summary>
         /// FixedSingle draws one line per row boundary in colour 1; Fixed3D adds a second line one

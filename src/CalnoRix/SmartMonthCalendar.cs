@@ -9,7 +9,7 @@
  * month change raises OnMonthChange directly.
  */
 using LicenseGuard;
-using LZwepFyNKbI7HquTbJ;
+using App.Imaging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -21,7 +21,7 @@ using System.Windows.Forms;
 #nullable disable
 namespace CalnoRix;
 
-public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, ICalendarHost
+public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserImageSetter
 {
   private IContainer components;
   private PictureBox backPictureBox;

@@ -20,7 +20,7 @@ namespace CalnoRix
     /// Paints its whole client area itself: OnPaintBackground is left empty so nothing is erased,
     /// and each draw route clears or covers the area before drawing the caption and symbol.
     /// </summary>
-    public class SmartRadioButton : System.Windows.Forms.Control, SuspendLayoutInitial, ICalendarHost
+    public class SmartRadioButton : System.Windows.Forms.Control, SuspendLayoutInitial, App.Imaging.IUserImageSetter
     {
 
         public bool InitVisible

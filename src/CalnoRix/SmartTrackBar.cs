@@ -25,7 +25,7 @@ namespace CalnoRix
     /// Width and Height swap roles with orientation, and buttonWidth measures the button along the
     /// bar.
     /// </summary>
-    public class SmartTrackBar : Control, SuspendLayoutInitial, ICalendarHost
+    public class SmartTrackBar : Control, SuspendLayoutInitial, App.Imaging.IUserImageSetter
     {
         /// <summary>
         /// Slider value as a percentage from 0 to 100, measured from the left or top as drawn;

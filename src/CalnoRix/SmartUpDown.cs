@@ -21,7 +21,7 @@ namespace CalnoRix
 	/// <summary>
 	/// UpDown 的摘要描述。
 	/// </summary>
-	public class SmartUpDown : System.Windows.Forms.UserControl, SuspendLayoutInitial , SmartPlatformWindows.ICalendarHost
+	public class SmartUpDown : System.Windows.Forms.UserControl, SuspendLayoutInitial , App.Imaging.IUserImageSetter
 	{
 		private System.ComponentModel.IContainer components = null;
 

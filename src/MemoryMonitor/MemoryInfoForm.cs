@@ -32,7 +32,7 @@ namespace MemoryMonitor
         {
             int intCpu = (int)smartMemory.GetCPUUsage();
 
-            e.Graphics.DrawImage(CalnoRix.Properties.Resources2.SmartMemoryBK, 0, 0);
+            e.Graphics.DrawImage(ImageResources.ImageResources2.SmartMemoryBK, 0, 0);
 
             smartMemory.MemoryStatusInformationUpdate();
 
