@@ -115,12 +115,15 @@ namespace CalnoRix
 			SipInfo pRectInfo;
 			pRectInfo = new SipInfo();
 			// cbSize must be set before SipGetInfo. If the query fails, the panel is left
-			// untouched; otherwise only the two coordinates change, and every other field is
-			// written back as read.
+			// untouched; otherwise the panel is moved to the two coordinates, and every other
+			// field is written back as read. sipRect holds the native RECT, so its Width and
+			// Height are the right and bottom edges and move with it.
 			pRectInfo.cbSize = System.Runtime.InteropServices.Marshal.SizeOf(pRectInfo);
 			bool nRet = SipGetInfo(ref pRectInfo);
 			if (nRet)
 			{
+				pRectInfo.sipRect.Width += pt1 - pRectInfo.sipRect.X;
+				pRectInfo.sipRect.Height += pt2 - pRectInfo.sipRect.Y;
 				pRectInfo.sipRect.X = pt1;
 				pRectInfo.sipRect.Y = pt2;
 				SipSetInfo(ref pRectInfo);

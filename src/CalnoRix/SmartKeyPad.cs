@@ -1805,7 +1805,7 @@ namespace CalnoRix
                 new SmartKeyPad.KeyBinding(SmartKeyPad.KeyCode.Ctrl, "Ctrl", "Ctrl", false, SmartKeyPad.KeyGroup.Common, true),
                 new SmartKeyPad.KeyBinding(SmartKeyPad.KeyCode.한영, "한/영", "한/영", false, SmartKeyPad.KeyGroup.Common, true),
                 new SmartKeyPad.KeyBinding(SmartKeyPad.KeyCode.SingleQuotation, "`", "`", false, SmartKeyPad.KeyGroup.Common, false),
-                new SmartKeyPad.KeyBinding(SmartKeyPad.KeyCode.SpaceBar, "Space", "Space", false, SmartKeyPad.KeyGroup.Common, true),
+                new SmartKeyPad.KeyBinding(SmartKeyPad.KeyCode.SpaceBar, "Space", " ", false, SmartKeyPad.KeyGroup.Common, true),
                 new SmartKeyPad.KeyBinding(SmartKeyPad.KeyCode.EqualSign, "=", "=", false, SmartKeyPad.KeyGroup.Common, false),
                 new SmartKeyPad.KeyBinding(SmartKeyPad.KeyCode.Tab, "Tab", "Tab", false, SmartKeyPad.KeyGroup.Common, true),
                 new SmartKeyPad.KeyBinding(SmartKeyPad.KeyCode.UP, "▲", "▲", false, SmartKeyPad.KeyGroup.Common, true),
@@ -1956,7 +1956,8 @@ namespace CalnoRix
             }
             this.targetControl = null;
             // Hidden TextBox that receives the synthesized keys for targets that are not
-            // TextBoxes. It is parented to the keypad, invisible and placed at Top 2000.
+            // TextBoxes. It is parented to the keypad and placed at Top 2000, out of sight; it
+            // stays Visible, because an invisible control cannot take focus.
             this.inputLabel = new TextBox();
             this.inputLabel.Name = "SmartKeyPadLabel";
             this.inputLabel.Left = 0;
@@ -1964,7 +1965,6 @@ namespace CalnoRix
             this.inputLabel.BringToFront();
             this.inputLabel.Parent = this;
             this.inputLabel.Size = new Size(77, 20);
-            this.inputLabel.Visible = false;
             // Its KeyPress events are forwarded to OnLabelKeyDown and then to the control's own
             // OnKeyPress.
             this.inputLabel.KeyPress += new KeyPressEventHandler(this.InputLabel_KeyPress);

@@ -643,9 +643,10 @@ namespace CalnoRix
 				if(Height < 80)Height = 80;				
 			}
 			if((!bDesignMinimize) && m_OS != LicenseGuard.LicenseChecker.ExtractResult.WindowsCE) {
-				// On the desktop the background is repainted at once after a resize; on Windows CE
-				// the next paint does it.
-				this.OnPaintBackgroundImage();
+				// On the desktop a resize asks for a repaint, which draws the background; on Windows
+				// CE the next paint does it. (Mono raises a resize while the constructor's first
+				// CreateGraphics creates the window, before foregfx exists.)
+				this.Invalidate();
 			}
 			base.OnResize(e);
 		}
