@@ -283,8 +283,9 @@ namespace CalnoRix
                         }
                         else
                         {
-                            base.Width = this.customWidth;
-                            base.Height = this.customHeight;
+                            // One step: OnResize stores the custom size after every resize, so
+                            // setting Width alone first would overwrite customHeight.
+                            base.Size = new Size(this.customWidth, this.customHeight);
                         }
                     }
                     else if (this.lcdSize != SmartInnerForm.LCDRESOLUTION.CUSTOMIZING)
@@ -294,8 +295,7 @@ namespace CalnoRix
                     }
                     else
                     {
-                        base.Width = this.customHeight;
-                        base.Height = this.customWidth;
+                        base.Size = new Size(this.customHeight, this.customWidth);
                     }
                 }
                 if ((this.runMode == SmartInnerForm.RUNMODE.DEVELOPER) && (this.backImage == null))
@@ -331,12 +331,12 @@ namespace CalnoRix
         }
 
         /// <summary>
-        /// Acts only when the parameter is exactly "&lt;ALL&gt;&lt;ALL&gt;&lt;ALL&gt;". Any other
-        /// string leaves every child control unchanged.
+        /// Acts only when the parameter is exactly "ControlLocal", the key SmartForm passes. Any
+        /// other string leaves every child control unchanged.
         /// </summary>
         public void InvokeHelpers(string strParameters, bool bVisible)
         {
-            if (strParameters == "<ALL><ALL><ALL>")
+            if (strParameters == "ControlLocal")
             {
                 foreach (Control current in base.Controls)
                 {

@@ -256,9 +256,9 @@ namespace CalnoRix
             _messageFont = new Font(this.Font.Name, 10.0f, FontStyle.Regular);
             _buttonFont = new Font(this.Font.Name, 10.0f, FontStyle.Bold);
 
-            // The screen Graphics is created once here and used by every Paint to copy the back
-            // buffer onto the form; the Closed handler disposes it. The back buffer stays null
-            // until the first Resize creates it.
+            // The screen Graphics is created once here and the Closed handler disposes it; Paint
+            // copies the back buffer through its own Graphics. The back buffer stays null until
+            // the first Resize creates it.
             _graph = this.CreateGraphics();
             _memGraph = null;
 
@@ -266,7 +266,7 @@ namespace CalnoRix
         }
 
         /// <summary>
-        /// _graph draws on the form itself, while _memGraph and _memBmp form the off-screen buffer
+        /// _graph belongs to the form itself, while _memGraph and _memBmp form the off-screen buffer
         /// that Resize rebuilds at the form's size and PaintBackground fills.
         /// </summary>
         private Graphics _graph;
@@ -1639,7 +1639,7 @@ namespace CalnoRix
             InitAppear();
             PaintBackground(_memGraph);
             //paint memorybmp to form.paint now
-            _graph.DrawImage(_memBmp, 0, 0);
+            e.Graphics.DrawImage(_memBmp, 0, 0);
         }
         /// <summary>
         /// Form의 배경 그리기 메서드를 재정의

@@ -30,6 +30,12 @@ namespace CalnoRix
 		/// 必要なデザイナ変数です。
 		/// </summary>
 		private System.ComponentModel.IContainer components;
+
+		public SmartScreenSaverForm()
+		{
+			InitializeComponent();
+			indexRandom = new Random();
+		}
 		
 		public void SetTextDrawInfo(SmartScreenSaver.TEXTDRAWINFOS infos)
 		{
