@@ -180,7 +180,9 @@ namespace CalnoRix
         
         public bool SyncDateTime(string strTimeserver)
         {
-            return SyncDateTimeServer(strTimeserver);            
+            bool bReturnValue = SyncDateTimeServer(strTimeserver);
+            SystemClock.Capture();
+            return bReturnValue;
         }
         #endregion
 
@@ -237,7 +239,9 @@ namespace CalnoRix
 
             public static void Capture()
             {
-                tickReset = System.DateTime.Now ;
+                SystemTime oSystime;
+                GetLocalTime(out oSystime);
+                tickReset = new System.DateTime(oSystime.Year, oSystime.Month, oSystime.Day, oSystime.Hour, oSystime.Minute, oSystime.Second, oSystime.Milliseconds);
                 baseStartTime = Environment.TickCount;
             }
 

@@ -128,7 +128,7 @@ namespace CalnoRix
 				}
 				else
 				{
-					strIPAddress = (string[])Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "DefaultGateway", "");
+					strIPAddress = (string[])Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "IpAddress", "");
 					return strIPAddress[0];
 				}
 			}
@@ -147,7 +147,7 @@ namespace CalnoRix
 						Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "IpAddress", strIPAddress);
 				}
 				else
-					Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "DefaultGateway", strIPAddress);
+					Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "IpAddress", strIPAddress);
 				
 			}
 		}
@@ -532,7 +532,7 @@ namespace CalnoRix
 		private string GetRegistryPathName()
 		{
 			string mKey = "";
-			mKey = "Drivers\\BuiltIn\\NE2000_PCI1";
+			mKey = "HKEY_LOCAL_MACHINE\\Drivers\\BuiltIn\\NE2000_PCI1";
 			return mKey;
 		}
 		public byte[] GetMACAddress()

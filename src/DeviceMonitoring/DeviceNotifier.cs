@@ -270,13 +270,15 @@ namespace DeviceMonitoring
 
 			
 
-			// Waits up to 100000 ms for ListenThread to signal. On success the flag is cleared for
-			// a later Start; on a timeout the method returns with stopRequested still true.
+			// Waits up to 100000 ms for ListenThread to signal. On success the flag is cleared and
+			// the thread forgotten, so a later Start can run and a second stop (Dispose after
+			// Shutdown) returns at once; on a timeout the method returns with stopRequested still true.
 			try
 			{
 				if (threadExited.WaitOne(100000, true))
 				{
 					stopRequested = false;
+					listenerThread = null;
 					return;
 				}
 			}

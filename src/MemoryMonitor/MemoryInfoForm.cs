@@ -27,6 +27,14 @@ namespace MemoryMonitor
 
         System.ComponentModel.IContainer components;
 
+        public MemoryInfoForm()
+        {
+            InitializeComponent();
+
+            this.f1 = new System.Drawing.Font("Tahoma", 8, System.Drawing.FontStyle.Regular);
+            this.f2 = new System.Drawing.Font("Tahoma", 9, System.Drawing.FontStyle.Bold);
+        }
+
         #region [ Method : OnPaintBackground ]
         protected override void OnPaintBackground(PaintEventArgs e)
         {
