@@ -15,7 +15,7 @@ namespace CalnoRix.Tests
     /// <summary>
     /// Device classes, SmartMemory, the memory monitor forms and DeviceNotifier (issue 9). The registry is Mono's
     /// file store: HKEY_LOCAL_MACHINE goes to the folder named by MONO_REGISTRY_PATH, read once at the first registry
-    /// call of the process, so these tests point it at a new temporary folder before any registry use.
+    /// call of the process, so these tests point it at a new folder beside the test assembly before any registry use.
     /// </summary>
     public class DeviceTests
     {
@@ -25,8 +25,10 @@ namespace CalnoRix.Tests
 
         static DeviceTests()
         {
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH",
-                Path.Combine(Path.GetTempPath(), "calnorix-registry-" + Guid.NewGuid().ToString("N")));
+            string registry = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "registry");
+            if (Directory.Exists(registry))
+                Directory.Delete(registry, true);
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
         }
 
         /// <summary>Empties a HKEY_LOCAL_MACHINE key, then writes the values a device would hold (name, value pairs).</summary>
