@@ -1,6 +1,6 @@
 /*
- * Paints a captioned group frame on a container control, always through one Graphics object made
- * by CreateGraphics and never through the paint event's Graphics. OnPaint first fills the
+ * Paints a captioned group frame on a container control through one Graphics field, which OnPaint
+ * points at the paint event's Graphics while it draws. OnPaint first fills the
  * background and then calls DrawFrame once or twice, depending on FrameStyle. The background is
  * drawn from the first of these that applies: the M_Back_PictureBox image shifted by this
  * control's offset from that box, then its own Image, then BackColor. The run mode read from
@@ -278,10 +278,12 @@ namespace CalnoRix
 				wordWidth =(int)M_Graphics.MeasureString(sCaption, this.Font).Width; 
 			}
 
-			if(radius==0) // Rectangle
+			if(radius<=1) // Rectangle
 			{
 				// Radius 0 removes every corner offset, so these five lines form the rectangle,
-				// and the top edge is split around the caption.
+				// and the top edge is split around the caption. Radius 1 (the inner pass of
+				// RoundRectangle3D at RoundRadius 2) is too small for the circle walk below and
+				// gives one-pixel cut corners here.
 				M_Graphics.DrawLine(myPenFrame, px, py+radius, px, py+height-radius);
 				M_Graphics.DrawLine(myPenFrame,px+radius,py+height, px+width-radius,py+height);
 				M_Graphics.DrawLine(myPenFrame,px+width, py+height-radius, px+width, py+radius);
@@ -388,6 +390,10 @@ namespace CalnoRix
 		int _CaptionSpace;
 		protected override void OnPaint(PaintEventArgs pe)
 		{
+			// Under Mono a Graphics keeps the size it was made at (1x1 in the constructor), so the
+			// paint draws through the event's Graphics and puts the kept one back at the end.
+			System.Drawing.Graphics M_Kept_Graphics = M_Graphics;
+			M_Graphics = pe.Graphics;
 			if((M_Back_PictureBox!=null && M_Back_PictureBox.Image!=null) || isImage==true)
 			{
 				if(isImage==false)
@@ -443,6 +449,7 @@ namespace CalnoRix
 				case FRAMESTYLES.None :
 					break;				
 			}
+			M_Graphics = M_Kept_Graphics;
 		}
 		
 		/// <summary>
