@@ -67,6 +67,15 @@ namespace CalnoRix.Tests
             return shot;
         }
 
+        static bool Shows(Bitmap shot, Color color)
+        {
+            for (int y = 0; y < shot.Height; y++)
+                for (int x = 0; x < shot.Width; x++)
+                    if (shot.GetPixel(x, y).ToArgb() == color.ToArgb())
+                        return true;
+            return false;
+        }
+
         /// <summary>400x300, red left of column <paramref name="split"/>, blue from it on.</summary>
         static Bitmap Split(int split)
         {
@@ -170,8 +179,10 @@ namespace CalnoRix.Tests
 
                     Tap(box);
                     Assert.True(box.Checked);
+                    Assert.True(Shows(Shot(box), box.CheckBoxCheckColor));
                     Tap(box);
                     Assert.False(box.Checked);
+                    Assert.False(Shows(Shot(box), box.CheckBoxCheckColor));
 
                     Assert.Equal(new[] { 1, 2 }, noticesAtClick);
                 }
@@ -197,6 +208,7 @@ namespace CalnoRix.Tests
                     first.Checked = otherGroup.Checked = otherParent.Checked = true;
 
                     Tap(tapped);
+                    Assert.True(Shows(Shot(tapped), tapped.RadioCheckColor));
                     Assert.Equal(new[] { false, true, true, true },
                         new[] { first.Checked, tapped.Checked, otherGroup.Checked, otherParent.Checked });
                     Assert.Equal(1, raised);
