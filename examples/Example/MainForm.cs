@@ -20,8 +20,7 @@ namespace Example
             var label = new SmartLabel { Text = "Brightness", Location = new Point(20, 20), Size = new Size(200, 30) };
             var trackBar = new SmartTrackBar { Location = new Point(20, 60), Size = new Size(300, 40) };
             var textBox = new TextBox { Location = new Point(20, 120), Width = 200 };
-            var button = new SmartButton { Text = "Settings", Location = new Point(20, 160), Size = new Size(120, 40) };
-            button.Click += (sender, e) => smartForm.Show(1);
+            var button = new SmartButton { Text = "OK", Location = new Point(20, 160), Size = new Size(120, 40) };
             settingsPage.Controls.Add(new SmartLabel { Text = "Settings page", Location = new Point(20, 20), Size = new Size(200, 30) });
 
             Controls.Add(label);
