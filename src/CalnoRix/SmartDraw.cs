@@ -1972,8 +1972,8 @@ namespace CalnoRix
         /// <summary>
         /// Returns a new array and leaves the input unchanged. Each point's offset from the centre
         /// is combined with the sine and cosine of the angle, rounded, and moved back by the
-        /// centre. The result's Y takes the cosine of the X offset and its X the sine, so at 0
-        /// degrees, (10, 0) about (0, 0) comes out as (0, 10).
+        /// centre, so at 0 degrees (10, 0) about (0, 0) comes out as (10, 0), and at 90 degrees as
+        /// (0, 10).
         /// </summary>
         public POINT[] RotationPoints(
             POINT[] inPoints,
@@ -1988,8 +1988,8 @@ namespace CalnoRix
 
             for (int i = 0; i < inPoints.Length; i++)
             {
-                outPoints[i].Y = (int)(Math.Round(((double)inPoints[i].X - (double)centerPoint.X) * Math.Cos(radian) - ((double)inPoints[i].Y - (double)centerPoint.Y) * Math.Sin(radian)) + (double)centerPoint.Y);
-                outPoints[i].X = (int)(Math.Round(((double)inPoints[i].X - (double)centerPoint.X) * Math.Sin(radian) + ((double)inPoints[i].Y - (double)centerPoint.Y) * Math.Cos(radian)) + (double)centerPoint.X);
+                outPoints[i].X = (int)(Math.Round(((double)inPoints[i].X - (double)centerPoint.X) * Math.Cos(radian) - ((double)inPoints[i].Y - (double)centerPoint.Y) * Math.Sin(radian)) + (double)centerPoint.X);
+                outPoints[i].Y = (int)(Math.Round(((double)inPoints[i].X - (double)centerPoint.X) * Math.Sin(radian) + ((double)inPoints[i].Y - (double)centerPoint.Y) * Math.Cos(radian)) + (double)centerPoint.Y);
             }
 
             return outPoints;
@@ -2004,6 +2004,9 @@ namespace CalnoRix
             int iOffsetY,
             double degrees)
         {
+            // Pixel (1, 1) of the source gives the fill colour for uncovered output, so the source
+            // must be at least 2 by 2. It is read before the lock, which refuses GetPixel.
+            Color bgColour = rotateImage.GetPixel(1, 1);
             // Both bitmaps are locked as 24-bit RGB, so the native routine can read and write raw
             // rows through Scan0 and Stride.
             BitmapData dataIn = rotateImage.LockBits(
@@ -2016,9 +2019,6 @@ namespace CalnoRix
 
 
 
-            // Pixel (1, 1) of the source gives the fill colour for uncovered output, so the source
-            // must be at least 2 by 2.
-            Color bgColour = rotateImage.GetPixel(1, 1);
 
             degrees %= 360;
             double radian = degrees * Math.PI / 180.0f;

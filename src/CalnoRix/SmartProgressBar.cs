@@ -1289,13 +1289,16 @@ namespace CalnoRix
         }
 
         /// <summary>
-        /// Only the components container is disposed here.
+        /// Disposes the components container and releases the constructor's HDC.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
             {
                 components.Dispose();
+                // Gives back the HDC the constructor took: Mono refuses to free a Graphics
+                // whose HDC is held.
+                graphics.ReleaseHdc(hdc);
             }
             base.Dispose(disposing);
         }

@@ -35,7 +35,7 @@ namespace CalnoRix
         private double position;
         /// <summary>
         /// Number of steps the 0..100 range splits into. This initialiser does not run the Step
-        /// setter, so stepSize, smallChange and largeChange stay 0 until that setter is called.
+        /// setter; the constructor does, so stepSize, smallChange and largeChange follow it.
         /// </summary>
         private int step = 30;
         /// <summary>
@@ -355,13 +355,17 @@ namespace CalnoRix
           int stride);
 
         /// <summary>
-        /// Disposes the components container created by InitializeComponent, then defers to
-        /// Control.Dispose.
+        /// Disposes the components container created by InitializeComponent, releases the
+        /// constructor's HDC, then defers to Control.Dispose.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && this.components != null)
                 this.components.Dispose();
+            // Gives back the HDC the constructor took: Mono refuses to free a Graphics
+            // whose HDC is held.
+            if (disposing && this.platform != LicenseChecker.ExtractResult.Brig)
+                this.controlGraphics.ReleaseHdc(this.drawHdc);
             base.Dispose(disposing);
         }
 
@@ -376,8 +380,8 @@ namespace CalnoRix
         /// </summary>
         public SmartTrackBar()
         {
-            // Repeats the field initialisers; step is assigned directly, not through Step, so the
-            // change amounts stay 0 here.
+            // Repeats the field initialisers; step is assigned through Step, which also fills
+            // stepSize and the change amounts.
             this.initVisible = true;
             this.oldBackBitmap = IntPtr.Zero;
             this.InitializeComponent();
@@ -388,7 +392,7 @@ namespace CalnoRix
             this.barFillColor = System.Drawing.Color.Red;
             this.barButtonColor = Color.FromArgb(68, 68, 68);
             this.barButtonLineColor = System.Drawing.Color.White;
-            this.step = 30;
+            this.Step = 30;
             this.smallChangeStep = 1;
             this.largeChangeStep = 3;
             this.buttonBitmap = (System.Drawing.Bitmap)null;
@@ -564,8 +568,8 @@ namespace CalnoRix
         }
 
         /// <summary>
-        /// Recomputes smallChange from the current stepSize; before the Step setter has run,
-        /// stepSize is 0, so the result stays 0.
+        /// Recomputes smallChange from the current stepSize, which the Step setter keeps at
+        /// 100 / step.
         /// </summary>
         public int SmallChangeStep
         {
