@@ -42,6 +42,7 @@ namespace CalnoRix
             // _ShareControl is created here, so the thread that constructs the component is the
             // thread that every event handler later runs on through Invoke.
             _ShareControl = new Control();
+            IntPtr hShare = _ShareControl.Handle;
             // This call is required by the Windows.Forms Component Designer.
             InitializeComponent();
             // Port settings are applied only in OpenPort. Creating the SerialPort here lets
@@ -1308,12 +1309,12 @@ namespace CalnoRix
         void SendExceptionMessage(EXCEPTIONRESPONSEINFO info)
         {
             // The frame is address, function and exception code followed by the CRC, 5 bytes in
-            // all; address 1, function 0x03 and code 0x02 start 01 03 02.
+            // all; address 1, function 0x03 and code 0x02 start 01 83 02.
             _sendData.Clear();
             // Convert.ToByte throws OverflowException for an address outside 0 to 255, before
             // anything is written.
             _sendData.Add(Convert.ToByte(info.iSlaveAddress));
-            _sendData.Add(Convert.ToByte((byte)info.eFuncCode));
+            _sendData.Add(Convert.ToByte((byte)info.eFuncCode | 0x80));
             _sendData.Add(Convert.ToByte((byte)info.eExceptionCode));
 
             _sendData.Add((byte)0); // CRC16 are calculateing later

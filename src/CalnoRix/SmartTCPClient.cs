@@ -71,6 +71,7 @@ namespace CalnoRix
         public SmartTCPClient():base()
         {
             _ctlOwner = new Control();
+            IntPtr hOwner = _ctlOwner.Handle;
             _bEnd = false;
             _strLocalIP = "";
             _bIsConnected = false;
@@ -185,7 +186,7 @@ namespace CalnoRix
             if (_strLocalIP != "")
             {
                 IPAddress localIPAddress = IPAddress.Parse(_strLocalIP);
-                IPEndPoint localEndpoint = new IPEndPoint(localIPAddress, _iPort);
+                IPEndPoint localEndpoint = new IPEndPoint(localIPAddress, 0);
                 _MySocket.Bind(localEndpoint);
             }
 
@@ -417,7 +418,10 @@ namespace CalnoRix
 
             if( _MyTCPClientThread!=null )
             {
-                _MyTCPClientThread.Abort();//this very slow! for Pocket PC takes 154ms
+                // Closing the socket ends the thread; only one still running is aborted (under Mono,
+                // aborting a thread that is leaving a socket call aborts the whole process).
+                if( !_MyTCPClientThread.Join( 500 ) )
+                    _MyTCPClientThread.Abort();//this very slow! for Pocket PC takes 154ms
                 Thread.Sleep( 77 );//We sleep 77ms (Total 231)for thread exit instead of 2000ms (1808)
                 // Waits at most 3000 ms for the thread to finish.
                 _MyTCPClientThread.Join( 3000 );
@@ -438,7 +442,7 @@ namespace CalnoRix
         /// </summary>
         public int Port{
             get{ return _iPort;}
-            // Used both for the remote endpoint and for the local bind.
+            // Used for the remote endpoint; the local bind takes any free port.
             set{ _iPort = value;}
         }
         /// <summary>

@@ -90,6 +90,7 @@ namespace CalnoRix
         public SmartThread()
         {
             _ctlOwner = new Control();
+            IntPtr hOwner = _ctlOwner.Handle;
             _state = ThreadState.Stopped;
             _bWorkerReportsProgress = false;
             InitializeComponent();
@@ -101,6 +102,7 @@ namespace CalnoRix
         public SmartThread( IContainer container )
         {
             _ctlOwner = new Control();
+            IntPtr hOwner = _ctlOwner.Handle;
             _state = ThreadState.Stopped;
             _bWorkerReportsProgress = false;
             container.Add(this);
