@@ -16,17 +16,14 @@ namespace CalnoRix.Tests
         static readonly int Red = Color.Red.ToArgb(), Blue = Color.Blue.ToArgb(), Lime = Color.Lime.ToArgb(),
             White = Color.White.ToArgb();
 
-        static void Call(Control control, string handler, EventArgs e) =>
-            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-
         /// <summary>A tap as the platform delivers it: mouse down, (hold,) mouse up, then the click.</summary>
         static void Tap(Control control, int holdMs = 0)
         {
             var at = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
-            Call(control, "OnMouseDown", at);
+            Ui.Call(control, "OnMouseDown", at);
             Ui.Pump(holdMs);
-            Call(control, "OnMouseUp", at);
-            Call(control, "OnClick", EventArgs.Empty);
+            Ui.Call(control, "OnMouseUp", at);
+            Ui.Call(control, "OnClick", EventArgs.Empty);
         }
 
         /// <summary>Closes each modal notice box that opens while it lives, and counts them.</summary>
@@ -57,25 +54,6 @@ namespace CalnoRix.Tests
             return form;
         }
 
-        /// <summary>What the screen shows over the control.</summary>
-        static Bitmap Shot(Control control)
-        {
-            Ui.Pump(100);
-            var shot = new Bitmap(control.Width, control.Height);
-            using (var g = Graphics.FromImage(shot))
-                g.CopyFromScreen(control.PointToScreen(Point.Empty), Point.Empty, control.Size);
-            return shot;
-        }
-
-        static bool Shows(Bitmap shot, Color color)
-        {
-            for (int y = 0; y < shot.Height; y++)
-                for (int x = 0; x < shot.Width; x++)
-                    if (shot.GetPixel(x, y).ToArgb() == color.ToArgb())
-                        return true;
-            return false;
-        }
-
         /// <summary>400x300, red left of column <paramref name="split"/>, blue from it on.</summary>
         static Bitmap Split(int split)
         {
@@ -85,14 +63,6 @@ namespace CalnoRix.Tests
                 g.Clear(Color.Blue);
                 g.FillRectangle(Brushes.Red, 0, 0, split, 300);
             }
-            return image;
-        }
-
-        static Bitmap Solid(Color color, int width, int height)
-        {
-            var image = new Bitmap(width, height);
-            using (var g = Graphics.FromImage(image))
-                g.Clear(color);
             return image;
         }
 
@@ -146,19 +116,19 @@ namespace CalnoRix.Tests
             {
                 var button = new SmartButton
                 {
-                    Size = new Size(80, 30), Mode = SmartButton.BUTTONMODE.PUSH, UpImage = Solid(Color.Red, 80, 30),
-                    DownImage = Solid(Color.Blue, 80, 30), DisableImage = Solid(Color.Lime, 80, 30),
+                    Size = new Size(80, 30), Mode = SmartButton.BUTTONMODE.PUSH, UpImage = Ui.Solid(Color.Red, 80, 30),
+                    DownImage = Ui.Solid(Color.Blue, 80, 30), DisableImage = Ui.Solid(Color.Lime, 80, 30),
                 };
                 using (Shown(button))
                 {
                     int raised = 0;
                     button.Click += (s, e) => raised++;
 
-                    Call(button, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-                    Assert.Equal(Red, Shot(button).GetPixel(40, 15).ToArgb());
+                    Ui.Call(button, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                    Assert.Equal(Red, Ui.ScreenShot(button).GetPixel(40, 15).ToArgb());
 
                     button.Enabled = false;
-                    Assert.Equal(Lime, Shot(button).GetPixel(40, 15).ToArgb());
+                    Assert.Equal(Lime, Ui.ScreenShot(button).GetPixel(40, 15).ToArgb());
                     Tap(button);
                     Assert.Equal(0, raised);
                 }
@@ -179,10 +149,10 @@ namespace CalnoRix.Tests
 
                     Tap(box);
                     Assert.True(box.Checked);
-                    Assert.True(Shows(Shot(box), box.CheckBoxCheckColor));
+                    Assert.True(Ui.Shows(Ui.ScreenShot(box), box.CheckBoxCheckColor));
                     Tap(box);
                     Assert.False(box.Checked);
-                    Assert.False(Shows(Shot(box), box.CheckBoxCheckColor));
+                    Assert.False(Ui.Shows(Ui.ScreenShot(box), box.CheckBoxCheckColor));
 
                     Assert.Equal(new[] { 1, 2 }, noticesAtClick);
                 }
@@ -208,7 +178,7 @@ namespace CalnoRix.Tests
                     first.Checked = otherGroup.Checked = otherParent.Checked = true;
 
                     Tap(tapped);
-                    Assert.True(Shows(Shot(tapped), tapped.RadioCheckColor));
+                    Assert.True(Ui.Shows(Ui.ScreenShot(tapped), tapped.RadioCheckColor));
                     Assert.Equal(new[] { false, true, true, true },
                         new[] { first.Checked, tapped.Checked, otherGroup.Checked, otherParent.Checked });
                     Assert.Equal(1, raised);
@@ -239,22 +209,22 @@ namespace CalnoRix.Tests
                 };
                 using (Shown(label, wrapped))
                 {
-                    Rectangle ink = Ink(Shot(label));
+                    Rectangle ink = Ink(Ui.ScreenShot(label));
                     Assert.True(ink.Left > 100 && ink.Top > 30, ink.ToString());
 
                     label.TextHAlign = SmartLabel.TextHorAlign.Left;
                     label.TextVAlign = SmartLabel.TextVerAlign.Top;
-                    ink = Ink(Shot(label));
+                    ink = Ink(Ui.ScreenShot(label));
                     Assert.True(ink.Right < 100 && ink.Bottom < 30, ink.ToString());
 
-                    ink = Ink(Shot(wrapped));
+                    ink = Ink(Ui.ScreenShot(wrapped));
                     Assert.True(ink.Bottom > 40, ink.ToString());
 
                     // The border is drawn once the label has a background source.
                     label.BorderStyle = BorderStyle.FixedSingle;
                     label.BorderColor = Color.Red;
-                    label.BackPictureBox = new PictureBox { Image = Solid(Color.White, 640, 480) };
-                    Assert.Equal(Red, Shot(label).GetPixel(0, 30).ToArgb());
+                    label.BackPictureBox = new PictureBox { Image = Ui.Solid(Color.White, 640, 480) };
+                    Assert.Equal(Red, Ui.ScreenShot(label).GetPixel(0, 30).ToArgb());
                 }
             });
         }
@@ -274,9 +244,9 @@ namespace CalnoRix.Tests
                     label.DoubleClick += (s, e) => doubles++;
 
                     Tap(label);
-                    Call(label, "OnDoubleClick", EventArgs.Empty);
+                    Ui.Call(label, "OnDoubleClick", EventArgs.Empty);
                     label.SetDoubleClickEnable(false);
-                    Call(label, "OnDoubleClick", EventArgs.Empty);
+                    Ui.Call(label, "OnDoubleClick", EventArgs.Empty);
 
                     Assert.Equal(new[] { 1, 1 }, noticesAtClick);
                     Assert.Equal(1, doubles);
@@ -306,9 +276,9 @@ namespace CalnoRix.Tests
                     Assert.Equal(new Size(200, 5), two.Size);
                     Assert.Equal(new Size(5, 200), one.Size);
 
-                    Bitmap shot = Shot(two);
+                    Bitmap shot = Ui.ScreenShot(two);
                     Assert.Equal(new[] { Red, Blue }, new[] { shot.GetPixel(100, 0).ToArgb(), shot.GetPixel(100, 4).ToArgb() });
-                    shot = Shot(one);
+                    shot = Ui.ScreenShot(one);
                     Assert.Equal(new[] { Red, White }, new[] { shot.GetPixel(0, 100).ToArgb(), shot.GetPixel(4, 100).ToArgb() });
                 }
             });
@@ -336,7 +306,7 @@ namespace CalnoRix.Tests
                     };
                     using (Shown(box))
                     {
-                        Bitmap shot = Shot(box);
+                        Bitmap shot = Ui.ScreenShot(box);
                         bool framed = style != SmartGroupBox.FRAMESTYLES.None;
                         bool threeD = style == SmartGroupBox.FRAMESTYLES.Rectangle3D || style == SmartGroupBox.FRAMESTYLES.RoundRectangle3D;
                         Assert.Equal(framed ? Red : White, shot.GetPixel(10, 50).ToArgb());
@@ -364,7 +334,7 @@ namespace CalnoRix.Tests
                 {
                     foreach (Control child in new Control[] { label, check, radio })
                     {
-                        Bitmap shot = Shot(child);
+                        Bitmap shot = Ui.ScreenShot(child);
                         Assert.Equal(new[] { Red, Blue }, new[] { shot.GetPixel(30, 10).ToArgb(), shot.GetPixel(50, 10).ToArgb() });
                     }
                 }
@@ -382,12 +352,12 @@ namespace CalnoRix.Tests
                 label.BackPictureBox2 = box;
                 using (Shown(box))
                 {
-                    box.Image = Solid(Color.Red, 150, 80);
+                    box.Image = Ui.Solid(Color.Red, 150, 80);
                     box.Invalidate();
                     label.Invalidate();
-                    Assert.Equal(Red, Shot(box).GetPixel(140, 70).ToArgb());
+                    Assert.Equal(Red, Ui.ScreenShot(box).GetPixel(140, 70).ToArgb());
                     Assert.Equal(new Size(150, 80), box.Size);
-                    Assert.Equal(White, Shot(label).GetPixel(30, 10).ToArgb());
+                    Assert.Equal(White, Ui.ScreenShot(label).GetPixel(30, 10).ToArgb());
 
                     // The group box casts each child to this one type; handed on that way, the label shows the image.
                     foreach (Type child in new[] { typeof(SmartTrackBar), typeof(SmartButton), typeof(SmartLabel), typeof(SmartRadioButton),
@@ -395,7 +365,7 @@ namespace CalnoRix.Tests
                         Assert.True(typeof(App.Imaging.IUserImageSetter).IsAssignableFrom(child), child.Name);
                     ((App.Imaging.IUserImageSetter)label).UserNotSupported_SetImage(box.Image);
                     label.Invalidate();
-                    Assert.Equal(Red, Shot(label).GetPixel(30, 10).ToArgb());
+                    Assert.Equal(Red, Ui.ScreenShot(label).GetPixel(30, 10).ToArgb());
                 }
             });
         }
@@ -417,18 +387,18 @@ namespace CalnoRix.Tests
                     label.BackPictureBox2 = box;
                     Assert.Null(label.BackPictureBox1);
                     Assert.Null(label.BackPictureBox2);
-                    Bitmap shot = Shot(label);
+                    Bitmap shot = Ui.ScreenShot(label);
                     Assert.Equal(new[] { Red, Blue }, new[] { shot.GetPixel(15, 10).ToArgb(), shot.GetPixel(25, 10).ToArgb() });
 
                     // The page's BackImage: the label's own Left, 40.
                     label.BackPictureBox = null;
                     label.BackPictureBox1 = page;
                     Assert.Same(page, label.BackPictureBox1);
-                    shot = Shot(label);
+                    shot = Ui.ScreenShot(label);
                     Assert.Equal(new[] { Red, Blue }, new[] { shot.GetPixel(5, 10).ToArgb(), shot.GetPixel(15, 10).ToArgb() });
 
                     box.BackPictureBox1 = page;
-                    shot = Shot(box);
+                    shot = Ui.ScreenShot(box);
                     Assert.Equal(new[] { Red, Blue }, new[] { shot.GetPixel(5, 20).ToArgb(), shot.GetPixel(15, 20).ToArgb() });
                 }
             });

@@ -25,18 +25,12 @@ namespace CalnoRix.Tests
             return dir;
         }
 
-        /// <summary>Calls a control's own protected mouse handler, as a tap would.</summary>
-        private static void Call(Control control, string handler, EventArgs e)
-        {
-            control.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
-        }
-
         private static void Tap(Control control, int x, int y)
         {
             var e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
-            Call(control, "OnMouseDown", e);
-            Call(control, "OnMouseUp", e);
-            Call(control, "OnClick", EventArgs.Empty);
+            Ui.Call(control, "OnMouseDown", e);
+            Ui.Call(control, "OnMouseUp", e);
+            Ui.Call(control, "OnClick", EventArgs.Empty);
         }
 
         private static Form Shown(params Control[] controls)
@@ -216,9 +210,9 @@ namespace CalnoRix.Tests
 
                     // Taps and drags are ignored: no selection, no scroll.
                     Tap(list, 20, 30);
-                    Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, 150, 0));
-                    Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 1, 20, 50, 0));
-                    Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 20, 50, 0));
+                    Ui.Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, 150, 0));
+                    Ui.Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 1, 20, 50, 0));
+                    Ui.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 20, 50, 0));
                     Assert.Equal(0, selections);
                     Assert.Equal(-1, list.SelectItemIndex);
                     Assert.Equal(0, list.ViewStartItemIndex);

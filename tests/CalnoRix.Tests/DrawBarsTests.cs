@@ -30,21 +30,7 @@ namespace CalnoRix.Tests
             return bitmap;
         }
 
-        static Bitmap Filled(int width, int height, Color color)
-        {
-            var bitmap = new Bitmap(width, height);
-            using (var g = Graphics.FromImage(bitmap))
-                g.Clear(color);
-            return bitmap;
-        }
-
         static SmartDraw.POINT Pt(int x, int y) => new SmartDraw.POINT { X = x, Y = y };
-
-        static void Press(Control control, string handler, int x, int y)
-        {
-            control.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
-        }
 
         [Fact]
         public void DrawingCallsRunAndTheControlPaintsItsRefusedLook()
@@ -91,7 +77,7 @@ namespace CalnoRix.Tests
             {
                 var draw = new SmartDraw { Size = new Size(200, 150) };
                 using (Shown(draw))
-                using (Bitmap red = Filled(40, 30, Color.Red))
+                using (Bitmap red = Ui.Solid(Color.Red, 40, 30))
                 {
                     draw.SetBackimage = red;
                     Ui.Pump();
@@ -115,7 +101,7 @@ namespace CalnoRix.Tests
             {
                 var draw = new SmartDraw { Size = new Size(200, 150) };
                 using (Shown(draw))
-                using (Bitmap red = Filled(40, 30, Color.Red))
+                using (Bitmap red = Ui.Solid(Color.Red, 40, 30))
                 {
                     draw.AddImageList(red);
                     draw.ImageListClear();
@@ -186,8 +172,8 @@ namespace CalnoRix.Tests
                     Assert.Equal(new[] { (0, -10), (7, -15) }, back.Select(p => (p.X, p.Y)));
                     Assert.Equal(10, input[0].X);
 
-                    using (Bitmap source = Filled(20, 20, Color.Red))
-                    using (Bitmap result = Filled(20, 20, Color.Blue))
+                    using (Bitmap source = Ui.Solid(Color.Red, 20, 20))
+                    using (Bitmap result = Ui.Solid(Color.Blue, 20, 20))
                     {
                         draw.RotationImage(source, result, 10, 10, 0, 0, 45);
                         Assert.Equal(Color.Red.ToArgb(), source.GetPixel(1, 1).ToArgb());
@@ -380,19 +366,19 @@ namespace CalnoRix.Tests
 
                     // Step 30 from the constructor: small 100/30, large three times that. The
                     // button spans 90..110, its flanks 70..130.
-                    Press(track, "OnMouseDown", 190, 15);
+                    Ui.Mouse(track, "OnMouseDown", 190, 15);
                     Assert.Equal(60, track.Value, 6);
                     Ui.Pump();
                     // Repainted at 60: the button spans 108..128, its flanks 88..148.
-                    Press(track, "OnMouseDown", 95, 15);
+                    Ui.Mouse(track, "OnMouseDown", 95, 15);
                     Assert.Equal(60 - 100.0 / 30, track.Value, 6);
                     track.MoveOnClick = SmartTrackBar.MOVECLICKTYPE.SmallStep;
-                    Press(track, "OnMouseDown", 5, 15);
+                    Ui.Mouse(track, "OnMouseDown", 5, 15);
                     Assert.Equal(60 - 200.0 / 30, track.Value, 6);
 
                     track.Step = 20;
                     track.MoveOnClick = SmartTrackBar.MOVECLICKTYPE.LargeStep;
-                    Press(track, "OnMouseDown", 190, 15);
+                    Ui.Mouse(track, "OnMouseDown", 190, 15);
                     Assert.Equal(60 - 200.0 / 30 + 15, track.Value, 6);
                     Assert.Equal(5, changes);
                 }
@@ -414,18 +400,18 @@ namespace CalnoRix.Tests
 
                     // Drag from the button's middle (90..110) to x 150: point 140 of 180 pixels of
                     // travel is 77.8%, 23 whole small steps of 100/30.
-                    Press(track, "OnMouseDown", 100, 15);
-                    Press(track, "OnMouseMove", 150, 15);
-                    Press(track, "OnMouseUp", 150, 15);
+                    Ui.Mouse(track, "OnMouseDown", 100, 15);
+                    Ui.Mouse(track, "OnMouseMove", 150, 15);
+                    Ui.Mouse(track, "OnMouseUp", 150, 15);
                     Assert.Equal(23 * 100.0 / 30, track.Value, 6);
                     Assert.Equal(1, changes);
-                    Press(track, "OnMouseMove", 20, 15);
+                    Ui.Mouse(track, "OnMouseMove", 20, 15);
                     Assert.Equal(1, changes);
 
                     // Click mode jumps to a press away from the button: point 35 is 19.4%, five
                     // whole steps, one more when moving back from the last drag position.
                     track.MoveOnClick = SmartTrackBar.MOVECLICKTYPE.Click;
-                    Press(track, "OnMouseDown", 45, 15);
+                    Ui.Mouse(track, "OnMouseDown", 45, 15);
                     Assert.Equal(6 * 100.0 / 30, track.Value, 6);
                     Assert.Equal(2, changes);
                 }

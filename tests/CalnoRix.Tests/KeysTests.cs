@@ -56,20 +56,16 @@ namespace CalnoRix.Tests
             return (keys[code / 8] & (1 << (code % 8))) != 0;
         }
 
-        private static Bitmap ScreenShot(Control control)
+        /// <summary>A shown, focused form holding the target and a SmartKeyPad bound to it.</summary>
+        private static Form PadFor(Control target, out SmartKeyPad pad)
         {
-            var shot = new Bitmap(control.Width, control.Height);
-            using (Graphics g = Graphics.FromImage(shot))
-                g.CopyFromScreen(control.PointToScreen(Point.Empty), Point.Empty, control.Size);
-            return shot;
-        }
-
-        private static bool Shows(Bitmap shot, Color color)
-        {
-            for (int y = 0; y < shot.Height; y++)
-                for (int x = 0; x < shot.Width; x++)
-                    if (shot.GetPixel(x, y).ToArgb() == color.ToArgb()) return true;
-            return false;
+            var form = new Form();
+            pad = new SmartKeyPad { Top = 60, Size = new Size(200, 100) };
+            form.Controls.Add(target);
+            form.Controls.Add(pad);
+            ShowFocused(form);
+            pad.TargetInputObject = target;
+            return form;
         }
 
         // Job 1 (also issue 3): typing into a TextBox through keybd_event and X.
@@ -78,14 +74,9 @@ namespace CalnoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (var form = new Form())
+                var box = new TextBox();
+                using (PadFor(box, out SmartKeyPad pad))
                 {
-                    var box = new TextBox();
-                    var pad = new SmartKeyPad { Top = 40, Size = new Size(200, 100) };
-                    form.Controls.Add(box);
-                    form.Controls.Add(pad);
-                    ShowFocused(form);
-                    pad.TargetInputObject = box;
 
                     Type(pad, SmartKeyPad.KeyCode.LowerA, SmartKeyPad.KeyCode.Digit1);
 
@@ -99,14 +90,9 @@ namespace CalnoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (var form = new Form())
+                var box = new TextBox { Multiline = true, AcceptsReturn = true, Height = 40 };
+                using (PadFor(box, out SmartKeyPad pad))
                 {
-                    var box = new TextBox { Multiline = true, AcceptsReturn = true, Height = 40 };
-                    var pad = new SmartKeyPad { Top = 60, Size = new Size(200, 100) };
-                    form.Controls.Add(box);
-                    form.Controls.Add(pad);
-                    ShowFocused(form);
-                    pad.TargetInputObject = box;
 
                     // Shift is latched for UpperA and released again for LowerB; Space types a space, not 'S'.
                     Type(pad, SmartKeyPad.KeyCode.UpperA, SmartKeyPad.KeyCode.SpaceBar, SmartKeyPad.KeyCode.LowerB,
@@ -124,14 +110,9 @@ namespace CalnoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (var form = new Form())
+                var box = new TextBox();
+                using (PadFor(box, out SmartKeyPad pad))
                 {
-                    var box = new TextBox();
-                    var pad = new SmartKeyPad { Top = 40, Size = new Size(200, 100) };
-                    form.Controls.Add(box);
-                    form.Controls.Add(pad);
-                    ShowFocused(form);
-                    pad.TargetInputObject = box;
 
                     // Ctrl+A selects all, so 'c' replaces it; Alt+E types nothing, then 'f' types again.
                     Type(pad, SmartKeyPad.KeyCode.LowerA, SmartKeyPad.KeyCode.LowerB, SmartKeyPad.KeyCode.Ctrl,
@@ -150,14 +131,9 @@ namespace CalnoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (var form = new Form())
+                var label = new Label { Text = "ab" };
+                using (PadFor(label, out SmartKeyPad pad))
                 {
-                    var label = new Label { Text = "ab" };
-                    var pad = new SmartKeyPad { Top = 40, Size = new Size(200, 100) };
-                    form.Controls.Add(label);
-                    form.Controls.Add(pad);
-                    ShowFocused(form);
-                    pad.TargetInputObject = label;
                     Ui.Pump(100);
                     var seen = new List<string>();
 
@@ -184,14 +160,9 @@ namespace CalnoRix.Tests
         {
             Ui.Run(() =>
             {
-                using (var form = new Form())
+                var box = new TextBox();
+                using (PadFor(box, out SmartKeyPad pad))
                 {
-                    var box = new TextBox();
-                    var pad = new SmartKeyPad { Top = 40, Size = new Size(200, 100) };
-                    form.Controls.Add(box);
-                    form.Controls.Add(pad);
-                    ShowFocused(form);
-                    pad.TargetInputObject = box;
                     int events = 0;
                     pad.OnKeyButtonDown += (text, layer, sender) => events++;
                     pad.OnKeyButtonUp += (text, layer, sender) => events++;
@@ -234,8 +205,8 @@ namespace CalnoRix.Tests
                     Ui.Pump(300);
                     Size full = keyboard.Size;
                     bool drawn;
-                    using (Bitmap shot = ScreenShot(keyboard))   // keys show as arrows (hidden labels) in STANDARD1's font colour
-                        drawn = Shows(shot, Color.FromArgb(198, 195, 198)) && Shows(shot, Color.FromArgb(0, 255, 255));
+                    using (Bitmap shot = Ui.ScreenShot(keyboard))   // keys show as arrows (hidden labels) in STANDARD1's font colour
+                        drawn = Ui.Shows(shot, Color.FromArgb(198, 195, 198)) && Ui.Shows(shot, Color.FromArgb(0, 255, 255));
                     keyboard.Hide();
                     bool hidden = !keyboard.Visible;
                     keyboard.Show(10, 40, 100, 50, box, SmartKeyboard.KEYBOARDTYPES.NUMERICAL);

@@ -18,24 +18,18 @@ namespace CalnoRix.Tests
         {
         }
 
-        private static void Mouse(Control control, string handler, int x, int y)
-        {
-            typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
-        }
-
         private static void Tap(Control control, params Point[] points)
         {
             foreach (Point p in points)
-                Mouse(control, "OnMouseDown", p.X, p.Y);
+                Ui.Mouse(control, "OnMouseDown", p.X, p.Y);
         }
 
         /// <summary>Releases button 1, 2 or 3 of an open SmartMessageBoxForm through its own mouse handlers.</summary>
         private static void Release(Form box, int button)
         {
             Control pb = box.Controls["pbEXT" + (3 - button)];
-            Mouse(pb, "OnMouseDown", 5, 5);
-            Mouse(pb, "OnMouseUp", 5, 5);
+            Ui.Mouse(pb, "OnMouseDown", 5, 5);
+            Ui.Mouse(pb, "OnMouseUp", 5, 5);
         }
 
         /// <summary>Once a visible form of type T (with the given caption) is open, e.g. inside a modal call, runs act on it once.</summary>
@@ -345,7 +339,7 @@ namespace CalnoRix.Tests
                 var later = new Point((int)drawX.GetValue(saver), (int)drawY.GetValue(saver));
                 Assert.NotEqual(first, later);
 
-                Mouse(saver, "OnMouseUp", 10, 10);
+                Ui.Mouse(saver, "OnMouseUp", 10, 10);
                 Assert.True(saver.IsDisposed);
             });
         }

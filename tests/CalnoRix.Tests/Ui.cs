@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Concurrent;
+using System.Drawing;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -43,6 +45,46 @@ namespace CalnoRix.Tests
         {
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
             do { Application.DoEvents(); Thread.Sleep(5); } while (DateTime.Now < end);
+        }
+
+
+        /// <summary>Calls a control's own protected handler (OnMouseDown, OnClick, ...), as the platform does.</summary>
+        public static void Call(Control control, string handler, EventArgs e)
+        {
+            control.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        /// <summary>Calls a control's own mouse handler with the left button at (x, y).</summary>
+        public static void Mouse(Control control, string handler, int x, int y)
+        {
+            Call(control, handler, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        public static Bitmap Solid(Color color, int width, int height)
+        {
+            var image = new Bitmap(width, height);
+            using (var g = Graphics.FromImage(image))
+                g.Clear(color);
+            return image;
+        }
+
+        /// <summary>What the screen shows over the control, after pending paints.</summary>
+        public static Bitmap ScreenShot(Control control)
+        {
+            Pump(100);
+            var shot = new Bitmap(control.Width, control.Height);
+            using (var g = Graphics.FromImage(shot))
+                g.CopyFromScreen(control.PointToScreen(Point.Empty), Point.Empty, control.Size);
+            return shot;
+        }
+
+        public static bool Shows(Bitmap shot, Color color)
+        {
+            for (int y = 0; y < shot.Height; y++)
+                for (int x = 0; x < shot.Width; x++)
+                    if (shot.GetPixel(x, y).ToArgb() == color.ToArgb())
+                        return true;
+            return false;
         }
     }
 }
