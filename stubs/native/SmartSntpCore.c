@@ -27,12 +27,7 @@
 
 #define NTP_UNIX_DELTA 2208988800u      /* seconds from 1900-01-01 to 1970-01-01 */
 
-static int64_t mono_us(void)
-{
-    struct timespec ts;
-    clock_gettime(CLOCK_MONOTONIC, &ts);
-    return (int64_t)ts.tv_sec * 1000000 + ts.tv_nsec / 1000;
-}
+static int64_t mono_us(void) { return clock_us(CLOCK_MONOTONIC); }
 
 /* Waits until fd is readable or the deadline (monotonic us) passes; 1 when readable. */
 static int wait_readable(int fd, int64_t deadline)
@@ -115,14 +110,7 @@ EXPORT int SyncDateTimeServer(const char *server)
         SYSTEMTIME st;
 
         localtime_r(&secs, &tm);
-        st.wYear = (uint16_t)(tm.tm_year + 1900);
-        st.wMonth = (uint16_t)(tm.tm_mon + 1);
-        st.wDayOfWeek = (uint16_t)tm.tm_wday;
-        st.wDay = (uint16_t)tm.tm_mday;
-        st.wHour = (uint16_t)tm.tm_hour;
-        st.wMinute = (uint16_t)tm.tm_min;
-        st.wSecond = (uint16_t)tm.tm_sec;
-        st.wMilliseconds = (uint16_t)((uint64_t)get32(rep + 44) * 1000 >> 32);
+        systemtime_from_tm(&st, &tm, (uint16_t)((uint64_t)get32(rep + 44) * 1000 >> 32));
         ok = SetLocalTime(&st);
     }
     return ok;

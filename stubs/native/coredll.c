@@ -171,13 +171,6 @@ EXPORT int GetSystemMetrics(int index)
 
 /* ---- Clocks ------------------------------------------------------------------------------ */
 
-static int64_t clock_us(clockid_t id)
-{
-    struct timespec ts;
-    clock_gettime(id, &ts);
-    return (int64_t)ts.tv_sec * 1000000 + ts.tv_nsec / 1000;
-}
-
 EXPORT int QueryPerformanceCounter(int64_t *count)
 {
     if (!count) return 0;
@@ -229,14 +222,7 @@ EXPORT void GetLocalTime(SYSTEMTIME *st)
 
     if (!st) return;
     localtime_r(&secs, &tm);
-    st->wYear = (uint16_t)(tm.tm_year + 1900);
-    st->wMonth = (uint16_t)(tm.tm_mon + 1);
-    st->wDayOfWeek = (uint16_t)tm.tm_wday;
-    st->wDay = (uint16_t)tm.tm_mday;
-    st->wHour = (uint16_t)tm.tm_hour;
-    st->wMinute = (uint16_t)tm.tm_min;
-    st->wSecond = (uint16_t)tm.tm_sec;
-    st->wMilliseconds = (uint16_t)ms;
+    systemtime_from_tm(st, &tm, (uint16_t)ms);
 }
 
 EXPORT int SetLocalTime(const SYSTEMTIME *st)

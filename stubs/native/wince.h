@@ -5,6 +5,7 @@
 #define WINCE_H
 
 #include <stdint.h>
+#include <time.h>
 
 #define EXPORT __attribute__((visibility("default")))
 
@@ -12,6 +13,27 @@
 typedef struct {
     uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds;
 } SYSTEMTIME;
+
+/* Fills st from a broken-down local time and its milliseconds. */
+static inline void systemtime_from_tm(SYSTEMTIME *st, const struct tm *tm, uint16_t ms)
+{
+    st->wYear = (uint16_t)(tm->tm_year + 1900);
+    st->wMonth = (uint16_t)(tm->tm_mon + 1);
+    st->wDayOfWeek = (uint16_t)tm->tm_wday;
+    st->wDay = (uint16_t)tm->tm_mday;
+    st->wHour = (uint16_t)tm->tm_hour;
+    st->wMinute = (uint16_t)tm->tm_min;
+    st->wSecond = (uint16_t)tm->tm_sec;
+    st->wMilliseconds = ms;
+}
+
+/* A clock in microseconds. */
+static inline int64_t clock_us(clockid_t id)
+{
+    struct timespec ts;
+    clock_gettime(id, &ts);
+    return (int64_t)ts.tv_sec * 1000000 + ts.tv_nsec / 1000;
+}
 
 /* POINT / System.Drawing.Point: two int32. */
 typedef struct { int32_t x, y; } POINT;
