@@ -1,7 +1,7 @@
 /*
  * Stand-in for CMouseHookCore, the wrapper of the device's touch hook (the maker's SmartMouseHooKing
  * driver, which the licence extracts on a real device). There is no touch panel here: Start and Stop
- * keep only the running state, and no mouse event ever arrives.
+ * have nothing to hook, and no mouse event ever arrives.
  */
 namespace CalnoRix
 {
@@ -20,16 +20,12 @@ namespace CalnoRix
 
         public event MouseEventHandler OnMouseEvent;
 
-        public bool IsRunning { get; private set; }
-
         public void Start()
         {
-            IsRunning = true;
         }
 
         public void Stop()
         {
-            IsRunning = false;
         }
     }
 }

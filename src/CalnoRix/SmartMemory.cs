@@ -59,19 +59,22 @@ namespace CalnoRix
         }
 
         public uint ProgramMemorySize { get; private set; }
-        public uint UseProgramMemorySize { get; private set; }
         public uint FreeProgramMemorySize { get; private set; }
         public uint StorageMemorySize { get; private set; }
-        public uint UseStorageMemorySize { get; private set; }
         public uint FreeStorageMemorySize { get; private set; }
+        public uint UseProgramMemorySize => ProgramMemorySize - FreeProgramMemorySize;
+        public uint UseStorageMemorySize => StorageMemorySize - FreeStorageMemorySize;
 
-        public double ProgramMemoryPercent { get; private set; }
-        public double UseProgramMemoryPercent { get; private set; }
-        public double FreeProgramMemoryPercent { get; private set; }
-        public double StorageMemoryPercent { get; private set; }
-        public double UseStorageMemoryPercent { get; private set; }
-        public double FreeStorageMemoryPercent { get; private set; }
+        public double ProgramMemoryPercent => Percent(ProgramMemorySize, (double)ProgramMemorySize + StorageMemorySize);
+        public double StorageMemoryPercent => Percent(StorageMemorySize, (double)ProgramMemorySize + StorageMemorySize);
+        public double UseProgramMemoryPercent => Percent(UseProgramMemorySize, ProgramMemorySize);
+        public double FreeProgramMemoryPercent => Percent(FreeProgramMemorySize, ProgramMemorySize);
+        public double UseStorageMemoryPercent => Percent(UseStorageMemorySize, StorageMemorySize);
+        public double FreeStorageMemoryPercent => Percent(FreeStorageMemorySize, StorageMemorySize);
 
+        /// <summary>
+        /// Reads the totals and free sizes; the used sizes and the percents follow from them.
+        /// </summary>
         public void MemoryStatusInformationUpdate()
         {
             MEMORYSTATUS memory = new MEMORYSTATUS();
@@ -82,18 +85,8 @@ namespace CalnoRix
 
             ProgramMemorySize = memory.dwTotalPhys;
             FreeProgramMemorySize = memory.dwAvailPhys;
-            UseProgramMemorySize = memory.dwTotalPhys - memory.dwAvailPhys;
             StorageMemorySize = store.dwStoreSize;
             FreeStorageMemorySize = store.dwFreeSize;
-            UseStorageMemorySize = store.dwStoreSize - store.dwFreeSize;
-
-            double total = (double)ProgramMemorySize + StorageMemorySize;
-            ProgramMemoryPercent = Percent(ProgramMemorySize, total);
-            StorageMemoryPercent = Percent(StorageMemorySize, total);
-            UseProgramMemoryPercent = Percent(UseProgramMemorySize, ProgramMemorySize);
-            FreeProgramMemoryPercent = Percent(FreeProgramMemorySize, ProgramMemorySize);
-            UseStorageMemoryPercent = Percent(UseStorageMemorySize, StorageMemorySize);
-            FreeStorageMemoryPercent = Percent(FreeStorageMemorySize, StorageMemorySize);
         }
 
         private static double Percent(double part, double whole)
