@@ -29,14 +29,19 @@
 
 static int64_t mono_us(void) { return clock_us(CLOCK_MONOTONIC); }
 
-/* Waits until fd is readable or the deadline (monotonic us) passes; 1 when readable. */
+/* Waits until fd is readable or the deadline (monotonic us) passes; 1 when readable. A signal
+ * (Mono suspends threads with signals for its GC) restarts the wait for the time left. */
 static int wait_readable(int fd, int64_t deadline)
 {
     struct pollfd p = {fd, POLLIN, 0};
-    int64_t left = deadline - mono_us();
+    int64_t left;
+    int n;
 
-    if (left <= 0) return 0;
-    return poll(&p, 1, (int)((left + 999) / 1000)) > 0;
+    do {
+        if ((left = deadline - mono_us()) <= 0) return 0;
+        n = poll(&p, 1, (int)((left + 999) / 1000));
+    } while (n < 0 && errno == EINTR);
+    return n > 0;
 }
 
 static uint32_t get32(const uint8_t *p)

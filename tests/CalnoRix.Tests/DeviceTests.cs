@@ -90,6 +90,7 @@ namespace CalnoRix.Tests
         {
             IPEndPoint client = null;
             byte[] request = server.Receive(ref client);
+            GC.Collect();                                           // Mono signals the waiting thread: the wait goes on
             var reply = new byte[48];
             reply[0] = 0x24;                                        // LI 0, version 4, mode 4 (server)
             reply[1] = 1;                                           // stratum 1
