@@ -5,7 +5,7 @@
  * taken from one of three sources: a picture box, a SmartInnerForm or a SmartGroupBox. Setting one
  * source blocks the other two until it is cleared with null. Drawing runs on two paths. OnPaint
  * draws to the paint-event surface when the licence result is not Valid, and otherwise calls
- * Compile, which draws through a Graphics created once in the constructor. Mouse down toggles the
+ * Compile, which draws through a Graphics created in the constructor and at each resize. Mouse down toggles the
  * state, and a click shows a licence warning whenever the result is not Valid.
  */
 using System;
@@ -148,8 +148,8 @@ namespace CalnoRix
 
             CheckCheckPen = new Pen(Color.Green);
 
-            // This surface is kept for the life of the control and is used by every later Compile
-            // call.
+            // This surface is used by every later Compile call; OnResize takes it again at each
+            // new size.
             GFX = this.CreateGraphics();
 
             // Width1 is 100, which matches the width already set by InitializeComponent.
@@ -535,6 +535,20 @@ namespace CalnoRix
             base.OnClick(e);
             base.OnClick(e);
             base.OnDoubleClick(e);
+        }
+
+        /// <summary>
+        /// Takes GFX again at the new size, as SmartGroupBox does: under Mono a Graphics keeps the
+        /// size at which it was taken. Mono raises the first resize before the constructor stores GFX.
+        /// </summary>
+        protected override void OnResize(EventArgs e)
+        {
+            if (GFX != null)
+            {
+                GFX.Dispose();
+                GFX = this.CreateGraphics();
+            }
+            base.OnResize(e);
         }
 
         /// <summary>

@@ -630,8 +630,10 @@ namespace CalnoRix
                     y1 = top;
                 }
 
-                // Position is set before showing. The helper then disables m_mainForm's window and
-                // shows the dialog owned by it, so MainForm must not be null here.
+                // Position is set before showing, and kept by a manual start position. The helper
+                // then disables m_mainForm's window and shows the dialog owned by it, so MainForm
+                // must not be null here.
+                m_noneBlockingForm.StartPosition = FormStartPosition.Manual;
                 m_noneBlockingForm.Left = x1;
                 m_noneBlockingForm.Top = y1;
 
@@ -677,7 +679,9 @@ namespace CalnoRix
                 }
 
                 // ShowDialog blocks this thread until the dialog closes and returns its
-                // DialogResult; this method does not dispose the form.
+                // DialogResult; this method does not dispose the form. A manual start position
+                // keeps the place set here.
+                form.StartPosition = FormStartPosition.Manual;
                 form.Left = x1;
                 form.Top = y1;
 
@@ -745,6 +749,9 @@ namespace CalnoRix
 
                 // Set the new window styles.  
                 NoneBlockingDialog.SetWindowLong(hWnd, GWL_STYLE, style);
+
+                // The desktop keeps the form's enabled state apart from its style word.
+                Control.FromHandle(hWnd).Enabled = fEnabled;
 
             }
             [DllImport("coredll.dll")]

@@ -561,9 +561,12 @@ namespace CalnoRix
 			InitializeComponent();
 			target = null;
 			// On Windows CE these two surfaces last for the control's lifetime; OnPaint replaces
-			// them only on the desktop.
-			backgfx = this.CreateGraphics();
-			foregfx = this.CreateGraphics();
+			// them only on the desktop. Until then the desktop draws into a bitmap and clamps the
+			// size as the window's first resize would: a window made here, before the control has
+			// a parent, stays off its form under Mono.
+			backgfx = m_OS == LicenseGuard.LicenseChecker.ExtractResult.WindowsCE ? this.CreateGraphics() : Graphics.FromImage(new Bitmap(1, 1));
+			foregfx = m_OS == LicenseGuard.LicenseChecker.ExtractResult.WindowsCE ? this.CreateGraphics() : Graphics.FromImage(new Bitmap(1, 1));
+			OnResize(EventArgs.Empty);
 			// Shift is static, so creating any instance resets the shared state for all keyboards.
 			// s_Shift copies it two lines below.
 			Shift = false;

@@ -442,13 +442,13 @@ namespace CalnoRix
                 // wrap is on.
                 case TextVerAlign.Bottom:    TY = this.Height - TS.Height + BH + 1;  break;
             }
-            // Everything that reads backPictureBox sits in this try. If backPictureBox is null,
-            // reading its Image throws, and the catch paints the plain background and text with no
+            // Everything that reads backPictureBox sits in this try; a null backPictureBox takes
+            // the plain path, as in ReDraw. The catch paints the plain background and text with no
             // border.
             try
             {
                 //--
-                if (backPictureBox.Image == null)
+                if (backPictureBox == null || backPictureBox.Image == null)
                 {
                     pe.Graphics.Clear(this.BackColor);
                     if (!wordWrap)

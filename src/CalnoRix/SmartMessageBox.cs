@@ -734,6 +734,11 @@ namespace CalnoRix
             else
                 SmartMessageBox.SetWindowLong(hwnd, -16, SmartMessageBox.GetWindowLong(hwnd, -16) & (int)~WS_DISABLED);
 
+            // The desktop keeps a form's enabled state apart from its style word; a handle that is
+            // no control of this program (or none) is left to the style word alone.
+            Control owner = Control.FromHandle(hwnd);
+            if (owner != null)
+                owner.Enabled = enable;
 		}
 
 		#endregion './ None-Blocking SmartMessageBox

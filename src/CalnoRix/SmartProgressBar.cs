@@ -1296,9 +1296,10 @@ namespace CalnoRix
             if (disposing && components != null)
             {
                 components.Dispose();
-                // Gives back the HDC the constructor took: Mono refuses to free a Graphics
-                // whose HDC is held.
-                graphics.ReleaseHdc(hdc);
+                // Gives back the HDC the constructor took, once: Mono refuses to free a
+                // Graphics whose HDC is held.
+                if (!IsDisposed)
+                    graphics.ReleaseHdc(hdc);
             }
             base.Dispose(disposing);
         }

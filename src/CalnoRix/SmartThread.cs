@@ -37,7 +37,7 @@ namespace CalnoRix
 
         /// <summary>
         /// Stopped holds before Start and after the loop exits. Running holds after Start or
-        /// Resume. SuspendRequested holds only while SuspendThread is being called, and Suspended
+        /// Resume. SuspendRequested holds only while the thread is being suspended, and Suspended
         /// holds after it returns.
         /// </summary>
         public enum ThreadState
@@ -313,14 +313,14 @@ namespace CalnoRix
         /// </summary>
         public void Suspend()
         {
-            // Acts only from Running. The lock on this instance keeps SuspendThread and
-            // ResumeThread calls from overlapping.
+            // Acts only from Running. The lock on this instance keeps Suspend and Resume calls
+            // from overlapping. The desktop's Thread is suspended by itself: it has no CE handle.
             if (_state == ThreadState.Running)
             {
                 _state = ThreadState.SuspendRequested;
                 lock ( this )
                 {
-                    SuspendThread( GetThreadHandle( _thread ) );
+                    _thread.Suspend();
                 }
 
                 _state = ThreadState.Suspended;
@@ -336,7 +336,7 @@ namespace CalnoRix
             {
                 lock (this)
                 {
-                    ResumeThread(GetThreadHandle(_thread));
+                    _thread.Resume();
                 }
                 _state = ThreadState.Running;
             }

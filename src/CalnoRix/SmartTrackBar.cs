@@ -362,9 +362,9 @@ namespace CalnoRix
         {
             if (disposing && this.components != null)
                 this.components.Dispose();
-            // Gives back the HDC the constructor took: Mono refuses to free a Graphics
+            // Gives back the HDC the constructor took, once: Mono refuses to free a Graphics
             // whose HDC is held.
-            if (disposing && this.platform != LicenseChecker.ExtractResult.Brig)
+            if (disposing && this.platform != LicenseChecker.ExtractResult.Brig && !this.IsDisposed)
                 this.controlGraphics.ReleaseHdc(this.drawHdc);
             base.Dispose(disposing);
         }

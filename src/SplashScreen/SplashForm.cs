@@ -84,6 +84,7 @@ namespace SplashScreen
 			ControlBox = false;
 			this.Controls.Add(this.smartDraw);
 			FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.Name = base.GetType().Assembly.GetName().Name;
 			this.Text = base.GetType().Assembly.GetName().Name;
 			this.Load += new System.EventHandler(this.OnLoad);

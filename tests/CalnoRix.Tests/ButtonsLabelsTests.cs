@@ -140,16 +140,21 @@ namespace CalnoRix.Tests
         {
             Ui.Run(() =>
             {
-                var box = new SmartCheckBox { Text = "box" };
+                var box = new SmartCheckBox { Text = "box", Size = new Size(250, 80), BackColor = Color.White, ForeColor = Color.Black };
                 using (Shown(box))
                 using (var notices = new NoticeCloser())
                 {
                     var noticesAtClick = new List<int>();
                     box.Click += (s, e) => noticesAtClick.Add(notices.Closed);
 
-                    Tap(box);
+                    // Larger than its constructor's 100x30: the press alone draws the tick, and a new Text shows whole.
+                    Ui.Mouse(box, "OnMouseDown", 5, 5);
                     Assert.True(box.Checked);
                     Assert.True(Ui.Shows(Ui.ScreenShot(box), box.CheckBoxCheckColor));
+                    Ui.Mouse(box, "OnMouseUp", 5, 5);
+                    Ui.Call(box, "OnClick", EventArgs.Empty);
+                    box.Text = "WWWWWWWWWWWWWWWW";
+                    Assert.True(Ink(Ui.ScreenShot(box)).Right > 150);
                     Tap(box);
                     Assert.False(box.Checked);
                     Assert.False(Ui.Shows(Ui.ScreenShot(box), box.CheckBoxCheckColor));
@@ -220,10 +225,9 @@ namespace CalnoRix.Tests
                     ink = Ink(Ui.ScreenShot(wrapped));
                     Assert.True(ink.Bottom > 40, ink.ToString());
 
-                    // The border is drawn once the label has a background source.
+                    // The border is drawn with no background source too.
                     label.BorderStyle = BorderStyle.FixedSingle;
                     label.BorderColor = Color.Red;
-                    label.BackPictureBox = new PictureBox { Image = Ui.Solid(Color.White, 640, 480) };
                     Assert.Equal(Red, Ui.ScreenShot(label).GetPixel(0, 30).ToArgb());
                 }
             });

@@ -64,15 +64,15 @@ namespace CalnoRix.Tests
         }
 
         [Fact]
-        public void SmartThreadReportProgressThenEndAndSuspendThrowsUnderMono()
+        public void SmartThreadReportProgressSuspendResumeThenEnd()
         {
             Ui.Run(() =>
             {
-                int ui = Tid, endedOn = 0;
+                int ui = Tid, endedOn = 0, passes = 0;
                 var progress = new List<(int, int)>();
                 var thread = new SmartThread { WorkerReportsProgress = true };
                 thread.UIThreadFunction += a => progress.Add((a.iProgressPercentage, Tid));
-                thread.ThreadFunction += a => { if (a.dwCallCount <= 2) thread.ReportProgress((int)a.dwCallCount * 50); Thread.Sleep(5); };
+                thread.ThreadFunction += a => { if (a.dwCallCount <= 2) thread.ReportProgress((int)a.dwCallCount * 50); passes++; Thread.Sleep(5); };
                 thread.OnEnding += a => endedOn = Tid;
 
                 thread.Start();
@@ -80,11 +80,15 @@ namespace CalnoRix.Tests
                 {
                     PumpUntil(() => progress.Count == 2);
                     Assert.Equal(SmartThread.ThreadState.Running, thread.State);
-                    // Mono's Thread has no DONT_USE_InternalThread field: GetThreadHandle throws before SuspendThread.
-                    Assert.Throws<NullReferenceException>(() => thread.Suspend());
-                    Assert.Equal(SmartThread.ThreadState.SuspendRequested, thread.State);
+                    thread.Suspend();
+                    Assert.Equal(SmartThread.ThreadState.Suspended, thread.State);
+                    int held = passes;
+                    Ui.Pump(300);
+                    Assert.Equal(held, passes);
                     thread.Resume();
-                    Assert.Equal(SmartThread.ThreadState.SuspendRequested, thread.State);
+                    Assert.Equal(SmartThread.ThreadState.Running, thread.State);
+                    PumpUntil(() => passes > held + 5);
+                    Assert.True(passes > held + 5);
                 }
                 finally { thread.End(); }
                 PumpUntil(() => endedOn != 0);

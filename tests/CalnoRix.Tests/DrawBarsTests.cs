@@ -307,7 +307,7 @@ namespace CalnoRix.Tests
         }
 
         [Fact]
-        public void ProgressAndTrackBarsGiveBackTheirHdcWhenDisposed()
+        public void ProgressAndTrackBarsGiveBackTheirHdcOnceWhenDisposed()
         {
             Ui.Run(() =>
             {
@@ -315,6 +315,8 @@ namespace CalnoRix.Tests
                 var track = new SmartTrackBar { Top = 100 };
                 Shown(bar).Controls.Add(track);
                 bar.FindForm().Dispose();
+                bar.Dispose();      // a second Dispose, as by a program disposing what its form already did
+                track.Dispose();
 
                 foreach (var (control, field) in new (Control, string)[] { (bar, "graphics"), (track, "controlGraphics") })
                 {

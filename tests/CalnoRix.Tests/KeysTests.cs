@@ -193,13 +193,11 @@ namespace CalnoRix.Tests
                 {
                     var box = new TextBox();
                     form.Controls.Add(box);
-                    form.Show();
-                    Ui.Pump(100);
-                    // Made once the form is up: under Mono a keyboard added to a form before the form is shown stays
-                    // off screen (its window, made in its constructor, is hidden then, and Mono re-parents only visible ones).
-                    var keyboard = new SmartKeyboard();
+                    var keyboard = new SmartKeyboard();     // the designer's order: added before the form is shown
                     form.Controls.Add(keyboard);
                     keyboard.ThemeStyle = SmartKeyboard.KEYBOARDTHEMESTYLE.STANDARD1;
+                    form.Show();
+                    Ui.Pump(100);
 
                     keyboard.Show(10, 40, box);
                     Ui.Pump(300);

@@ -115,7 +115,7 @@ namespace CalnoRix.Tests
         }
 
         [Fact]
-        public void ShowDialogReturnsTheDialogResultAndNoneBlockingDialogOpensAndCloses()
+        public void ShowDialogOpensWhereGivenReturnsItsResultAndNoneBlockingDialogDisablesItsOwnerUntilClosed()
         {
             Ui.Run(() =>
             {
@@ -128,17 +128,22 @@ namespace CalnoRix.Tests
                     Ui.Pump();
 
                     bool modal = false;
-                    WhenOpen<DialogForm>(dialog => { modal = dialog.Modal; dialog.DialogResult = DialogResult.Retry; });
-                    Assert.Equal(DialogResult.Retry, smartForm.ShowDialog(typeof(DialogForm)));
+                    Point at = Point.Empty;
+                    WhenOpen<DialogForm>(dialog => { modal = dialog.Modal; at = dialog.Location; dialog.DialogResult = DialogResult.Retry; });
+                    Assert.Equal(DialogResult.Retry, smartForm.ShowDialog(typeof(DialogForm), 10, 20));
                     Assert.True(modal);
+                    Assert.Equal(new Point(10, 20), at);
 
-                    smartForm.ShowDialog_NoneBlocking(typeof(DialogForm));
+                    smartForm.ShowDialog_NoneBlocking(typeof(DialogForm), 30, 40);
                     DialogForm open = Application.OpenForms.OfType<DialogForm>().Single(f => f.Visible);
                     Assert.True(open.Visible);
                     Assert.Same(main, open.Owner);
+                    Assert.Equal(new Point(30, 40), open.Location);
+                    Assert.False(main.Enabled);     // the owner takes no input while the dialog is up
                     smartForm.CloseDialog_NoneBlocking();
                     Ui.Pump();
                     Assert.True(open.IsDisposed);
+                    Assert.True(main.Enabled);
                 }
             });
         }
@@ -279,7 +284,7 @@ namespace CalnoRix.Tests
         }
 
         [Fact]
-        public void NoneBlockingBoxReturnsAtOnceIsUpdatedAndClosesWithNo()
+        public void NoneBlockingBoxReturnsAtOnceDisablesItsOwnerIsUpdatedAndClosesWithNo()
         {
             Ui.Run(() =>
             {
@@ -295,6 +300,7 @@ namespace CalnoRix.Tests
                         SmartMessageBox.Show_NoneBlocking("working", "caption", "Stop", "", "", CMsgBoxIcon.Asterisk);
                         SmartMessageBoxForm box = Application.OpenForms.OfType<SmartMessageBoxForm>().Single();
                         Ui.Pump();
+                        Assert.False(main.Enabled);
                         SmartMessageBox.SetMessage_NoneBlocking("done");
                         Assert.Equal("done", typeof(SmartMessageBoxForm)
                             .GetField("m_contentText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
@@ -303,6 +309,7 @@ namespace CalnoRix.Tests
                         Ui.Pump();
                         Assert.Equal(CDialogResult.No, Assert.Single(results));
                         Assert.True(box.IsDisposed);
+                        Assert.True(main.Enabled);
                     }
                     finally
                     {
@@ -345,7 +352,7 @@ namespace CalnoRix.Tests
         }
 
         [Fact]
-        public void StaticSplashStartShowsTheSplashCentredAndFinishedClosesIt()
+        public void StaticSplashStartShowsTheSplashCentredOrWhereGivenAndFinishedClosesIt()
         {
             Ui.Run(() =>
             {
@@ -364,6 +371,12 @@ namespace CalnoRix.Tests
 
                     SmartSplash.Finished();
                     Assert.True(splash.IsDisposed);
+
+                    SmartSplash.Start(path, 100, 10, 20);
+                    Ui.Pump();
+                    splash = Application.OpenForms.OfType<SplashScreen.SplashForm>().Single();
+                    Assert.Equal(new Point(10, 20), splash.Location);
+                    SmartSplash.Finished();
                 }
                 finally
                 {
