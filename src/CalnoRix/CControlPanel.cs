@@ -172,10 +172,11 @@ namespace CalnoRix
         /// <returns></returns>
         public bool SyncDateTime()
         {
-            // Returns the native result directly. The server used is whatever the native library
-            // is configured with, unlike the overload that takes a server name.
-            return SntpSyncDateTime();
-            
+            // The server used is whatever the native library is configured with, unlike the
+            // overload that takes a server name; SystemClock is re-based the same way.
+            bool bReturnValue = SntpSyncDateTime();
+            SystemClock.Capture();
+            return bReturnValue;
         }
         
         public bool SyncDateTime(string strTimeserver)

@@ -24,7 +24,7 @@ namespace CalnoRix
 		/// </summary>
 		private bool dhcpEnabled = false;
 		/// <summary>
-		/// Compared only with Device1. That device keeps the DHCP-mode IpAddress, SubnetMask and
+		/// Compared only with Device1. That device keeps the DHCP-mode DhcpIPAddress, SubnetMask and
 		/// GateWay as plain strings; every other case uses one-element string arrays.
 		/// </summary>
 		private LicenseChecker.ProbeResult deviceID;
@@ -63,7 +63,7 @@ namespace CalnoRix
 
 		#region RegFlushKey
 		/// <summary>
-		/// Flushes a registry key to storage; Save and SetMACAddress call it with a fixed handle
+		/// Flushes a registry key to storage; Save, RegSave and SetMACAddress call it with a fixed handle
 		/// after writing.
 		/// </summary>
 		[DllImport("coredll.dll", SetLastError=true)]
@@ -113,16 +113,17 @@ namespace CalnoRix
 			{
 				string[] strIPAddress = new string[1];
 
-				// In DHCP mode, Device1 reads IpAddress as a plain string, while other devices
-				// read element 0 of a string array; a value stored in the other form makes the
-				// array cast throw InvalidCastException.
+				// In DHCP mode the address is DhcpIPAddress, kept apart from the static IpAddress.
+				// Device1 reads it as a plain string, while other devices read element 0 of a string
+				// array; a value stored in the other form makes the array cast throw
+				// InvalidCastException.
 				if(dhcpEnabled == true)
 				{
 					if(deviceID == LicenseChecker.ProbeResult.Device1)
-						return Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "IpAddress", "").ToString();
+						return Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "DhcpIPAddress", "").ToString();
 					else
 					{
-						strIPAddress = (string[])Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "IpAddress", "");
+						strIPAddress = (string[])Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "DhcpIPAddress", "");
 						return strIPAddress[0];
 					}
 				}
@@ -142,9 +143,9 @@ namespace CalnoRix
 				if(dhcpEnabled == true)
 				{
 					if(deviceID == LicenseChecker.ProbeResult.Device1)
-						Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "IpAddress", value);
+						Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "DhcpIPAddress", value);
 					else
-						Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "IpAddress", strIPAddress);
+						Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "DhcpIPAddress", strIPAddress);
 				}
 				else
 					Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\COMM\\DEVICE1\\Parms\\TcpIp", "IpAddress", strIPAddress);
@@ -462,6 +463,14 @@ namespace CalnoRix
 		{
 			// The setters have already written their values; this only flushes them to storage
 			// with a fixed key handle.
+			RegFlushKey(0x80000002);
+		}
+
+		/// <summary>
+		/// Save without an instance: flushes HKEY_LOCAL_MACHINE the same way.
+		/// </summary>
+		public static void RegSave()
+		{
 			RegFlushKey(0x80000002);
 		}
 		#endregion

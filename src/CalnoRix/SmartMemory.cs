@@ -13,30 +13,26 @@ namespace CalnoRix
     public class SmartMemory : Component
     {
         [StructLayout(LayoutKind.Sequential)]
-        private struct MEMORYSTATUS
+        private struct MEMORYSTATUSEX
         {
             public uint dwLength;
             public uint dwMemoryLoad;
-            public uint dwTotalPhys;
-            public uint dwAvailPhys;
-            public uint dwTotalPageFile;
-            public uint dwAvailPageFile;
-            public uint dwTotalVirtual;
-            public uint dwAvailVirtual;
+            public ulong ullTotalPhys;
+            public ulong ullAvailPhys;
+            public ulong ullTotalPageFile;
+            public ulong ullAvailPageFile;
+            public ulong ullTotalVirtual;
+            public ulong ullAvailVirtual;
+            public ulong ullAvailExtendedVirtual;
         }
 
-        [StructLayout(LayoutKind.Sequential)]
-        private struct STORE_INFORMATION
-        {
-            public uint dwStoreSize;
-            public uint dwFreeSize;
-        }
+        // The 64-bit calls: the 32-bit GlobalMemoryStatus and GetStoreInformation clamp past 4 GB.
+        [DllImport("coredll.dll")]
+        private static extern bool GlobalMemoryStatusEx(ref MEMORYSTATUSEX lpBuffer);
 
         [DllImport("coredll.dll")]
-        private static extern void GlobalMemoryStatus(ref MEMORYSTATUS lpBuffer);
-
-        [DllImport("coredll.dll")]
-        private static extern bool GetStoreInformation(ref STORE_INFORMATION lpsi);
+        private static extern bool GetDiskFreeSpaceEx(string lpDirectoryName, out ulong lpFreeBytesAvailable,
+            out ulong lpTotalNumberOfBytes, out ulong lpTotalNumberOfFreeBytes);
 
         [DllImport("coredll.dll")]
         private static extern uint GetIdleTime();
@@ -58,12 +54,12 @@ namespace CalnoRix
             container.Add(this);
         }
 
-        public uint ProgramMemorySize { get; private set; }
-        public uint FreeProgramMemorySize { get; private set; }
-        public uint StorageMemorySize { get; private set; }
-        public uint FreeStorageMemorySize { get; private set; }
-        public uint UseProgramMemorySize => ProgramMemorySize - FreeProgramMemorySize;
-        public uint UseStorageMemorySize => StorageMemorySize - FreeStorageMemorySize;
+        public ulong ProgramMemorySize { get; private set; }
+        public ulong FreeProgramMemorySize { get; private set; }
+        public ulong StorageMemorySize { get; private set; }
+        public ulong FreeStorageMemorySize { get; private set; }
+        public ulong UseProgramMemorySize => ProgramMemorySize - FreeProgramMemorySize;
+        public ulong UseStorageMemorySize => StorageMemorySize - FreeStorageMemorySize;
 
         public double ProgramMemoryPercent => Percent(ProgramMemorySize, (double)ProgramMemorySize + StorageMemorySize);
         public double StorageMemoryPercent => Percent(StorageMemorySize, (double)ProgramMemorySize + StorageMemorySize);
@@ -77,16 +73,16 @@ namespace CalnoRix
         /// </summary>
         public void MemoryStatusInformationUpdate()
         {
-            MEMORYSTATUS memory = new MEMORYSTATUS();
-            memory.dwLength = (uint)Marshal.SizeOf(typeof(MEMORYSTATUS));
-            GlobalMemoryStatus(ref memory);
-            STORE_INFORMATION store = new STORE_INFORMATION();
-            GetStoreInformation(ref store);
+            MEMORYSTATUSEX memory = new MEMORYSTATUSEX();
+            memory.dwLength = (uint)Marshal.SizeOf(typeof(MEMORYSTATUSEX));
+            GlobalMemoryStatusEx(ref memory);
+            ulong storeSize, freeSize, totalFree;
+            GetDiskFreeSpaceEx("\\", out freeSize, out storeSize, out totalFree);
 
-            ProgramMemorySize = memory.dwTotalPhys;
-            FreeProgramMemorySize = memory.dwAvailPhys;
-            StorageMemorySize = store.dwStoreSize;
-            FreeStorageMemorySize = store.dwFreeSize;
+            ProgramMemorySize = memory.ullTotalPhys;
+            FreeProgramMemorySize = memory.ullAvailPhys;
+            StorageMemorySize = storeSize;
+            FreeStorageMemorySize = freeSize;
         }
 
         private static double Percent(double part, double whole)

@@ -33,6 +33,8 @@ namespace MemoryMonitor
 
             this.f1 = new System.Drawing.Font("Tahoma", 8, System.Drawing.FontStyle.Regular);
             this.f2 = new System.Drawing.Font("Tahoma", 9, System.Drawing.FontStyle.Bold);
+            // Unless SetDockPosition changes it, Load centres the form.
+            this.setLocationPoint = 5;
         }
 
         #region [ Method : OnPaintBackground ]

@@ -6,9 +6,10 @@
  *                                "host[:port]" (default port 123), 3 s at most; the server's
  *                                transmit time is handed to coredll's SetLocalTime, which moves
  *                                only the process-local clock (link against libcoredll.so).
- *   Ping(ip, size, ...)        - one ICMP echo to the IPv4 address given, 1 s at most; raw socket,
- *                                or an unprivileged ICMP datagram socket if raw is refused.
- * Plain: SyncDateTime() has no configured server here and returns 0 without network traffic.
+ *   SyncDateTime()             - the same request to the server named by the environment variable
+ *                                CALNORIX_SNTP_SERVER (the device's configured server); 0 without it.
+ *   Ping(host, size, ...)      - one ICMP echo to the host name or IPv4 address given, 1 s at most;
+ *                                raw socket, or an unprivileged ICMP datagram socket if raw is refused.
  */
 #define _GNU_SOURCE
 #include <arpa/inet.h>
@@ -49,6 +50,18 @@ static uint32_t get32(const uint8_t *p)
     return (uint32_t)p[0] << 24 | (uint32_t)p[1] << 16 | (uint32_t)p[2] << 8 | p[3];
 }
 
+/* Resolves a host name or an IPv4 address to an IPv4 address; 1 on success. */
+static int resolve4(const char *host, struct in_addr *addr)
+{
+    struct addrinfo hints = {0}, *ai;
+
+    hints.ai_family = AF_INET;
+    if (getaddrinfo(host, NULL, &hints, &ai) != 0) return 0;
+    *addr = ((struct sockaddr_in *)ai->ai_addr)->sin_addr;
+    freeaddrinfo(ai);
+    return 1;
+}
+
 /* ---- SNTP -------------------------------------------------------------------------------- */
 
 /* Opens a UDP socket connected to "host[:port]" (IPv4); -1 on failure. */
@@ -58,7 +71,7 @@ static int sntp_connect(const char *server)
     const char *colon = strchr(server, ':');
     long port = 123;
     size_t len = colon ? (size_t)(colon - server) : strlen(server);
-    struct addrinfo hints = {0}, *ai;
+    struct sockaddr_in to = {0};
     int fd;
 
     if (colon) {
@@ -69,16 +82,14 @@ static int sntp_connect(const char *server)
     if (len == 0 || len >= sizeof host) return -1;
     memcpy(host, server, len);
     host[len] = 0;
-    hints.ai_family = AF_INET;
-    hints.ai_socktype = SOCK_DGRAM;
-    if (getaddrinfo(host, NULL, &hints, &ai) != 0) return -1;
-    ((struct sockaddr_in *)ai->ai_addr)->sin_port = htons((uint16_t)port);
+    to.sin_family = AF_INET;
+    to.sin_port = htons((uint16_t)port);
+    if (!resolve4(host, &to.sin_addr)) return -1;
     fd = socket(AF_INET, SOCK_DGRAM | SOCK_CLOEXEC, 0);
-    if (fd >= 0 && connect(fd, ai->ai_addr, ai->ai_addrlen) != 0) {
+    if (fd >= 0 && connect(fd, (struct sockaddr *)&to, sizeof to) != 0) {
         close(fd);
         fd = -1;
     }
-    freeaddrinfo(ai);
     return fd;
 }
 
@@ -121,7 +132,8 @@ EXPORT int SyncDateTimeServer(const char *server)
     return ok;
 }
 
-EXPORT int SyncDateTime(void) { return 0; }    /* no default server configured here */
+/* The device's configured time server is the setting CALNORIX_SNTP_SERVER ("host[:port]"). */
+EXPORT int SyncDateTime(void) { return SyncDateTimeServer(getenv("CALNORIX_SNTP_SERVER")); }
 
 /* ---- Ping -------------------------------------------------------------------------------- */
 
@@ -183,7 +195,7 @@ EXPORT int Ping(const char *ip, int dataSize, int *packetBytes, int64_t *roundTr
     int64_t start;
 
     to.sin_family = AF_INET;
-    if (!ip || inet_pton(AF_INET, ip, &to.sin_addr) != 1 || !(pkt = calloc(1, 8 + size + 68 + size)))
+    if (!ip || !resolve4(ip, &to.sin_addr) || !(pkt = calloc(1, 8 + size + 68 + size)))
         return 0;
     pkt[0] = ICMP_ECHO;
     pkt[4] = id >> 8, pkt[5] = id & 0xFF, pkt[6] = seq >> 8, pkt[7] = seq & 0xFF;

@@ -8,7 +8,7 @@
  *   GetIdleTime                                           - idle time of this machine (/proc/stat)
  *   GetLocalTime/SetLocalTime                             - local time plus a process-local offset;
  *                                                           the machine's clock is never set
- *   GlobalMemoryStatus, GetStoreInformation               - /proc/meminfo, statvfs("/")
+ *   GlobalMemoryStatusEx, GetDiskFreeSpaceEx              - /proc/meminfo, statvfs
  *   SipGetInfo/SipSetInfo/SipSetCurrentIM                 - keep the input panel state given
  *   SystemParametersInfo                                  - keeps the ClearType setting
  * Plain (never act on this machine; fixed sensible returns):
@@ -255,45 +255,47 @@ EXPORT int SetLocalTime(const SYSTEMTIME *st)
 /* ---- Memory and storage ------------------------------------------------------------------ */
 
 typedef struct {
-    uint32_t dwLength, dwMemoryLoad, dwTotalPhys, dwAvailPhys, dwTotalPageFile,
-             dwAvailPageFile, dwTotalVirtual, dwAvailVirtual;
-} MEMORYSTATUS;
+    uint32_t dwLength, dwMemoryLoad;
+    uint64_t ullTotalPhys, ullAvailPhys, ullTotalPageFile, ullAvailPageFile, ullTotalVirtual,
+             ullAvailVirtual, ullAvailExtendedVirtual;
+} MEMORYSTATUSEX;
 
-typedef struct { uint32_t dwStoreSize, dwFreeSize; } STORE_INFORMATION;
-
-static uint32_t clamp32(uint64_t v) { return v > 0xFFFFFFFFu ? 0xFFFFFFFFu : (uint32_t)v; }
-
-EXPORT void GlobalMemoryStatus(MEMORYSTATUS *ms)
+EXPORT int GlobalMemoryStatusEx(MEMORYSTATUSEX *ms)
 {
     char line[256];
     unsigned long long kb, total = 0, avail = 0, swap = 0, swapFree = 0;
     FILE *f = fopen("/proc/meminfo", "r");
 
-    if (!ms) return;
-    if (f) {
-        while (fgets(line, sizeof line, f)) {
-            if (sscanf(line, "MemTotal: %llu", &kb) == 1) total = kb * 1024;
-            else if (sscanf(line, "MemAvailable: %llu", &kb) == 1) avail = kb * 1024;
-            else if (sscanf(line, "SwapTotal: %llu", &kb) == 1) swap = kb * 1024;
-            else if (sscanf(line, "SwapFree: %llu", &kb) == 1) swapFree = kb * 1024;
-        }
-        fclose(f);
+    if (!ms || !f) { if (f) fclose(f); return 0; }
+    while (fgets(line, sizeof line, f)) {
+        if (sscanf(line, "MemTotal: %llu", &kb) == 1) total = kb * 1024;
+        else if (sscanf(line, "MemAvailable: %llu", &kb) == 1) avail = kb * 1024;
+        else if (sscanf(line, "SwapTotal: %llu", &kb) == 1) swap = kb * 1024;
+        else if (sscanf(line, "SwapFree: %llu", &kb) == 1) swapFree = kb * 1024;
     }
-    ms->dwLength = sizeof *ms;
+    fclose(f);
     ms->dwMemoryLoad = total ? (uint32_t)((total - avail) * 100 / total) : 0;
-    ms->dwTotalPhys = ms->dwTotalVirtual = clamp32(total);
-    ms->dwAvailPhys = ms->dwAvailVirtual = clamp32(avail);
-    ms->dwTotalPageFile = clamp32(swap);
-    ms->dwAvailPageFile = clamp32(swapFree);
+    ms->ullTotalPhys = ms->ullTotalVirtual = total;
+    ms->ullAvailPhys = ms->ullAvailVirtual = avail;
+    ms->ullTotalPageFile = swap;
+    ms->ullAvailPageFile = swapFree;
+    ms->ullAvailExtendedVirtual = 0;
+    return 1;
 }
 
-EXPORT int GetStoreInformation(STORE_INFORMATION *si)
+/* The directory's file system; a Windows path's backslashes become slashes ("\\" is "/"). */
+EXPORT int GetDiskFreeSpaceEx(const char *dir, uint64_t *freeToCaller, uint64_t *total,
+                              uint64_t *totalFree)
 {
+    char path[4096] = "/";
     struct statvfs vfs;
 
-    if (!si || statvfs("/", &vfs) != 0) return 0;
-    si->dwStoreSize = clamp32((uint64_t)vfs.f_blocks * vfs.f_frsize);
-    si->dwFreeSize = clamp32((uint64_t)vfs.f_bavail * vfs.f_frsize);
+    if (dir && *dir) snprintf(path, sizeof path, "%s", dir);
+    for (char *c = path; *c; c++) if (*c == '\\') *c = '/';
+    if (statvfs(path, &vfs) != 0) return 0;
+    if (freeToCaller) *freeToCaller = (uint64_t)vfs.f_bavail * vfs.f_frsize;
+    if (total) *total = (uint64_t)vfs.f_blocks * vfs.f_frsize;
+    if (totalFree) *totalFree = (uint64_t)vfs.f_bfree * vfs.f_frsize;
     return 1;
 }
 

@@ -62,26 +62,45 @@ namespace CalnoRix.Tests
             Ui.Run(() =>
             {
                 var panel = new CControlPanel();
-                var answer = new DateTime(2030, 1, 2, 3, 4, 5, DateTimeKind.Utc);
-                using (var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+                // Answers one request at the given time, on a port handed to sync as "127.0.0.1:port".
+                bool Sync(DateTime answer, Func<string, bool> sync)
                 {
-                    server.Client.ReceiveTimeout = 5000;
-                    var answerer = new Thread(() => AnswerSntp(server, answer));
-                    answerer.Start();
-
-                    Assert.True(panel.SyncDateTime("127.0.0.1:" + ((IPEndPoint)server.Client.LocalEndPoint).Port));
-                    answerer.Join();
+                    using (var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+                    {
+                        server.Client.ReceiveTimeout = 5000;
+                        var answerer = new Thread(() => AnswerSntp(server, answer));
+                        answerer.Start();
+                        bool synced = sync("127.0.0.1:" + ((IPEndPoint)server.Client.LocalEndPoint).Port);
+                        answerer.Join();
+                        return synced;
+                    }
                 }
-                DateTime local = answer.ToLocalTime();
+                Assert.False(panel.SyncDateTime());     // no configured server
+                var first = new DateTime(2030, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+                Assert.True(Sync(first, panel.SyncDateTime));
+                DateTime local = first.ToLocalTime();
                 Assert.InRange(panel.GetSystemDateTime(), local, local.AddSeconds(1));
 
-                // No answer (closed port) and no configured server: false, the clock keeps the answered time.
+                // No answer (closed port): false, the clock keeps the answered time.
                 int closedPort;
                 using (var closed = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
                     closedPort = ((IPEndPoint)closed.Client.LocalEndPoint).Port;
                 Assert.False(panel.SyncDateTime("127.0.0.1:" + closedPort));
-                Assert.False(panel.SyncDateTime());
                 Assert.InRange(panel.GetSystemDateTime(), local, local.AddSeconds(5));
+
+                // The configured server: the setting the stand-in reads.
+                var second = new DateTime(2031, 6, 7, 8, 9, 10, DateTimeKind.Utc);
+                try
+                {
+                    Assert.True(Sync(second, server =>
+                    {
+                        Environment.SetEnvironmentVariable("CALNORIX_SNTP_SERVER", server);
+                        return panel.SyncDateTime();
+                    }));
+                }
+                finally { Environment.SetEnvironmentVariable("CALNORIX_SNTP_SERVER", null); }
+                local = second.ToLocalTime();
+                Assert.InRange(panel.GetSystemDateTime(), local, local.AddSeconds(1));
             });
         }
 
@@ -89,7 +108,9 @@ namespace CalnoRix.Tests
         private static void AnswerSntp(UdpClient server, DateTime utc)
         {
             IPEndPoint client = null;
-            byte[] request = server.Receive(ref client);
+            byte[] request;
+            try { request = server.Receive(ref client); }
+            catch (SocketException) { return; }                     // no request came: the sync under test fails
             GC.Collect();                                           // Mono signals the waiting thread: the wait goes on
             var reply = new byte[48];
             reply[0] = 0x24;                                        // LI 0, version 4, mode 4 (server)
@@ -202,8 +223,11 @@ namespace CalnoRix.Tests
                 ip.SubNetMask = "255.0.0.0";
                 ip.GateWay = "10.1.1.1";
                 Assert.Equal(new[] { "10.1.1.5", "255.0.0.0", "10.1.1.1", "" }, new[] { ip.DeviceIP, ip.SubNetMask, ip.GateWay, ip.PrimaryWINS });
-                Assert.Equal("10.1.1.5", Registry.GetValue(TcpIp, "IpAddress", null));
+                Assert.Equal("10.1.1.5", Registry.GetValue(TcpIp, "DhcpIPAddress", null));
                 Assert.Equal(1, new CIPSetting(1).DHCPEnable);
+                ip.DHCPEnable = 0;
+                Assert.Equal("192.168.0.20", ip.DeviceIP);      // the static address is kept apart
+                ip.DHCPEnable = 1;
                 ip.Save();
                 ip.SetApply();
             });
@@ -222,7 +246,7 @@ namespace CalnoRix.Tests
                 Seed(TcpIp, "EnableDHCP", 1, "NameServer", "8.8.8.8");
                 var ip = new CIPSetting(0);
                 ip.DeviceIP = "10.2.2.2";
-                Assert.Equal(new[] { "10.2.2.2" }, Registry.GetValue(TcpIp, "IpAddress", null));
+                Assert.Equal(new[] { "10.2.2.2" }, Registry.GetValue(TcpIp, "DhcpIPAddress", null));
                 Assert.Equal("10.2.2.2", ip.DeviceIP);
                 Assert.Equal("8.8.8.8", ip.PrimaryDNS);
                 Assert.Equal("", ip.SecondaryDNS);
@@ -232,7 +256,7 @@ namespace CalnoRix.Tests
         }
 
         [Fact]
-        public void PingToLoopbackFillsTheResult()
+        public void PingToLoopbackByAddressOrNameFillsTheResult()
         {
             Ui.Run(() =>
             {
@@ -245,7 +269,7 @@ namespace CalnoRix.Tests
                 Assert.InRange(info.dwRoundTripTime, 0, 1000);
 
                 info = new CIPSetting.PINGRESULTINFO();
-                Assert.True(ip.PingIP("127.0.0.1", ref info));
+                Assert.True(ip.PingIP("localhost", ref info));      // a host name, as the DLL takes
                 Assert.Equal(32, info.iPacketByte);
 
                 // No reply: false, and the caller's result is left as it was.
@@ -330,8 +354,11 @@ namespace CalnoRix.Tests
                 var memory = new SmartMemory();
                 memory.MemoryStatusInformationUpdate();
 
-                // Past 4 GB the native byte counts clamp to 0xFFFFFFFF (this machine): used then comes out 0.
-                Assert.True(memory.ProgramMemorySize > 0 && memory.StorageMemorySize > 0);
+                // This machine's figures, whatever their size (here well past 4 GB).
+                string total = File.ReadAllLines("/proc/meminfo")[0];
+                Assert.Equal(ulong.Parse(total.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1]) * 1024, memory.ProgramMemorySize);
+                Assert.Equal((ulong)new DriveInfo("/").TotalSize, memory.StorageMemorySize);
+                Assert.True(memory.UseProgramMemorySize > 0 && memory.UseStorageMemorySize > 0);
                 Assert.Equal(memory.ProgramMemorySize, memory.UseProgramMemorySize + memory.FreeProgramMemorySize);
                 Assert.Equal(memory.StorageMemorySize, memory.UseStorageMemorySize + memory.FreeStorageMemorySize);
                 Assert.Equal(100, memory.ProgramMemoryPercent + memory.StorageMemoryPercent, 6);
