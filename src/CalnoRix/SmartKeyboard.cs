@@ -172,6 +172,11 @@ namespace CalnoRix
 		/// constructor; on the desktop OnPaint makes them anew on each paint.
 		/// </summary>
 		private Graphics backgfx, foregfx;
+		/// <summary>
+		/// What the desktop draws into until the first paint. Held here, because a Graphics does
+		/// not keep its image alive: a collected image would leave it drawing into freed memory.
+		/// </summary>
+		private static readonly Bitmap offscreen = new Bitmap(1, 1);
 		private Image imgBack;
 		/// <summary>
 		/// True only after SetBackimage received a non-null image. OnPaintBackgroundImage draws
@@ -564,8 +569,8 @@ namespace CalnoRix
 			// them only on the desktop. Until then the desktop draws into a bitmap and clamps the
 			// size as the window's first resize would: a window made here, before the control has
 			// a parent, stays off its form under Mono.
-			backgfx = m_OS == LicenseGuard.LicenseChecker.ExtractResult.WindowsCE ? this.CreateGraphics() : Graphics.FromImage(new Bitmap(1, 1));
-			foregfx = m_OS == LicenseGuard.LicenseChecker.ExtractResult.WindowsCE ? this.CreateGraphics() : Graphics.FromImage(new Bitmap(1, 1));
+			backgfx = m_OS == LicenseGuard.LicenseChecker.ExtractResult.WindowsCE ? this.CreateGraphics() : Graphics.FromImage(offscreen);
+			foregfx = m_OS == LicenseGuard.LicenseChecker.ExtractResult.WindowsCE ? this.CreateGraphics() : Graphics.FromImage(offscreen);
 			OnResize(EventArgs.Empty);
 			// Shift is static, so creating any instance resets the shared state for all keyboards.
 			// s_Shift copies it two lines below.
