@@ -24,8 +24,8 @@ namespace CalnoRix
 		/// </summary>
 		private bool dhcpEnabled = false;
 		/// <summary>
-		/// Compared only with Device1. That device keeps the DHCP-mode DhcpIPAddress, SubnetMask and
-		/// GateWay as plain strings; every other case uses one-element string arrays.
+		/// Compared only with Device1. That device keeps the DHCP-mode DhcpIPAddress, SubnetMask
+		/// and GateWay as plain strings; every other case uses one-element string arrays.
 		/// </summary>
 		private LicenseChecker.ProbeResult deviceID;
 
@@ -63,8 +63,8 @@ namespace CalnoRix
 
 		#region RegFlushKey
 		/// <summary>
-		/// Flushes a registry key to storage; Save, RegSave and SetMACAddress call it with a fixed handle
-		/// after writing.
+		/// Flushes a registry key to storage; Save, RegSave and SetMACAddress call it with a fixed
+		/// handle after writing.
 		/// </summary>
 		[DllImport("coredll.dll", SetLastError=true)]
 		static extern int RegFlushKey(uint hKey);

@@ -5,8 +5,9 @@
  * taken from one of three sources: a picture box, a SmartInnerForm or a SmartGroupBox. Setting one
  * source blocks the other two until it is cleared with null. Drawing runs on two paths. OnPaint
  * draws to the paint-event surface when the licence result is not Valid, and otherwise calls
- * Compile, which draws through a Graphics created in the constructor and at each resize. Mouse down toggles the
- * state, and a click shows a licence warning whenever the result is not Valid.
+ * Compile, which draws through a Graphics created in the constructor and again at each resize.
+ * Mouse down toggles the state, and a click shows a licence warning whenever the result is not
+ * Valid.
  */
 using System;
 using System.ComponentModel;

@@ -264,9 +264,9 @@ EXPORT int GlobalMemoryStatusEx(MEMORYSTATUSEX *ms)
 {
     char line[256];
     unsigned long long kb, total = 0, avail = 0, swap = 0, swapFree = 0;
-    FILE *f = fopen("/proc/meminfo", "r");
+    FILE *f;
 
-    if (!ms || !f) { if (f) fclose(f); return 0; }
+    if (!ms || !(f = fopen("/proc/meminfo", "r"))) return 0;
     while (fgets(line, sizeof line, f)) {
         if (sscanf(line, "MemTotal: %llu", &kb) == 1) total = kb * 1024;
         else if (sscanf(line, "MemAvailable: %llu", &kb) == 1) avail = kb * 1024;
