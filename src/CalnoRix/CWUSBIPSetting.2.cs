@@ -324,13 +324,6 @@ namespace CalnoRix
                     }
                     catch (Exception ex)
                     {
-                        try
-                        {
-                            return (string)Registry.GetValue(this.CorrectReg("HKEY_LOCAL_MACHINE\\Comm\\~~~\\Parms\\TcpIp"), "WINS", "");
-                        }
-                        catch (Exception ex2)
-                        {
-                        }
                         return "";
                     }
                 }
@@ -407,18 +400,25 @@ namespace CalnoRix
                 {
                     arg = "-c RT28701 -ssid ###77### -auth wpa2-psk -encr aes -key ###33###";
                 }
-                arg = arg.Replace("###77###", strWifiName);
-                arg = arg.Replace("###33###", strWifiKey);
+                arg = arg.Replace("###77###", "\"" + strWifiName + "\"");
+                arg = arg.Replace("###33###", "\"" + strWifiKey + "\"");
             }
             else
             {
-                arg = arg.Replace("###77###", strWifiName);
+                arg = arg.Replace("###77###", "\"" + strWifiName + "\"");
             }
             Registry.SetValue("HKEY_LOCAL_MACHINE\\Drivers\\Console", "OutputTo", -1, RegistryValueKind.DWord);
             process.StartInfo.FileName = "\\Windows\\wzctool.exe";
             process.StartInfo.Arguments = arg;
-            process.Start();
-            process.WaitForExit();
+            try
+            {
+                process.Start();
+                process.WaitForExit();
+            }
+            finally
+            {
+                process.Dispose();
+            }
             Registry.SetValue("HKEY_LOCAL_MACHINE\\Drivers\\Console", "OutputTo", 0, RegistryValueKind.DWord);
         }
 
