@@ -77,7 +77,7 @@ namespace CalnoRix
                 }
                 else
                 {
-                    m_strNetCFG = @"Ndis0765c";
+                    m_strNetCFG = @"Ndis0765c1";
                 }
 
                 // Reads EnableDHCP right after the interface name changes, so the cached mode
@@ -626,7 +626,7 @@ namespace CalnoRix
                 strArg = strArg.Replace("SSID", strAPNetworkName);
                 // The name is substituted before the key. Example: RT2501, name Shop and key
                 // abcde12345 give -w RT2500:-n "Shop" -o infra -e WEP -- -s abcde12345.
-                strArg = strArg.Replace("Key", strAPNetworkKey);
+                strArg = strArg.Substring(0, strArg.Length - "Key".Length) + strAPNetworkKey;
             }
 
             // Registry 수정
@@ -639,6 +639,7 @@ namespace CalnoRix
             // reset after the tool finishes. There is no timeout, and the exit code is not
             // checked.
             p.WaitForExit();
+            p.Dispose();
 
             // Registry 원복
             Registry.SetValue(@"HKEY_LOCAL_MACHINE\System\CurrentControlSet\Control\Power\PolicyManager", "PowerLimitEnableUser", 0, RegistryValueKind.DWord);

@@ -304,10 +304,10 @@ namespace CalnoRix.Tests
             {
                 Seed(Interfaces + "Ndis0401", "EnableDHCP", 1, "DhcpIPAddress", new[] { "10.0.0.7" },
                     "DhcpSubnetMask", new[] { "255.0.0.0" }, "DhcpDefaultGateway", new[] { "10.0.0.1" });
-                Seed(Interfaces + "Ndis0765c", "EnableDHCP", 0, "IPAddress", new[] { "192.168.1.20" },
+                Seed(Interfaces + "Ndis0765c1", "EnableDHCP", 0, "IPAddress", new[] { "192.168.1.20" },
                     "SubnetMask", new[] { "255.255.255.0" }, "DefaultGateway", new[] { "192.168.1.1" },
                     "Nameserver", new[] { "1.1.1.1", "1.0.0.1" });
-                Seed(NetBt + "Ndis0765c", "NameServer", new[] { "10.0.0.1", "10.0.0.2" });
+                Seed(NetBt + "Ndis0765c1", "NameServer", new[] { "10.0.0.1", "10.0.0.2" });
                 var wlan = new CWUSBIPSetting();
 
                 wlan.USBWirelessType = CWUSBIPSetting.USBWLANTYPE.RT2501;
@@ -319,8 +319,8 @@ namespace CalnoRix.Tests
                     new[] { wlan.DHCPEnable.ToString(), wlan.DeviceIP, wlan.SubNetMask, wlan.GateWay, wlan.PrimaryDNS, wlan.SecondaryDNS, wlan.PrimaryWINS, wlan.SecondaryWINS });
                 wlan.DeviceIP = "192.168.1.30";
                 wlan.SecondaryWINS = "10.0.0.9";
-                Assert.Equal(new[] { "192.168.1.30" }, Registry.GetValue(Interfaces + "Ndis0765c", "IPAddress", null));
-                Assert.Equal(new[] { "10.0.0.1", "10.0.0.9" }, Registry.GetValue(NetBt + "Ndis0765c", "NameServer", null));
+                Assert.Equal(new[] { "192.168.1.30" }, Registry.GetValue(Interfaces + "Ndis0765c1", "IPAddress", null));
+                Assert.Equal(new[] { "10.0.0.1", "10.0.0.9" }, Registry.GetValue(NetBt + "Ndis0765c1", "NameServer", null));
                 wlan.Save();
                 wlan.SetApply();
             });
