@@ -130,6 +130,8 @@ namespace CalnoRix
 
             if (SipGetInfo(ref inf) == true)
             {
+                inf.InputArea.Width += x - inf.InputArea.X;
+                inf.InputArea.Height += y - inf.InputArea.Y;
                 inf.InputArea.X = x;
                 inf.InputArea.Y = y;
                 SipSetInfo(ref inf);
