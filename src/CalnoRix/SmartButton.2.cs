@@ -42,9 +42,10 @@ namespace CalnoRix
                     }
 
                     System.Threading.Thread.Sleep(m_iInterval);
-                    if (m_Tick != null)
+                    System.EventHandler tick = m_Tick;
+                    if (tick != null)
                     {
-                        m_Owner.Invoke(m_Tick, new object[2] { (object)this, System.EventArgs.Empty });
+                        m_Owner.Invoke(tick, new object[2] { (object)this, System.EventArgs.Empty });
                     }
                 }
             }
