@@ -97,6 +97,7 @@ namespace CalnoRix
         /// </summary>
         private bool m_WithGroup;
         private bool m_bClickEventNext;
+        private bool m_bNestedToggle;
         /// <summary>
         /// Acceleration state: iDetectCount counts ticks in the current stage, iRepeatInterverValue
         /// holds that stage's tick target, and iRepeatClickCount is the stage index into
@@ -151,6 +152,15 @@ namespace CalnoRix
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                __Timer.SetRunning(false);
+                hPen.Dispose();
+                lPen.Dispose();
+                mMaskColor.Dispose();
+                hColor.Dispose();
+                hDColor.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -349,6 +359,7 @@ namespace CalnoRix
             {
                 int iColorTemp;
                 mColor = value;
+                if (mMaskColor != null) mMaskColor.Dispose();
                 mMaskColor = new SolidBrush(mColor);
                 // The shadow pen is each channel minus 120 and the highlight pen is each channel
                 // plus 90, both clamped, and the pens are recoloured in place. Gray (128,128,128)
@@ -376,6 +387,7 @@ namespace CalnoRix
             set
             {
                 mTextColor = value;
+                if (hColor != null) hColor.Dispose();
                 hColor = new SolidBrush(mTextColor);
                 this.Invalidate();
             }
@@ -387,6 +399,7 @@ namespace CalnoRix
             set
             {
                 mTextDownColor = value;
+                if (hDColor != null) hDColor.Dispose();
                 hDColor = new SolidBrush(mTextDownColor);
                 this.Invalidate();
             }
@@ -481,7 +494,7 @@ namespace CalnoRix
         protected override void OnEnabledChanged(EventArgs e)
         {
             this.m_ButtonEnableImage = this.Enabled;
-            if (NestedClickEventPrevent)
+            if (m_bNestedToggle)
             {
                 return;
             }
@@ -535,6 +548,13 @@ namespace CalnoRix
         {
             get { return this.m_bClickEventNext; }
             set { m_bClickEventNext = value; }
+        }
+
+        private void SetNestedEnabled(bool value)
+        {
+            m_bNestedToggle = true;
+            base.Enabled = value;
+            m_bNestedToggle = false;
         }
 
         /// <summary>
@@ -852,9 +872,9 @@ namespace CalnoRix
             {
                 if (NestedClickEventPrevent)
                 {
-                    base.Enabled = false;
+                    SetNestedEnabled(false);
                     base.OnClick(e);
-                    base.Enabled = true;
+                    SetNestedEnabled(true);
                 }
                 else
                 {
@@ -876,9 +896,9 @@ namespace CalnoRix
             {
                 if (NestedClickEventPrevent)
                 {
-                    base.Enabled = false;
+                    SetNestedEnabled(false);
                     base.OnClick(e);
-                    base.Enabled = true;
+                    SetNestedEnabled(true);
                 }
                 else
                 {
@@ -987,6 +1007,8 @@ namespace CalnoRix
                 if (m_ButtonMode == BUTTONMODE.NORMAL)
                 {
                     this.m_ButtonStatus = BUTSTATUS.UP;
+                    InitRHandlerValue();
+                    this.__Timer.SetRunning(false);
                 }
                 return;
             }
@@ -1003,9 +1025,9 @@ namespace CalnoRix
                     {
                         if (NestedClickEventPrevent)
                         {
-                            base.Enabled = false;
+                            SetNestedEnabled(false);
                             base.OnClick(e);
-                            base.Enabled = true;
+                            SetNestedEnabled(true);
                         }
                         else
                         {
@@ -1029,9 +1051,9 @@ namespace CalnoRix
                     {
                         if (NestedClickEventPrevent)
                         {
-                            base.Enabled = false;
+                            SetNestedEnabled(false);
                             base.OnClick(e);
-                            base.Enabled = true;
+                            SetNestedEnabled(true);
                         }
                         else
                         {
@@ -1076,9 +1098,9 @@ namespace CalnoRix
                         ButtonUp();
                         if (NestedClickEventPrevent)
                         {
-                            base.Enabled = false;
+                            SetNestedEnabled(false);
                             base.OnClick(e);
-                            base.Enabled = true;
+                            SetNestedEnabled(true);
                         }
                         else
                         {
@@ -1104,9 +1126,9 @@ namespace CalnoRix
                         {
                             if (NestedClickEventPrevent)
                             {
-                                base.Enabled = false;
+                                SetNestedEnabled(false);
                                 base.OnClick(e);
-                                base.Enabled = true;
+                                SetNestedEnabled(true);
                             }
                             else
                             {
@@ -1300,6 +1322,7 @@ namespace CalnoRix
                 {
                     g.DrawImage(m_CurrentImage, btnRect, 0, 0, m_CurrentImage.Width, m_CurrentImage.Height, GraphicsUnit.Pixel, attr);
                 }
+                attr.Dispose();
             }
             else
             {
