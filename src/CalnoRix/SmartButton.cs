@@ -74,6 +74,7 @@ namespace CalnoRix
                 {
                     workerThread = new Thread(new ThreadStart(RunLoop));
                     workerThread.Priority = ThreadPriority.AboveNormal;
+                    workerThread.IsBackground = true;
                     workerThread.Start();
                 }
                 else
@@ -419,6 +420,7 @@ namespace CalnoRix
             {
                 buttonColor = value;
                 //------------------------
+                buttonBrush.Dispose();
                 buttonBrush = new SolidBrush(buttonColor);
                 //------------------------
                 int i;
@@ -527,6 +529,7 @@ namespace CalnoRix
             {
                 textColor = value;
                 // A new brush is built on every change, because a SolidBrush carries its colour.
+                textBrush.Dispose();
                 textBrush = new SolidBrush(textColor);
                 this.Invalidate();
             }
@@ -541,6 +544,7 @@ namespace CalnoRix
             set
             {
                 textDownColor = value;
+                textDownBrush.Dispose();
                 textDownBrush = new SolidBrush(textDownColor);
                 this.Invalidate();
             }
@@ -1962,7 +1966,12 @@ namespace CalnoRix
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            // Disposes the components container, then hands off to the base control's Dispose.
+            // Stops the repeat timer, disposes the components container, then hands off to the
+            // base control's Dispose.
+            if (disposing && (repeatTimer != null))
+            {
+                repeatTimer.SetRunning(false);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
