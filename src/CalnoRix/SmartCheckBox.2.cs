@@ -20,6 +20,19 @@ namespace CalnoRix
                 components.Dispose();
             }
 
+            if (disposing)
+            {
+                if (textBrush != null) textBrush.Dispose();
+                if (secondaryBrush != null) secondaryBrush.Dispose();
+                if (checkBoxBackBrush != null) checkBoxBackBrush.Dispose();
+                if (checkBoxBackPen != null) checkBoxBackPen.Dispose();
+                if (checkBoxLinePen != null) checkBoxLinePen.Dispose();
+                if (checkBoxForePen != null) checkBoxForePen.Dispose();
+                if (checkBoxBorderPen != null) checkBoxBorderPen.Dispose();
+                if (checkMarkPen != null) checkMarkPen.Dispose();
+                if (controlGraphics != null) controlGraphics.Dispose();
+            }
+
             base.Dispose(disposing);
         }
 
@@ -88,9 +101,9 @@ namespace CalnoRix
                 }
 
                 backPictureBoxSet = true;
+                backPictureBox = value;
                 if (value.Image != null)
                 {
-                    backPictureBox = value;
                     Invalidate();
                 }
             }
@@ -332,7 +345,6 @@ namespace CalnoRix
 
         protected override void OnDoubleClick(System.EventArgs e)
         {
-            base.OnClick(e);
             base.OnClick(e);
             base.OnDoubleClick(e);
         }
