@@ -908,6 +908,19 @@ namespace CalnoRix
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                if (GFX != null) GFX.Dispose();
+                if (SymbolFont != null) SymbolFont.Dispose();
+                if (BackBrush != null) BackBrush.Dispose();
+                if (FreeBrush != null) FreeBrush.Dispose();
+                if (CheckFreeBrush != null) CheckFreeBrush.Dispose();
+                if (CheckFreePen != null) CheckFreePen.Dispose();
+                if (CheckBorderPen != null) CheckBorderPen.Dispose();
+                if (CheckBorderLightPen != null) CheckBorderLightPen.Dispose();
+                if (CheckFramePen != null) CheckFramePen.Dispose();
+                if (CheckCheckPen != null) CheckCheckPen.Dispose();
+            }
             base.Dispose(disposing);
         }
 
