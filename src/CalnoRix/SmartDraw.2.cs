@@ -29,7 +29,13 @@ namespace CalnoRix
         private static extern bool MoveToEx_API(IntPtr hdc, int X, int Y, IntPtr lpPoint);
 
         [DllImport("coredll.dll", EntryPoint = "InvalidateRect")]
-        private static extern void InvalidateRect_API(IntPtr hWnd, Rectangle lpRect, bool bErase);
+        private static extern void InvalidateRect_Native(IntPtr hWnd, ref NativeRect lpRect, bool bErase);
+
+        private static void InvalidateRect_API(IntPtr hWnd, Rectangle lpRect, bool bErase)
+        {
+            NativeRect rect = NativeRect.FromRectangle(lpRect);
+            InvalidateRect_Native(hWnd, ref rect, bErase);
+        }
 
         [DllImport("coredll.dll", EntryPoint = "SetPixel")]
         private static extern uint SetPixel_API(IntPtr hdc, int X, int Y, uint crColor);
