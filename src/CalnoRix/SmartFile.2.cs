@@ -445,6 +445,7 @@ namespace CalnoRix
 
                 //화일 정보 리드
                 objStreamReader.BaseStream.Position = 0;
+                objStreamReader.DiscardBufferedData();
                 strFileData = objStreamReader.ReadToEnd();
 
                 //화일 정보 리드
@@ -694,7 +695,11 @@ namespace CalnoRix
                 int iSize = Marshal.SizeOf(anyType);
 
                 arrBuffer = new byte[iSize];
-                objQueryFileStream.Read(arrBuffer, 0, arrBuffer.Length);
+                if (objQueryFileStream.Read(arrBuffer, 0, arrBuffer.Length) < arrBuffer.Length)
+                {
+                    bSuccess = false;
+                    return null;
+                }
 
                 bSuccess = true;
                 return BytesToStruct(arrBuffer, anyType);
@@ -741,9 +746,10 @@ namespace CalnoRix
 
             iCurFilePoint = objStreamReader.BaseStream.Position;
 
+            StreamReader objCountReader = new StreamReader(objStreamReader.BaseStream, objStreamReader.CurrentEncoding);
             for (objStreamReader.BaseStream.Seek(0, SeekOrigin.Begin); ; )
             {
-                if (objStreamReader.ReadLine() == null)
+                if (objCountReader.ReadLine() == null)
                     break;
 
                 iCountRecord++;
@@ -791,8 +797,8 @@ namespace CalnoRix
 
                         SEARCHFILEINFOS mOneStructFile;
 
-                        mOneStructFile.strFileName = mArrayFileExt[0];
-                        mOneStructFile.strFileExtension = mArrayFileExt[1];
+                        mOneStructFile.strFileName = strFileNameAfter.Substring(0, mArrayFileExt.Length > 1 ? strFileNameAfter.LastIndexOf('.') : strFileNameAfter.Length);
+                        mOneStructFile.strFileExtension = mArrayFileExt.Length > 1 ? mArrayFileExt[mArrayFileExt.Length - 1] : "";
                         mOneStructFile.strPath = addPath;
 
                         List_FILEINFOS.Add(mOneStructFile);
@@ -821,8 +827,8 @@ namespace CalnoRix
 
                         SEARCHFILEINFOS mOneStructFile;
 
-                        mOneStructFile.strFileName = mArrayFileExt[0];
-                        mOneStructFile.strFileExtension = mArrayFileExt[1];
+                        mOneStructFile.strFileName = strFileNameAfter.Substring(0, mArrayFileExt.Length > 1 ? strFileNameAfter.LastIndexOf('.') : strFileNameAfter.Length);
+                        mOneStructFile.strFileExtension = mArrayFileExt.Length > 1 ? mArrayFileExt[mArrayFileExt.Length - 1] : "";
                         mOneStructFile.strPath = strSubPath;
 
                         List_FILEINFOS.Add(mOneStructFile);
@@ -886,6 +892,7 @@ namespace CalnoRix
 
             //해당 섹션에 도착했느냐를 저장하는 값
             bool    bSection_result;
+            bool    bHeader_Found = false;
 
             //라인 비교를 처리하기 위한 값    
             string  WhileGet_String_Section;
@@ -940,7 +947,13 @@ namespace CalnoRix
                 if (WhileGet_String_Section.Length == 0
                     || WhileGet_String_Section[0] != '['
                     || WhileGet_String_Section[WhileGet_String_Section.Length - 1] != ']')
+                {
+                    if (bHeader_Found == false)
+                        strLine_Save = (i == 0) ? strcArray[i] : strLine_Save + "\r\n" + strcArray[i];
                     continue;
+                }
+
+                bHeader_Found = true;
 
                 if (strLine_Save == "")
                     strLine_Save = strcArray[i];
