@@ -580,11 +580,11 @@ namespace CalnoRix
 			// Invalidates the control so that a paint is queued, then drains the queue for this
 			// window.
 			base.Invalidate();
-			// Peeks without removing. GetMessage then takes the message off the queue, so a
-			// message that is not a paint is dropped rather than dispatched.
-			while (SmartForm.PeekMessage(out SmartForm.nativeMessage, base.Handle, 0U, 0U, 0U))
+			// Peeks at paint messages without removing. GetMessage then takes only the paint off
+			// the queue, so other messages stay queued for normal dispatch.
+			while (SmartForm.PeekMessage(out SmartForm.nativeMessage, base.Handle, WM_PAINT, WM_PAINT, 0U))
 			{
-				if (!SmartForm.GetMessage(out SmartForm.nativeMessage, this.Handle, 0U, 0U))
+				if (!SmartForm.GetMessage(out SmartForm.nativeMessage, this.Handle, WM_PAINT, WM_PAINT))
 				{
 					continue;
 				}
@@ -629,7 +629,9 @@ namespace CalnoRix
 			}
 			form.Left = left;
 			form.Top = top;
-			return form.ShowDialog();
+			DialogResult result = form.ShowDialog();
+			form.Dispose();
+			return result;
 		}
 		// 지정한 타입의 Form을 None-Blocking으로 표시
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -666,14 +668,15 @@ namespace CalnoRix
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Show(int index)
 		{
-			// The monitor is released on both normal exits, but an exception thrown inside keeps
-			// it held.
+			// The monitor is released on every exit, including when an exception is thrown
+			// inside.
 			Monitor.Enter(this.showLock);
+			try
+			{
 			// Showing the index that is already current is ignored after the first Show. The very
 			// first call always runs, even for index 0.
 			if (this.shown && this.currentIndex == index)
 			{
-				Monitor.Exit(this.showLock);
 				return;
 			}
 			this.shown = true;
@@ -783,7 +786,11 @@ namespace CalnoRix
 			{
 				this.formChanged(index);
 			}
-			Monitor.Exit(this.showLock);
+			}
+			finally
+			{
+				Monitor.Exit(this.showLock);
+			}
 		}
 		// 파라미터로 전달받은 타입이 Smart 컨트롤인지 체크
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1185,7 +1192,11 @@ namespace CalnoRix
 			}
 			if (this.runMode == SmartForm.RUNMODE.DEVELOPER && this.Image == null)
 			{
-				e.Graphics.DrawString("Developer Mode - SmartForm", new Font("굴림체", 7f, FontStyle.Regular), new SolidBrush(Color.Blue), 10f, 0f);
+				using (Font font = new Font("굴림체", 7f, FontStyle.Regular))
+				using (SolidBrush brush = new SolidBrush(Color.Blue))
+				{
+					e.Graphics.DrawString("Developer Mode - SmartForm", font, brush, 10f, 0f);
+				}
 			}
 			if (!this.useChildForms || this.Parent == null)
 			{
