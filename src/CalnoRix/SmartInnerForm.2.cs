@@ -151,8 +151,7 @@ namespace CalnoRix
 						}
 						else
 						{
-							Width = iCustomWidth;
-							Height = iCustomHeight;
+							Size = new Size(iCustomWidth, iCustomHeight);
 						}
 					}
 					else if (lcdResolution != LCDRESOLUTION.CUSTOMIZING)
@@ -162,8 +161,7 @@ namespace CalnoRix
 					}
 					else
 					{
-						Width = iCustomHeight;
-						Height = iCustomWidth;
+						Size = new Size(iCustomHeight, iCustomWidth);
 					}
 				}
 			}
@@ -180,8 +178,7 @@ namespace CalnoRix
 					}
 					else
 					{
-						Width = iCustomWidth;
-						Height = iCustomHeight;
+						Size = new Size(iCustomWidth, iCustomHeight);
 					}
 				}
 				else if (lcdResolution != LCDRESOLUTION.CUSTOMIZING)
@@ -191,8 +188,7 @@ namespace CalnoRix
 				}
 				else
 				{
-					Width = iCustomHeight;
-					Height = iCustomWidth;
+					Size = new Size(iCustomHeight, iCustomWidth);
 				}
 			}
 
@@ -209,10 +205,14 @@ namespace CalnoRix
             {
                 lcdResolution = LCDRESOLUTION.CUSTOMIZING;
             }
+            bSized = false;
+            bInitialized = false;
+            Invalidate();
         }
 
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             if (lcdResolution == LCDRESOLUTION.CUSTOMIZING)
             {
                 iCustomWidth = Width;
@@ -294,6 +294,10 @@ namespace CalnoRix
             if (intPtr == IntPtr.Zero)
             {
                 System.Diagnostics.Process.Start("explorer.exe", "");
+            }
+            else
+            {
+                ShowWindow(intPtr, 5);
             }
         }
 
