@@ -434,6 +434,7 @@ namespace CalnoRix
             bool flag = this.licenseState == LicenseChecker.ExtractResult.Licensed;
             if (flag)
             {
+                Bitmap oldBitmap = this.bufferBitmap;
                 this.bufferBitmap = new Bitmap(base.Width, base.Height);
                 bool flag2 = this.bufferGraphics != null;
                 if (flag2)
@@ -442,6 +443,10 @@ namespace CalnoRix
                     // before being replaced.
                     this.bufferGraphics.Dispose();
                     this.bufferGraphics = null;
+                }
+                if (oldBitmap != null)
+                {
+                    oldBitmap.Dispose();
                 }
                 this.bufferGraphics = Graphics.FromImage(this.bufferBitmap);
             }
@@ -478,6 +483,7 @@ namespace CalnoRix
                 Bitmap bitmap = new Bitmap(i);
                 // The pixel at (0, 0) is taken as the color to leave out.
                 Color transparentColor = bitmap.GetPixel(0, 0);
+                bitmap.Dispose();
                 ImageAttributes imageAttributes = new ImageAttributes();
                 imageAttributes.SetColorKey(transparentColor, transparentColor);
                 result = imageAttributes;
@@ -568,6 +574,7 @@ namespace CalnoRix
                     // The position is truncated to whole pixels. Example: a box at x 20 with fx
                     // 14.6 draws at x 34.
                     this.bufferGraphics.DrawString(strText, ftKeyText, FontSolidBrush, (float)((int)((float)nKeyTopX + fx)), (float)((int)((float)nKeyTopY + fy)));
+                    FontSolidBrush.Dispose();
                 }
             }
         }
@@ -588,6 +595,10 @@ namespace CalnoRix
                 bool flag2 = this.transparentKeyImage;
                 if (flag2)
                 {
+                    if (this.keyImageAttributes != null)
+                    {
+                        this.keyImageAttributes.Dispose();
+                    }
                     bool flag3 = this.keyInfos.Count != 0 && this.keyInfos[0].KeyUpImage != null;
                     if (flag3)
                     {
@@ -766,6 +777,7 @@ namespace CalnoRix
                 ImageAttributes imageAttributes = this.CreateKeyImageAttributes(0, 0, this.keyPadBackImage);
                 Rectangle screen_rect = new Rectangle(0, 0, this.keyPadBackImage.Width, this.keyPadBackImage.Height);
                 this.bufferGraphics.DrawImage(this.keyPadBackImage, screen_rect, 0, 0, this.keyPadBackImage.Width, this.keyPadBackImage.Height, GraphicsUnit.Pixel, imageAttributes);
+                imageAttributes.Dispose();
             }
             bool flag3 = this.licenseState == LicenseChecker.ExtractResult.Licensed;
             if (flag3)
