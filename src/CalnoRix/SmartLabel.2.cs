@@ -278,6 +278,7 @@ namespace CalnoRix
 
 				g = Graphics.FromImage(bmpPaint);
 			}
+			base.OnResize(e);
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs pe)
@@ -634,6 +635,26 @@ namespace CalnoRix
             {
                 if (mComponents != null)
                     mComponents.Dispose();
+
+                if (g != null)
+                {
+                    g.Dispose();
+                    g = null;
+                }
+                if (bmpPaint != null)
+                {
+                    bmpPaint.Dispose();
+                    bmpPaint = null;
+                }
+                if (mDC != null)
+                {
+                    mDC.Dispose();
+                    mDC = null;
+                }
+                m_textForeBrush.Dispose();
+                m_textEmptyBrush.Dispose();
+                m_silverBorderPen.Dispose();
+                m_fntTextFont.Dispose();
             }
 
             base.Dispose(disposing);
