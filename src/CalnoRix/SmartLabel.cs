@@ -394,6 +394,7 @@ namespace CalnoRix
                 bufferBitmap = new Bitmap(Width, Height);
                 bufferGraphics = Graphics.FromImage(bufferBitmap);
             }
+            base.OnResize(e);
 		}
         //========================================================
 		protected override void OnPaintBackground(PaintEventArgs pe)
@@ -781,6 +782,16 @@ namespace CalnoRix
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+            if (disposing)
+            {
+                if (foreBrush != null) foreBrush.Dispose();
+                if (backBrush != null) backBrush.Dispose();
+                if (borderPen != null) borderPen.Dispose();
+                if (smallFont != null) smallFont.Dispose();
+                if (bufferGraphics != null) bufferGraphics.Dispose();
+                if (bufferBitmap != null) bufferBitmap.Dispose();
+                if (screenGraphics != null) screenGraphics.Dispose();
             }
             base.Dispose(disposing);
         }
