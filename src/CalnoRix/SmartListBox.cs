@@ -213,6 +213,15 @@ namespace CalnoRix
             if (disposing && components != null) {
                 components.Dispose();
             }
+            if (disposing) {
+                if (offScreenGraphics != null) offScreenGraphics.Dispose();
+                if (backBuffer != null) backBuffer.Dispose();
+                if (g != null) g.Dispose();
+                m_BackgroundPen_line1.Dispose();
+                m_BackgroundPen_line2.Dispose();
+                m_BackgroundBrush.Dispose();
+                m_BackgroundPen_out.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -454,12 +463,15 @@ namespace CalnoRix
 		{
 			if (HW == LicenseChecker.ExtractResult.Success)
 			{
+                Bitmap oldBuffer = backBuffer;
                 backBuffer = new Bitmap(Width, Height);
                 if (offScreenGraphics != null)
 				{
                     offScreenGraphics.Dispose();
                     offScreenGraphics = null;
 				}
+                if (oldBuffer != null)
+                    oldBuffer.Dispose();
                 offScreenGraphics = Graphics.FromImage(backBuffer);
                 MeasureItems();
 			}
@@ -502,6 +514,7 @@ namespace CalnoRix
 								if (SelectedIndexChanged != null)
 									SelectedIndexChanged(this, System.EventArgs.Empty);
 							}
+							m_bTouchStart = false;
 							base.OnMouseUp(e);
 							return;
 						}
@@ -651,13 +664,15 @@ namespace CalnoRix
 			
 			if(m_bSelectFilled)
 			{
-				offScreenGraphics.FillRectangle(new SolidBrush(m_clrSelect), xpos, ypos, wide, hei);    
+				using (SolidBrush selBrush = new SolidBrush(m_clrSelect))
+					offScreenGraphics.FillRectangle(selBrush, xpos, ypos, wide, hei);
 			}
 			else
 			{
 				// An unfilled highlight is an outline inset 3 pixels on the left and 7 pixels
 				// narrower.
-				offScreenGraphics.DrawRectangle(new Pen(m_clrSelect), xpos + 3 , ypos, wide - 7, hei);   
+				using (Pen selPen = new Pen(m_clrSelect))
+					offScreenGraphics.DrawRectangle(selPen, xpos + 3 , ypos, wide - 7, hei);
 			}
 
 			// Recomputed without the inset so the selected text lands exactly where refresh drew
@@ -665,10 +680,13 @@ namespace CalnoRix
 			ypos = (m_iViewYOffset + (m_iItemOffsetGap + m_iItemHeight) * m_iSelect);
 			ypos2 = ypos + m_iItemOffsetGap / 2;
 			
-			if (m_arrColumnOffsets == null)
-				offScreenGraphics.DrawString(m_strItems[(m_iCurrent + m_iSelect)], Font, new SolidBrush(m_clrSelectFont), xpos, ypos2);
-			else
-				DrawColumns(m_strItems[(m_iCurrent + m_iSelect)], xpos, ypos2, new SolidBrush(m_clrSelectFont));
+			using (SolidBrush selFontBrush = new SolidBrush(m_clrSelectFont))
+			{
+				if (m_arrColumnOffsets == null)
+					offScreenGraphics.DrawString(m_strItems[(m_iCurrent + m_iSelect)], Font, selFontBrush, xpos, ypos2);
+				else
+					DrawColumns(m_strItems[(m_iCurrent + m_iSelect)], xpos, ypos2, selFontBrush);
+			}
 			
 			g.DrawImage(backBuffer, 0, 0);
 		}
