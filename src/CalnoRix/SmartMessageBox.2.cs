@@ -610,10 +610,19 @@ namespace CalnoRix
 			// 조상 창을 다시 활성화 시킨다.
 			SetOwnerHandle(SmartMessageBox.OwnerHandle, true);
 
-			if (OnNoneBlockingDialogClosing != null)
-				OnNoneBlockingDialogClosing(gp_NoneBlockingMsgBox.CtDialogResult);
+			SmartMessageBoxForm closingBox = (SmartMessageBoxForm)sender;
+			if (gp_NoneBlockingMsgBox == closingBox)
+				gp_NoneBlockingMsgBox = null;
 
-			gp_NoneBlockingMsgBox.Dispose();
+			if (OnNoneBlockingDialogClosing != null)
+				OnNoneBlockingDialogClosing(closingBox.CtDialogResult);
+
+			closingBox.Closed += new EventHandler(OnFormClosed);
+		}
+
+		private static void OnFormClosed(Object sender, EventArgs eventArgs)
+		{
+			((SmartMessageBoxForm)sender).Dispose();
 		}
 
 		/// <summary>
