@@ -707,16 +707,17 @@ namespace CalnoRix
 
 		private static void MsgBox_Closing(object sender, CancelEventArgs e)
 		{
-			// The owner is re-enabled first, then listeners are notified with the form's result,
-			// and the form is disposed last, after its result has been read.
+			// The owner is re-enabled and the static reference to the closing box is cleared first,
+			// then listeners are notified with its result; closing the modeless form disposes it.
 			DisableOwnerForm(m_hPreOwnerHandle, true);
+			SmartMessageBoxForm closingBox = (SmartMessageBoxForm)sender;
+			if(m_mbNoneBlocking == closingBox)
+				m_mbNoneBlocking = null;
 
 			if(m_dcNoneBlockingDialogClosing != null)
 			{
-				m_dcNoneBlockingDialogClosing(m_mbNoneBlocking.CtDialogResult);
+				m_dcNoneBlockingDialogClosing(closingBox.CtDialogResult);
 			}
-
-			m_mbNoneBlocking.Dispose();
 		}
 
 		/// <summary>
