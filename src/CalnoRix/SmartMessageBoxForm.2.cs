@@ -1423,8 +1423,10 @@ namespace CalnoRix
             CMsgBoxIcon cInstrumentIcon = CMsgBoxIcon.None;
 
             iMsgBoxTitleHeight = Height / 3;
-            graphics.DrawRectangle(new Pen(v_msg_box_boder_skin_color, 1), 0, 0, Width - 1, Height - 1);
-            graphics.DrawRectangle(new Pen(v_msg_box_shadow_boder_skin_color, 1), 1, 1, Width - 3, Height - 3);
+            using (Pen borderPen = new Pen(v_msg_box_boder_skin_color, 1))
+                graphics.DrawRectangle(borderPen, 0, 0, Width - 1, Height - 1);
+            using (Pen shadowPen = new Pen(v_msg_box_shadow_boder_skin_color, 1))
+                graphics.DrawRectangle(shadowPen, 1, 1, Width - 3, Height - 3);
 
             //타이틀 표시부 그라데이션으로 채우기
             IntPtr m = graphics.GetHdc();
@@ -1432,14 +1434,20 @@ namespace CalnoRix
                             v_msg_box_title_skin, v_msg_box_message_surface_color, GRADIENTFILLMODE.GRADIENT_FILL_RECT_V);
             graphics.ReleaseHdc(m);
 
-            graphics.FillRectangle(new SolidBrush(v_msg_box_skin), 2, iMsgBoxTitleHeight, Width - 4, Height - (iMsgBoxTitleHeight + 2));
-            graphics.FillRectangle(new SolidBrush(v_msg_box_message_area_boder_skin), 10, 30, Width - 20, Height - (10 + 30));
-            if (v_msg_box_skin == Color.White)
-                graphics.FillRectangle(new SolidBrush(v_msg_box_message_area_shadow_boder_skin), 11, Height - 52 - 9, Width - 22, 52);
-            else
-                graphics.FillRectangle(new SolidBrush(v_msg_box_message_area_shadow_boder_skin), 10, Height - 52 - 9, Width - 20, 53);
+            using (SolidBrush skinBrush = new SolidBrush(v_msg_box_skin))
+                graphics.FillRectangle(skinBrush, 2, iMsgBoxTitleHeight, Width - 4, Height - (iMsgBoxTitleHeight + 2));
+            using (SolidBrush areaBrush = new SolidBrush(v_msg_box_message_area_boder_skin))
+                graphics.FillRectangle(areaBrush, 10, 30, Width - 20, Height - (10 + 30));
+            using (SolidBrush areaShadowBrush = new SolidBrush(v_msg_box_message_area_shadow_boder_skin))
+            {
+                if (v_msg_box_skin.ToArgb() == Color.White.ToArgb())
+                    graphics.FillRectangle(areaShadowBrush, 11, Height - 52 - 9, Width - 22, 52);
+                else
+                    graphics.FillRectangle(areaShadowBrush, 10, Height - 52 - 9, Width - 20, 53);
+            }
 
-            graphics.DrawRectangle(new Pen(v_msg_box_boder_skin_color, 1), 11, 31, Width - 23, Height - (10 + 30 + 1));
+            using (Pen areaPen = new Pen(v_msg_box_boder_skin_color, 1))
+                graphics.DrawRectangle(areaPen, 11, 31, Width - 23, Height - (10 + 30 + 1));
 
             //버튼 갯수를 구해서 버튼 크기를 재 조정한다.
             switch (m_But_cnt)
@@ -1502,7 +1510,8 @@ namespace CalnoRix
             }
 
             //상단 Caption 텍스트 표시
-            graphics.DrawString(m_caption_text, m_Font_caption, new SolidBrush(v_msg_box_but_text_boder_mouse_over_color), 12, 9);
+            using (SolidBrush captionBrush = new SolidBrush(v_msg_box_but_text_boder_mouse_over_color))
+                graphics.DrawString(m_caption_text, m_Font_caption, captionBrush, 12, 9);
 
             //표시할 아이콘 이 없을 때 출력할 텍스트 영역 사이즈 재계산을 위해 중간 변수 사용해야 함
             int iMsgBoxTextWidth;
@@ -1522,11 +1531,13 @@ namespace CalnoRix
             //표시할 아이콘 이 없을 때 출력할 위치를 재 계산 해야 함
             if (m_CUinstrumentIcon == CMsgBoxIcon.None)
             {
-                DrawMessageText(m_message_text, m_Font_message, new SolidBrush(v_msg_box_but_text_boder_color), 16 + 9, iPos_Y, iMsgBoxTextWidth, graphics);
+                using (SolidBrush textBrush = new SolidBrush(v_msg_box_but_text_boder_color))
+                    DrawMessageText(m_message_text, m_Font_message, textBrush, 16 + 9, iPos_Y, iMsgBoxTextWidth, graphics);
             }
             else
             {
-                DrawMessageText(m_message_text, m_Font_message, new SolidBrush(v_msg_box_but_text_boder_color), 32 + 6 + Properties.Resources2.asterisk_information.Width, iPos_Y, iMsgBoxTextWidth, graphics);
+                using (SolidBrush textBrush = new SolidBrush(v_msg_box_but_text_boder_color))
+                    DrawMessageText(m_message_text, m_Font_message, textBrush, 32 + 6 + Properties.Resources2.asterisk_information.Width, iPos_Y, iMsgBoxTextWidth, graphics);
             }
 
             //아이콘을 표시할 위치를 구한다.
@@ -1637,7 +1648,7 @@ namespace CalnoRix
             }
             else
             {
-                SizeF strSize = g.MeasureString(text.Substring(0, 3), font);
+                SizeF strSize = g.MeasureString(text.Substring(0, 3).Replace('\r', ' ').Replace('\n', ' '), font);
                 lineSpacing = strSize.Height;
             }
 
@@ -1672,7 +1683,7 @@ namespace CalnoRix
             }
             else
             {
-                lineSpacing = g.MeasureString(text.Substring(0, 3), font).Height;
+                lineSpacing = g.MeasureString(text.Substring(0, 3).Replace('\r', ' ').Replace('\n', ' '), font).Height;
             }
 
             // '\n' parsing 을 함
@@ -1704,7 +1715,8 @@ namespace CalnoRix
             float x = (iEditWidth - strWidth) / 2;
             float y = (iEditHeight - strHeight) / 2;
 
-            e.DrawString(strText, m_Font_button3, new SolidBrush(cbutTextColor), x, y);
+            using (SolidBrush textBrush = new SolidBrush(cbutTextColor))
+                e.DrawString(strText, m_Font_button3, textBrush, x, y);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
