@@ -304,13 +304,22 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
   private void InitializeComponent() => this.components = (IContainer) new System.ComponentModel.Container();
 
   /// <summary>
-  /// Disposes the component container when disposing is true, then lets the base Control release
-  /// its own resources.
+  /// Disposes the component container and the drawing surfaces when disposing is true, then lets
+  /// the base Control release its own resources.
   /// </summary>
   protected override void Dispose(bool disposing)
   {
     if (disposing && this.components != null)
       this.components.Dispose();
+    if (disposing)
+    {
+      if (this.graphics != null)
+        this.graphics.Dispose();
+      if (this.screenGraphics != null)
+        this.screenGraphics.Dispose();
+      if (this.backBuffer != null)
+        this.backBuffer.Dispose();
+    }
     base.Dispose(disposing);
   }
 
@@ -1061,6 +1070,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
   {
     if (this.platform == LicenseChecker.ExtractResult.EVC4)
     {
+      Bitmap oldBuffer = this.backBuffer;
       this.backBuffer = new Bitmap(this.Width, this.Height);
       if (this.graphics != null)
       {
@@ -1068,6 +1078,8 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
         this.graphics = (Graphics) null;
       }
       this.graphics = Graphics.FromImage((Image) this.backBuffer);
+      if (oldBuffer != null)
+        oldBuffer.Dispose();
       this.CalculateLayout();
     }
     else
@@ -1231,6 +1243,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
     SolidBrush solidBrush = new SolidBrush(iTextColor);
     // The final position is truncated to whole pixels. A new brush is created on every call.
     this.graphics.DrawString(iText, iFont, (Brush) solidBrush, (float) ((int) ((double) iPosX + (double) num1)), (float) ((int) ((double) iPosY + (double) num2)));
+    solidBrush.Dispose();
   }
 
   /// <summary>
@@ -1328,6 +1341,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
         // that colour is skipped when drawing.
         Bitmap bitmap = new Bitmap(iMarkerImage);
         Color pixel = bitmap.GetPixel(0, 0);
+        bitmap.Dispose();
         ImageAttributes imageAttributes = new ImageAttributes();
         imageAttributes.SetColorKey(pixel, pixel);
         this.graphics.DrawImage(iMarkerImage, new Rectangle(iPosX, iPosY, iMarkerImage.Width, iMarkerImage.Height), 0, 0, iMarkerImage.Width, iMarkerImage.Height, GraphicsUnit.Pixel, imageAttributes);
@@ -1509,6 +1523,9 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
       }
     }
     this.DrawText(iDateValue.ToString(), font, iDayValueColor, iX + iTextOffX, iY + iTextOffY, iWidth, iHeight, SmartMonthCalendar.TextHAlign.CENTER, SmartMonthCalendar.TextVAlign.VCENTER);
+    font.Dispose();
+    pen.Dispose();
+    solidBrush.Dispose();
   }
 
   /// <summary>
