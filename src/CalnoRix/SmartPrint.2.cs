@@ -697,8 +697,8 @@ namespace CalnoRix
 
             try
             {
-                System.Drawing.Graphics g = System.Drawing.Graphics.FromHdc(GetPrintDC());
-
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHdc(GetPrintDC()))
+                {
                 if (PrintQuality == PRINTQUALITYS.DPI600)
                 {
                     iXpos = iXpos * 2;
@@ -711,7 +711,7 @@ namespace CalnoRix
                 destInfo = new System.Drawing.Rectangle(iXpos, iYpos, iWidth, iHeight);
 
                 g.DrawImage(img, destInfo, secInfo, System.Drawing.GraphicsUnit.Pixel);
-
+                }
             }
             catch (Exception ex)
             {
