@@ -631,7 +631,8 @@ namespace CalnoRix
 
             try
             {
-                System.Drawing.Graphics graphics = System.Drawing.Graphics.FromHdc(GetPrintDC());
+                using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromHdc(GetPrintDC()))
+                {
 
                 // At 600 dpi the target is doubled so positions keep the same meaning as at 300
                 // dpi; for example (10, 20, 100, 50) becomes (20, 40, 200, 100).
@@ -644,6 +645,7 @@ namespace CalnoRix
                 System.Drawing.Rectangle from = new System.Drawing.Rectangle(0, 0, img.Width, img.Height);
                 System.Drawing.Rectangle to = new System.Drawing.Rectangle(x, y, nWidth, nHeight);
                 graphics.DrawImage(img, to, from, System.Drawing.GraphicsUnit.Pixel);
+                }
             }
             catch (Exception ex)
             {
