@@ -376,7 +376,7 @@ namespace CalnoRix
 
             FontStyle style = oC.Style;
 
-            if (style == FontStyle.Underline)
+            if ((style & FontStyle.Underline) != 0)
             {
                 oLogFont.Underline = Convert.ToByte(true);
             }
@@ -385,7 +385,7 @@ namespace CalnoRix
                 oLogFont.Underline = Convert.ToByte(false);
             }
 
-            if (style == FontStyle.Strikeout)
+            if ((style & FontStyle.Strikeout) != 0)
             {
                 oLogFont.StrikeOut = Convert.ToByte(true);
             }
@@ -394,7 +394,7 @@ namespace CalnoRix
                 oLogFont.StrikeOut = Convert.ToByte(false);
             }
 
-            if (style == FontStyle.Italic)
+            if ((style & FontStyle.Italic) != 0)
             {
                 oLogFont.Italic = Convert.ToByte(true);
             }
@@ -403,7 +403,7 @@ namespace CalnoRix
                 oLogFont.Italic = Convert.ToByte(false);
             }
 
-            if (style == FontStyle.Bold)
+            if ((style & FontStyle.Bold) != 0)
             {
                 oLogFont.Weight = 700;
             }
@@ -454,7 +454,7 @@ namespace CalnoRix
 
             FontStyle style = oC.Style;
 
-            if (style == FontStyle.Underline)
+            if ((style & FontStyle.Underline) != 0)
             {
                 oLogFont.Underline = Convert.ToByte(true);
             }
@@ -463,7 +463,7 @@ namespace CalnoRix
                 oLogFont.Underline = Convert.ToByte(false);
             }
 
-            if (style == FontStyle.Strikeout)
+            if ((style & FontStyle.Strikeout) != 0)
             {
                 oLogFont.StrikeOut = Convert.ToByte(true);
             }
@@ -472,7 +472,7 @@ namespace CalnoRix
                 oLogFont.StrikeOut = Convert.ToByte(false);
             }
 
-            if (style == FontStyle.Italic)
+            if ((style & FontStyle.Italic) != 0)
             {
                 oLogFont.Italic = Convert.ToByte(true);
             }
@@ -481,7 +481,7 @@ namespace CalnoRix
                 oLogFont.Italic = Convert.ToByte(false);
             }
 
-            if (style == FontStyle.Bold)
+            if ((style & FontStyle.Bold) != 0)
             {
                 oLogFont.Weight = 700;
             }
@@ -530,7 +530,7 @@ namespace CalnoRix
 
             FontStyle style = oFont.Style;
 
-            if (style == FontStyle.Underline)
+            if ((style & FontStyle.Underline) != 0)
             {
                 oLogFontDetail.Underline = Convert.ToByte(true);
             }
@@ -559,7 +559,7 @@ namespace CalnoRix
                     break;
             }
 
-            if (style == FontStyle.Bold)
+            if ((style & FontStyle.Bold) != 0)
             {
                 oLogFontDetail.Weight = LogFontWeight.Bold;
             }
@@ -568,7 +568,7 @@ namespace CalnoRix
                 oLogFontDetail.Weight = LogFontWeight.Normal;
             }
 
-            if (style == FontStyle.Italic)
+            if ((style & FontStyle.Italic) != 0)
             {
                 oLogFontDetail.Italic = Convert.ToByte(true);
             }
@@ -577,7 +577,7 @@ namespace CalnoRix
                 oLogFontDetail.Italic = Convert.ToByte(false);
             }
 
-            if (style == FontStyle.Strikeout)
+            if ((style & FontStyle.Strikeout) != 0)
             {
                 oLogFontDetail.StrikeOut = Convert.ToByte(true);
             }
@@ -813,7 +813,12 @@ namespace CalnoRix
                         strText = strMsg;
                     }
 
-                    ts.DrawString(strText, oRotatedFont, new SolidBrush(ForeColor), fTextX, fTextY, new StringFormat(StringFormatFlags.NoClip | StringFormatFlags.NoWrap));
+                    using (SolidBrush oTextBrush = new SolidBrush(ForeColor))
+                    using (StringFormat oTextFormat = new StringFormat(StringFormatFlags.NoClip | StringFormatFlags.NoWrap))
+                    {
+                        ts.DrawString(strText, oRotatedFont, oTextBrush, fTextX, fTextY, oTextFormat);
+                    }
+                    oRotatedFont.Dispose();
 
                     return;
                 }
@@ -972,6 +977,11 @@ namespace CalnoRix
             get { return barDir; }
             set
             {
+                if (barDir == value)
+                {
+                    return;
+                }
+
                 barDir = value;
 
                 int iInt = base.Height;
