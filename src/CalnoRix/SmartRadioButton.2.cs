@@ -468,6 +468,7 @@ namespace CalnoRix
 					imgAttr				= new ImageAttributes();
 					imgAttr.SetColorKey(transParentColor, transParentColor);
 					e.DrawImage(ImageCheckRadioButton, new Rectangle(x, y, ImageCheckRadioButton.Width, ImageCheckRadioButton.Height), 0, 0, ImageCheckRadioButton.Width, ImageCheckRadioButton.Height, GraphicsUnit.Pixel, imgAttr);
+					imgAttr.Dispose();
 					return;
 				}
 			}
@@ -478,6 +479,7 @@ namespace CalnoRix
 					ImageAttributes		imgAttr1						= new ImageAttributes();
 					imgAttr1.SetColorKey(pixelColor, pixelColor);
 					e.DrawImage(ImageUnCheckRadioButton, new Rectangle(x, y, ImageUnCheckRadioButton.Width, ImageUnCheckRadioButton.Height), 0,0, ImageUnCheckRadioButton.Width, ImageUnCheckRadioButton.Height, GraphicsUnit.Pixel, imgAttr1);
+					imgAttr1.Dispose();
 					return;
 				}
 			}
@@ -624,6 +626,8 @@ namespace CalnoRix
 			set
 			{
 				imageCheck = value;
+				if(imageCheckBit != null)
+					imageCheckBit.Dispose();
 				if(imageCheck != null)
 				{
 					imageCheckBit		= new Bitmap(imageCheck);
@@ -645,6 +649,8 @@ namespace CalnoRix
 			set
 			{
 				imageUnCheck	= value;
+				if(imageUnCheckBit != null)
+					imageUnCheckBit.Dispose();
 				if(imageUnCheck != null)
 				{
 					imageUnCheckBit	= new Bitmap(imageUnCheck);
