@@ -219,8 +219,8 @@ namespace CalnoRix
         private Color keyColor_sdk;
 
         /// <summary>
-        /// Created once in the constructor and reused for every direct redraw rather than being
-        /// obtained per paint.
+        /// Created in the constructor and recreated at the start of each direct redraw so it stays
+        /// bound to the current handle.
         /// </summary>
         private Graphics graphics;
         /// <summary>
@@ -625,6 +625,7 @@ namespace CalnoRix
                     imgAttr.SetColorKey(keyColor, keyColor);//要設定背景為透明色 白色
                     G.DrawImage(CheckImage, new Rectangle(X, Y, CheckImage.Width, CheckImage.Height),
                         0, 0, CheckImage.Width, CheckImage.Height, System.Drawing.GraphicsUnit.Pixel, imgAttr);
+                    imgAttr.Dispose();
                     return;
                 }
             }
@@ -637,6 +638,7 @@ namespace CalnoRix
                     //要設定背景為透明色                 白色    
                     G.DrawImage(NotCheckImage, new Rectangle(X, Y, NotCheckImage.Width, NotCheckImage.Height),
                         0, 0, NotCheckImage.Width, NotCheckImage.Height, System.Drawing.GraphicsUnit.Pixel, imgAttr);
+                    imgAttr.Dispose();
                     return;
                 }
             }
@@ -690,6 +692,8 @@ namespace CalnoRix
             float YY2 = 0;
             int x1 = 0;
 
+            if (graphics != null) graphics.Dispose();
+            graphics = CreateGraphics();
             SizeF sz = graphics.MeasureString(this.Text, this.Font);
             XX1 = x1;
             switch (ccTextAlign)
@@ -754,10 +758,12 @@ namespace CalnoRix
 
 
         /// <summary>
-        /// Leaving out the base call means Resize handlers are never raised for this control.
+        /// Raises Resize and repaints so the caption and symbol follow the new size.
         /// </summary>
         protected override void OnResize(System.EventArgs e)
         {
+            base.OnResize(e);
+            Invalidate();
         }
         /// <summary>
         /// When licenseResult is not Valid, every click shows a message box before the base method
@@ -835,6 +841,7 @@ namespace CalnoRix
                 CheckImage = value;
                 if (CheckImage != null)
                 {
+                    if (CheckImages != null) CheckImages.Dispose();
                     CheckImages = new Bitmap(CheckImage);
                     keyColor = CheckImages.GetPixel(0, 0);
                 }
@@ -852,6 +859,7 @@ namespace CalnoRix
                 NotCheckImage = value;
                 if (NotCheckImage != null)
                 {
+                    if (NotCheckImages != null) NotCheckImages.Dispose();
                     NotCheckImages = new Bitmap(NotCheckImage);
                     keyColor_sdk = NotCheckImages.GetPixel(0, 0);
                 }
@@ -913,6 +921,17 @@ namespace CalnoRix
                 {
                     this.container.Dispose();
                 }
+                if (graphics != null) graphics.Dispose();
+                if (SForeBrush != null) SForeBrush.Dispose();
+                if (SBackBrush != null) SBackBrush.Dispose();
+                if (CircleBackBrush != null) CircleBackBrush.Dispose();
+                if (ccInnerEllipseBrush != null) ccInnerEllipseBrush.Dispose();
+                if (CheckBrush != null) CheckBrush.Dispose();
+                if (ccEllipsePen != null) ccEllipsePen.Dispose();
+                if (cHintBoxPen != null) cHintBoxPen.Dispose();
+                if (cRadioFont != null) cRadioFont.Dispose();
+                if (CheckImages != null) CheckImages.Dispose();
+                if (NotCheckImages != null) NotCheckImages.Dispose();
             }
             base.Dispose(disposing);
         }
