@@ -69,7 +69,11 @@ namespace CalnoRix
 
             drawX = -1;
             drawY = -1;
-            SizeF sz = CreateGraphics().MeasureString(info.strMessage, drawFont);
+            SizeF sz;
+            using (Graphics mg = CreateGraphics())
+            {
+                sz = mg.MeasureString(info.strMessage, drawFont);
+            }
             sOfs = (int)sz.Height;
             eOfs = (int)sz.Width;
 
@@ -236,6 +240,29 @@ namespace CalnoRix
 			    if (components != null)
 			    {
 			        components.Dispose();
+			    }
+			    if (timer1 != null)
+			    {
+			        timer1.Enabled = false;
+			        timer1.Dispose();
+			    }
+			    if (drawFont != null)
+			    {
+			        drawFont.Dispose();
+			    }
+			    if (clearPen != null)
+			    {
+			        clearPen.Dispose();
+			    }
+			    if (eBrushs != null)
+			    {
+			        foreach (Brush b in eBrushs)
+			        {
+			            if (b != null)
+			            {
+			                b.Dispose();
+			            }
+			        }
 			    }
 			}
 			base.Dispose( disposing );
