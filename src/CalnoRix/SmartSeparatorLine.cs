@@ -35,6 +35,10 @@ namespace CalnoRix
 			{
 				if(components != null)
 					components.Dispose();
+				if(pBlack != null)
+					pBlack.Dispose();
+				if(pGray != null)
+					pGray.Dispose();
 			}
 			base.Dispose( disposing );
 		}
