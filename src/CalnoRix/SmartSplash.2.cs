@@ -331,8 +331,8 @@ namespace CalnoRix
 		}
 
 		/// <summary>
-		/// Releases the designer container only on explicit disposal; neither splash form is
-		/// disposed here.
+		/// Releases the designer container and the instance splash form only on explicit disposal;
+		/// the static splash form is not disposed here.
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
@@ -341,6 +341,12 @@ namespace CalnoRix
 				if(components != null)
 				{
 					components.Dispose();
+				}
+				if(kFormLoading != null)
+				{
+					kFormLoading.Close();
+					kFormLoading.Dispose();
+					kFormLoading = null;
 				}
 			}
 			base.Dispose( disposing );
