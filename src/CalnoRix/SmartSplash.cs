@@ -172,7 +172,7 @@ namespace CalnoRix
         {
             // Returns whatever path the form holds. For a built-in name this is the fixed GIF
             // path, not the name that was set.
-            get { return myForm.GetImagePath(); }
+            get { if (myForm == null) myForm = new SplashForm(); return myForm.GetImagePath(); }
             set
             {
                 if (Version == LicenseChecker.ExtractResult.VERSION_3)
@@ -222,9 +222,8 @@ namespace CalnoRix
         /// </summary>
         public int AnimationInterval
         {
-            // The setters below create the form on demand, but these getters read myForm directly
-            // and need a live form.
-            get { return myForm.GetFrameInterval(); }
+            // Like the setters below, these getters create the form on demand when none is live.
+            get { if (myForm == null) myForm = new SplashForm(); return myForm.GetFrameInterval(); }
             set
             {
                 // Unlike LoadingImagePathname, this setter and the position setters apply whatever
@@ -246,7 +245,7 @@ namespace CalnoRix
         {
             // Left and Top are the form's own screen coordinates, so they only matter when
             // CenterPosition is false.
-            get { return myForm.Left; }
+            get { if (myForm == null) myForm = new SplashForm(); return myForm.Left; }
             set
             {
                 if (myForm == null)
@@ -264,7 +263,7 @@ namespace CalnoRix
         /// </summary>
         public int Top
         {
-            get { return myForm.Top; }
+            get { if (myForm == null) myForm = new SplashForm(); return myForm.Top; }
             set
             {
                 if (myForm == null)
@@ -282,7 +281,7 @@ namespace CalnoRix
         /// </summary>
         public bool CenterPosition
         {
-            get { return myForm.IsCentered(); }
+            get { if (myForm == null) myForm = new SplashForm(); return myForm.IsCentered(); }
             set
             {
                 if (myForm == null)
@@ -325,6 +324,7 @@ namespace CalnoRix
             }
 
             Application.DoEvents();
+            System.Windows.Forms.Cursor.Show();
 
             // The result is not stored or checked here, so the static path shows the form whatever
             // this returns.
@@ -465,11 +465,16 @@ namespace CalnoRix
         }
 
         /// <summary>
-        /// Releases only the components container; the splash forms are released through Finish and
-        /// Finished.
+        /// Releases the components container and any instance form still held; the static form is
+        /// released through Finished.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && myForm != null)
+            {
+                myForm.Dispose();
+                myForm = null;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
