@@ -148,6 +148,11 @@ namespace CalnoRix
         {
             m_bStop = false;
             m_event.Reset();
+            if (m_parent == null)
+            {
+                m_parent = new System.Windows.Forms.Control();
+                IntPtr hParent = m_parent.Handle;
+            }
             m_Thread = new Thread(ThreadWork);
             m_Thread.Start();
             m_state = ThreadState.Running;
