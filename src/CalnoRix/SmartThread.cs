@@ -64,10 +64,10 @@ namespace CalnoRix
         private EndingHandler _onEnding;
         private bool _bWorkerReportsProgress;
         /// <summary>
-        /// Static, so every SmartThread instance shares one event. Start resets it, the loop's exit
+        /// Each SmartThread instance has its own event. Start resets it, the loop's exit
         /// paths Set it, and _End waits on it.
         /// </summary>
-        private static AutoResetEvent _threadSynchronizer;
+        private AutoResetEvent _threadSynchronizer = new AutoResetEvent(false);
         private ThreadState _state;
 
 
@@ -76,6 +76,8 @@ namespace CalnoRix
         {
             if( disposing )
             {
+                _End();
+                _ctlOwner.Dispose();
                 if(components != null)
                 {
                     components.Dispose();
@@ -202,6 +204,7 @@ namespace CalnoRix
                                 _state = ThreadState.Stopped;
                                 if (_onEnding != null)
                                     _ctlOwner.Invoke(_onEnding, new object[] { e });
+                                _threadSynchronizer.Set();
                                 return;
                             }
                         }
@@ -216,20 +219,21 @@ namespace CalnoRix
                             _state = ThreadState.Stopped;
                             if (_onEnding != null)
                                 _ctlOwner.Invoke(_onEnding, new object[] { e });
+                            _threadSynchronizer.Set();
                             return;
                         }
                     }
                 } while (_bEnd == false);
 
-                // Reached after End set _bEnd. Set releases the waiting _End before OnEnding runs.
-                _threadSynchronizer.Set(); 
+                // Reached after End set _bEnd. Set releases the waiting _End after OnEnding runs.
                 _state = ThreadState.Stopped;
                 if (_onEnding != null)
                     _ctlOwner.Invoke(_onEnding, new object[] { e });
+                _threadSynchronizer.Set(); 
             }
             catch (System.TimeoutException)
             {
-                // A TimeoutException is treated as a stop only when _bEnd is already set.
+                // A TimeoutException ends the thread whether or not _bEnd is already set.
                 if (_bEnd == true)
                 {
                     _threadSynchronizer.Set();
@@ -237,6 +241,13 @@ namespace CalnoRix
                     if (_onEnding != null)
                         _ctlOwner.Invoke(_onEnding, new object[] { e });
                     return;
+                }
+                else
+                {
+                    _threadSynchronizer.Set();
+                    _state = ThreadState.Stopped;
+                    if (_onEnding != null)
+                        _ctlOwner.Invoke(_onEnding, new object[] { e });
                 }
             }
             catch (System.Exception )
@@ -254,13 +265,26 @@ namespace CalnoRix
         /// </summary>
         public void Start()
         {
-            // The stop flag is cleared and the shared event reset before the new thread can signal
-            // it. Each call creates a new Thread.
+            // The stop flag is cleared and this instance's event reset before the new thread can
+            // signal it. Each call creates a new Thread.
             _bEnd = false;
             _threadSynchronizer.Reset();
             _thread = new Thread(new ThreadStart(_thread_func));
-            _thread.Start();
             _state = ThreadState.Running;
+            _thread.Start();
+        }
+        private bool _WaitForThread()
+        {
+            if (_ctlOwner.InvokeRequired)
+                return _threadSynchronizer.WaitOne(100000, true);
+            int start = Environment.TickCount;
+            while (Environment.TickCount - start < 100000)
+            {
+                if (_threadSynchronizer.WaitOne(10, true))
+                    return true;
+                Application.DoEvents();
+            }
+            return false;
         }
         private void _End()
         {
@@ -275,8 +299,8 @@ namespace CalnoRix
             try
             {
                 // Waits up to 100000 ms (100 s) for the loop's signal. When the signal arrives,
-                // the flag is cleared again.
-                if (_threadSynchronizer.WaitOne(100000, true))
+                // the flag is cleared again. On the UI thread, messages are processed while waiting.
+                if (_WaitForThread())
                 {
                     _bEnd = false;
                 }
@@ -368,12 +392,6 @@ namespace CalnoRix
             }
         }
 
-        /// <summary>
-        /// Creates the shared event once per process, in the non-signaled state.
-        /// </summary>
-        static SmartThread()
-        {
-            _threadSynchronizer = new AutoResetEvent(false);
-        }
+
     }
 }
