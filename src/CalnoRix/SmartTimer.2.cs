@@ -145,13 +145,14 @@ namespace CalnoRix
             }
             else
             {
-                iNowMilliseconds = 0;
+                iNowMilliseconds = iEndTime;
             }
 
             isTimePause = false;
             iElapseHolder = 0;
             iCountPauseBeginTicks = 0;
             iCountPauseEndTicks = 0;
+            isTimerStart = false;
         }
 
         private void setInitElapsedTicks()
