@@ -855,6 +855,7 @@ namespace CalnoRix {
           // is disabled before the handlers run, so a handler that calls Start begins a new run.
           this.FCountReset();
           this.m___ucTimerControl.Enabled = false;
+          this.m__bIsStart = false;
           if (this.Tick != null) {
             this.Tick(sender, e);
           }
@@ -892,6 +893,7 @@ namespace CalnoRix {
           // to 0.
           this.FCountReset();
           this.m___ucTimerControl.Enabled = false;
+          this.m__bIsStart = false;
           if (this.Tick != null)
             this.Tick(sender, e);
           if (this.OnFinishTick != null) {
@@ -911,10 +913,16 @@ namespace CalnoRix {
     /// 사용하는 모든 리소스를 정리합니다.
     /// </summary>
     protected override void Dispose(bool disposing) {
-      // Disposes the components container created by InitializeComponent, then the base component.
+      // Disposes the components container created by InitializeComponent and the forms timer, then
+      // the base component.
       if (disposing == true) {
         if (this.components != null) {
           (this.components as IDisposable).Dispose();
+        }
+
+        if (this.m___ucTimerControl != null) {
+          this.m___ucTimerControl.Enabled = false;
+          this.m___ucTimerControl.Dispose();
         }
       }
 
