@@ -314,6 +314,8 @@ namespace CalnoRix
             {
                 this._TextColor = value;
                 base.Invalidate();
+                if (this._LBrush != null)
+                    this._LBrush.Dispose();
                 this._LBrush = new SolidBrush(this._TextColor);
             }
         }
@@ -893,6 +895,7 @@ namespace CalnoRix
                         Pen pen = new Pen(_TextColor, 1f);
                         pen.DashStyle = DashStyle.Dash;
                         g.DrawRectangle(pen, new Rectangle((int)layoutRect.X, (int)layoutRect.Y, (int)layoutRect.Width, (int)layoutRect.Height));
+                        pen.Dispose();
                     }
 
                     g.DrawString(text, _Font, _LBrush, layoutRect, format);
@@ -1003,7 +1006,10 @@ namespace CalnoRix
                     Font testFont = new Font(font.Name, (float)fontSize, font.Style);
                     size = g.MeasureString("0", testFont);
                     if (size.Height >= height)
+                    {
+                        testFont.Dispose();
                         return (int)(size.Height * 0.67);
+                    }
 
                     testFont.Dispose();
                 }
@@ -1030,7 +1036,7 @@ namespace CalnoRix
                     smartButDec.Left = smartButInc.Left;
                     _TextLabelHeight = base.Height;
                     _TextLabelWidth = base.Width - smartButInc.Width;
-                    base.Font = new Font(base.Font.Name, (float)GetFontSizeForHeight(base.Font, _TextLabelHeight), base.Font.Style);
+                    this.Font = new Font(base.Font.Name, (float)GetFontSizeForHeight(base.Font, _TextLabelHeight), base.Font.Style);
                     break;
 
                 case LAYOUTSTYPES.RIGHT2:
