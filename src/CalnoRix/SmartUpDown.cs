@@ -299,6 +299,20 @@ namespace CalnoRix
 				components.Dispose();
 			}
 
+			if (disposing)
+			{
+				if (thisGraphics != null)
+				{
+					thisGraphics.Dispose();
+					thisGraphics = null;
+				}
+				if (textBrush != null)
+				{
+					textBrush.Dispose();
+					textBrush = null;
+				}
+			}
+
 			base.Dispose(disposing);
 		}
 
@@ -665,6 +679,8 @@ namespace CalnoRix
 			set
 			{
 				textColor=value;
+				if (textBrush != null)
+					textBrush.Dispose();
 				textBrush = new SolidBrush(textColor);
 				this.Invalidate();
 			}
@@ -1420,9 +1436,11 @@ namespace CalnoRix
 							pen = new Pen(textColor,1);
 							pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
 							thisGraphics.DrawRectangle(pen,new Rectangle((int)r.X,(int)r.Y,(int)r.Width,(int)r.Height));
+							pen.Dispose();
 						}
 
 						thisGraphics.DrawString(tmp,textFont,textBrush,r,sf);
+						sf.Dispose();
 					}
 				}
 				catch (Exception e)
@@ -1502,6 +1520,7 @@ namespace CalnoRix
 		{
 			// Ignores e.Graphics and draws through the held Graphics.
 			adaptation();
+			base.OnPaint(e);
 		}//OnPaint
 
 		#endregion
@@ -1511,6 +1530,7 @@ namespace CalnoRix
 		{
 			// Each resize reapplies the preset layout; CUSTOM changes nothing.
 			layoutChanged();
+			base.OnResize(e);
 		}
 		#endregion 
 
@@ -1635,6 +1655,7 @@ namespace CalnoRix
 							if (szSize.Height >= height) 
 							{ 
 								fontSize = (int)(szSize.Height*(0.67)); 
+								t.Dispose();
 								return fontSize;
 							} 
 							else 
@@ -1684,7 +1705,7 @@ namespace CalnoRix
 
 				case LAYOUTSTYPES.RIGHT2:
 					// Buttons side by side at the right. Example at 165 by 81: each is 41 by 78,
-					// Inc at x 80 and Dec at x 121, and textWidth becomes 124.
+					// Inc at x 80 and Dec at x 121, and textWidth becomes 83.
 					button_Inc.Width = (int)(this.Width/4.0);
 					button_Inc.Height = (int)((float)this.Height-3);
 					button_Dec.Width = button_Inc.Width;
@@ -1696,7 +1717,7 @@ namespace CalnoRix
 					button_Dec.Left = button_Inc.Left+button_Inc.Width; 
 
 					textHeight = this.Height;
-					textWidth = this.Width - button_Inc.Width;
+					textWidth = this.Width - button_Inc.Width*2;
 					base.Font = new Font(base.Font.Name,xSettingTxtSize(base.Font,textHeight),base.Font.Style);
 					break;
 
