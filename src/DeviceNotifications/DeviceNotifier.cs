@@ -150,6 +150,11 @@ namespace DeviceNotifications
             // to the caller.
             if ( this.queueHandle == IntPtr.Zero || this.notificationHandle == IntPtr.Zero )
             {
+                if ( this.queueHandle != IntPtr.Zero )
+                {
+                    CloseMsgQueue( this.queueHandle );
+                    this.queueHandle = IntPtr.Zero;
+                }
                 return;
             }
 
@@ -199,6 +204,8 @@ namespace DeviceNotifications
                 this.listenerThread.Abort();
                 this.stopping = false;
             }
+
+            this.listenerThread = null;
         }
 
         // ------------------------------------------------------------------------------------------------------
