@@ -137,6 +137,7 @@ namespace MemoryMonitor
 
             if (this.allMonitoringInactivation)
             {
+                this.timer.Enabled = false;
                 this.Close();
             }
         }
