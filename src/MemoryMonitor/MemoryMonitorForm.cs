@@ -166,7 +166,11 @@ namespace MemoryMonitor
             this.Invalidate();
             TopMost = true;
 
-            if (closeRequested) Close();
+            if (closeRequested)
+            {
+                refreshTimer.Enabled = false;
+                Close();
+            }
         }
         private void OnFormMouseUp(object e, MouseEventArgs o)
         {
@@ -228,9 +232,16 @@ namespace MemoryMonitor
         }
         protected override void Dispose(bool e)
         {
-            // Releases designer components only when disposing. Fonts and brushes are not disposed
-            // here.
-            if (e && components != null) components.Dispose();
+            // Releases designer components, the timer, fonts and brushes only when disposing.
+            if (e)
+            {
+                if (components != null) components.Dispose();
+                if (refreshTimer != null) refreshTimer.Dispose();
+                textFont.Dispose();
+                cpuFont.Dispose();
+                whiteBrush.Dispose();
+                redBrush.Dispose();
+            }
             base.Dispose(e);
         }
         private void InitializeComponent()
