@@ -111,6 +111,7 @@ namespace SmartMemoryMonitor
 			{
 				refreshTimer.Enabled = false;
 				memory.MemoryStatusInfomationClose();
+				this.Close();
 			}
 		}
 
@@ -255,6 +256,14 @@ namespace SmartMemoryMonitor
 				{
 					components.Dispose();
 				}
+				if (refreshTimer != null)
+				{
+					refreshTimer.Dispose();
+				}
+				smallFont.Dispose();
+				boldFont.Dispose();
+				whiteBrush.Dispose();
+				redBrush.Dispose();
 			}
 			base.Dispose( disposing );
 		}
