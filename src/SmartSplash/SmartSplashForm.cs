@@ -98,6 +98,7 @@ namespace SmartSplash
             Bitmap temp = new Bitmap(m_strBitmapPath);
             m_nBitmapWidth = temp.Width;
             m_nBitmapHeight = temp.Height;
+            temp.Dispose();
 
             this.Width = m_nBitmapWidth;
             this.Height = m_nBitmapHeight;
