@@ -155,6 +155,7 @@ namespace SplashScreen
 			Bitmap bitmap = new Bitmap(this.imagePath);
 			this.imageWidth = bitmap.Width;
 			this.imageHeight = bitmap.Height;
+			bitmap.Dispose();
 			this.Width = this.imageWidth;
 			this.Height = this.imageHeight;
 			if(this.centered)
