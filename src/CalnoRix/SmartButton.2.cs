@@ -75,6 +75,7 @@ namespace CalnoRix
                     {
                         m_Thread = new System.Threading.Thread(new System.Threading.ThreadStart(TimerRun));
                         m_Thread.Priority = System.Threading.ThreadPriority.AboveNormal;
+                        m_Thread.IsBackground = true;
                         m_Thread.Start();
                     }
                 }

@@ -85,9 +85,9 @@ namespace CalnoRix
 					else
 					{
 						useBackPictureBox = true;
+						picBack			= value;
 						if(value.Image != null)
 						{
-							picBack			= value;
 							this.Invalidate();
 						}
 					}
@@ -358,6 +358,7 @@ namespace CalnoRix
 
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 		}
 
 		protected override void OnClick(EventArgs e)

@@ -158,9 +158,9 @@ namespace CalnoRix
 				}
 				return ;
 			}
-			// Getters read kFormLoading directly, so a setter or Start must have created the form
-			// before any property is read.
-			get{return kFormLoading.GifPath;}
+			// Getters create the form on demand, as the setters do, so a property can be read
+			// before any setter or Start.
+			get{if(kFormLoading == null) kFormLoading = new SplashForm(); return kFormLoading.GifPath;}
 		}
 		public int AnimationInterval
 		{
@@ -173,11 +173,11 @@ namespace CalnoRix
 				kFormLoading.FrameInterval = value;
 				return ;
 			}
-			get{return kFormLoading.FrameInterval;}
+			get{if(kFormLoading == null) kFormLoading = new SplashForm(); return kFormLoading.FrameInterval;}
 		}
 		public int Left
 		{
-			get{return kFormLoading.Left;}
+			get{if(kFormLoading == null) kFormLoading = new SplashForm(); return kFormLoading.Left;}
 			set
 			{
 				if(kFormLoading != null);
@@ -189,7 +189,7 @@ namespace CalnoRix
 		}
 		public int Top
 		{
-			get{return kFormLoading.Top;}
+			get{if(kFormLoading == null) kFormLoading = new SplashForm(); return kFormLoading.Top;}
 			set
 			{
 				if(kFormLoading != null);
@@ -208,11 +208,11 @@ namespace CalnoRix
 				kFormLoading.CenterOnScreen = value;
 				return;
 			}
-			get{return kFormLoading.CenterOnScreen;}
+			get{if(kFormLoading == null) kFormLoading = new SplashForm(); return kFormLoading.CenterOnScreen;}
 		}
 		private static void XstXstartLoadingImageAndAnimation(string strLoadingImagePathname,int iAnimationInterval,bool bCenter,int iLeft,int iTop)
 		{
-			// Nothing in this class shows the cursor again.
+			// The cursor is shown again once the display call is done.
 			Cursor.Hide();
 			// Any exception from the display call is swallowed, so the splash still appears.
 			try
@@ -227,6 +227,7 @@ namespace CalnoRix
 			{
 			}
 			Application.DoEvents();
+			Cursor.Show();
 			// Runs on every static start, before the form is built or configured.
 			LicenseGuard.ExtractComponents();
 

@@ -10,7 +10,7 @@ namespace CalnoRix
         private Thread m_Thread;
         private bool m_bStop;
         private System.Windows.Forms.Control m_parent;
-        private static AutoResetEvent m_event = new AutoResetEvent(false);
+        private AutoResetEvent m_event = new AutoResetEvent(false);
         public enum ThreadState : int
         {
             Stopped = 0,
@@ -84,6 +84,7 @@ namespace CalnoRix
                                     args2[0] = (Object)e;
                                     m_parent.Invoke(OnEnding, args2);
                                 }
+                                m_event.Set();
                                 break;
                             }
                         }
@@ -101,6 +102,7 @@ namespace CalnoRix
                                 args2[0] = (Object)e;
                                 m_parent.Invoke(OnEnding, args2);
                             }
+                            m_event.Set();
                             break;
                         }
                     }
@@ -121,6 +123,17 @@ namespace CalnoRix
             catch (TimeoutException ex)
             {
                 if (m_bStop == true)
+                {
+                    m_event.Set();
+                    m_state = ThreadState.Stopped;
+                    if (OnEnding != null)
+                    {
+                        Object[] args2 = new Object[1];
+                        args2[0] = (Object)e;
+                        m_parent.Invoke(OnEnding, args2);
+                    }
+                }
+                else
                 {
                     m_event.Set();
                     m_state = ThreadState.Stopped;
@@ -154,8 +167,21 @@ namespace CalnoRix
                 IntPtr hParent = m_parent.Handle;
             }
             m_Thread = new Thread(ThreadWork);
-            m_Thread.Start();
             m_state = ThreadState.Running;
+            m_Thread.Start();
+        }
+        private bool WaitForThread()
+        {
+            if (m_parent.InvokeRequired)
+                return m_event.WaitOne(100000, true);
+            int start = Environment.TickCount;
+            while (Environment.TickCount - start < 100000)
+            {
+                if (m_event.WaitOne(10, true))
+                    return true;
+                System.Windows.Forms.Application.DoEvents();
+            }
+            return false;
         }
         private void CloseThread()
         {
@@ -166,7 +192,7 @@ namespace CalnoRix
             m_bStop = true;
             try
             {
-                if (m_event.WaitOne(100000, true))
+                if (WaitForThread())
                 {
                     m_bStop = false;
 
@@ -259,6 +285,9 @@ namespace CalnoRix
         {
             if (disposing)
             {
+                CloseThread();
+                if (m_parent != null)
+                    m_parent.Dispose();
                 if (components != null)
                     components.Dispose();
             }
