@@ -533,17 +533,16 @@ namespace CalnoRix
         
         #region Show全螢幕子表單
         /// <summary>
-        /// Invalidates this control, then works through this window's queue. Only WM_PAINT is
-        /// translated and dispatched, and any other message for this handle is removed without
-        /// being dispatched. Without a custom-size inner form the loop stops after the first paint,
+        /// Invalidates this control, then works through this window's paint messages: only WM_PAINT
+        /// is peeked, removed, translated and dispatched, and other messages stay queued. Without a custom-size inner form the loop stops after the first paint,
         /// forcing exactly one repaint; with one, it runs until the queue for this handle is empty.
         /// </summary>
         void PumpPaintMessages()
         {
             this.Invalidate();
-            while (PeekMessage(out msg_, this.Handle, 0, 0, 0))
+            while (PeekMessage(out msg_, this.Handle, WM_PAINT, WM_PAINT, 0))
             {
-                if (GetMessage(out msg_, this.Handle, 0, 0))
+                if (GetMessage(out msg_, this.Handle, WM_PAINT, WM_PAINT))
                 {
                     if (msg_.Message == WM_PAINT)
                     {
@@ -679,7 +678,7 @@ namespace CalnoRix
                 }
 
                 // ShowDialog blocks this thread until the dialog closes and returns its
-                // DialogResult; this method does not dispose the form. A manual start position
+                // DialogResult; the form is disposed after it closes. A manual start position
                 // keeps the place set here.
                 form.StartPosition = FormStartPosition.Manual;
                 form.Left = x1;
@@ -687,6 +686,7 @@ namespace CalnoRix
 
                 // 鎖定式
                 ret = form.ShowDialog();
+                form.Dispose();
             }
             return ret;
         }
@@ -840,14 +840,15 @@ namespace CalnoRix
         /// </param>
         public void Show(int index)
         {
-            // The whole switch runs under m_syncRoot, and the early return releases the lock
-            // before leaving.
+            // The whole switch runs under m_syncRoot, which is released on every exit, including
+            // when an exception is thrown inside.
             Monitor.Enter(m_syncRoot);
+            try
+            {
             // Showing the current page again does nothing and raises no event; the first call
             // always runs because m_shown is still false.
             if (m_shown && m_currentIndex == index)
             {
-                Monitor.Exit(m_syncRoot);
                 return;
             }
 
@@ -976,8 +977,11 @@ namespace CalnoRix
             {
                 OnEventFormChanged(index);
             }
-
-            Monitor.Exit(m_syncRoot);
+            }
+            finally
+            {
+                Monitor.Exit(m_syncRoot);
+            }
         }
 
         /// <summary>
@@ -1603,7 +1607,11 @@ namespace CalnoRix
                 {
                     // In developer mode with no image, the text CalnoRix is drawn in blue at (10,
                     // 0).
-                    e.Graphics.DrawString("CalnoRix", new Font("細明體", 7, FontStyle.Regular), new SolidBrush(Color.Blue), 10,0);
+                    using (Font font = new Font("細明體", 7, FontStyle.Regular))
+                    using (SolidBrush brush = new SolidBrush(Color.Blue))
+                    {
+                        e.Graphics.DrawString("CalnoRix", font, brush, 10,0);
+                    }
                 }
 
                 if (m_fullScreenChildren)
