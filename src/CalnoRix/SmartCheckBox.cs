@@ -674,6 +674,7 @@ namespace CalnoRix
                 // The box is drawn last, over the background, at the left edge (TxtX is always 0).
                 DrawCheckSymbol(pe.Graphics, (int)TxtX, (int)BtnY, CheckBoxSymbol, IsChecked);
             }
+            base.OnPaint(pe);
         }
 
         /// <summary>

@@ -458,6 +458,7 @@ namespace CalnoRix
 
                 }
             }
+            base.OnPaint(pe);
         }
 
         /// <summary>
@@ -632,6 +633,7 @@ namespace CalnoRix
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             // Caps the counter. After the cap it restarts at a value above 5, so once the count
             // has reached 5 the guards below keep passing.
             if (m_iWndResizeCnt >= 3377) m_iWndResizeCnt = 37;

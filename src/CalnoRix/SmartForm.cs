@@ -1436,6 +1436,7 @@ namespace CalnoRix
                     ex.ToString();
                 }
             }
+            base.OnResize(eventg);
         }
 
         /// <summary>

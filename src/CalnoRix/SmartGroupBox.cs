@@ -450,6 +450,7 @@ namespace CalnoRix
 					break;				
 			}
 			M_Graphics = M_Kept_Graphics;
+			base.OnPaint(pe);
 		}
 		
 		/// <summary>
@@ -480,6 +481,7 @@ namespace CalnoRix
 			// _CaptionSpace is zero until the first resize. It is set to the height of the decoded
 			// string in the current Font, whatever Text holds.
 			_CaptionSpace = (int)M_Graphics.MeasureString(Licensing.ProtectedAssembly.DecodeString( 496), this.Font).Height;
+			base.OnResize(e);
 		}
 		#endregion
 	

@@ -328,6 +328,7 @@ namespace CalnoRix
                 this.customWidth = base.Width;
                 this.customHeight = base.Height;
             }
+            base.OnResize(e);
         }
 
         /// <summary>

@@ -1580,6 +1580,7 @@ namespace CalnoRix
 						bLittleShow = true;
 					}
 					pe.Graphics.DrawImage(ImageResources.ImageResources2.KeyIcon, 0, 0);
+					base.OnPaint(pe);
 					return;
 				} else {
 					// Runs once after minimizing is turned off and restores the size saved by the
@@ -1610,6 +1611,7 @@ namespace CalnoRix
 			// use.
 			checkStatus();
 			showKeyboard();
+			base.OnPaint(pe);
 		}
 		
 		/// <summary>

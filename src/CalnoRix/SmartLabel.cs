@@ -416,6 +416,7 @@ namespace CalnoRix
             if (extractResult == LicenseChecker.ExtractResult.Smart)
             {
                 ReDraw();
+                base.OnPaint(pe);
                 return;
             }
             int         Xx;
@@ -548,6 +549,7 @@ namespace CalnoRix
                 ex.ToString();
             }
                     
+            base.OnPaint(pe);
 	    }
 		//========================================================
 		protected override void OnKeyPress(KeyPressEventArgs e)

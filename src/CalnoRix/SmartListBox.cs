@@ -444,6 +444,7 @@ namespace CalnoRix
 			refresh();
             DrawSelection();
 
+            base.OnPaint(pe);
           }
 
 		/// <summary>
@@ -487,6 +488,7 @@ namespace CalnoRix
                 offScreenGraphics = CreateGraphics();
 			}
 
+			base.OnResize(e);
 		}
         		
 		#region Mouse Events

@@ -580,6 +580,7 @@ namespace CalnoRix
 			// The clear goes through pe.Graphics, but DrawBar draws through the cached hdc.
 			pe.Graphics.Clear(backColor);
 			DrawBar(false);
+			base.OnPaint(pe);
 		}
 
 		/// <summary>

@@ -513,6 +513,7 @@ namespace CalnoRix
             if (licenseResult == LicenseGuard.LicenseChecker.ExtractResult.Valid)
             {
                 SmartDrawControlInPicBox();
+                base.OnPaint(pe);
                 return;
             }
             int widthOffset;
@@ -606,6 +607,7 @@ namespace CalnoRix
             // The symbol is drawn last so it sits over the background and caption, always at x =
             // 0.
             CircleDraw2(pe.Graphics, (int)XX1, (int)YY2, cRadioSymbolSize, Checked_2);
+            base.OnPaint(pe);
         }
 
 

@@ -1366,6 +1366,7 @@ namespace CalnoRix
                 this.bufferGraphics = Graphics.FromImage((Image)this.bufferBitmap);
                 this.drawHdc = this.bufferGraphics.GetHdc();
             }
+            base.OnResize(e);
             // The default button length is set only while buttonWidth is 0: 15% of the cross size
             // (Height 40 gives 6), or the image's length along the bar. A nonzero buttonWidth is
             // kept across resizes.
@@ -1406,6 +1407,7 @@ namespace CalnoRix
                 this.PaintDevice();
             else
                 this.PaintDesigned();
+            base.OnPaint(e);
         }
 
         /// <summary>
