@@ -209,6 +209,7 @@ namespace CalnoRix
                 //화일 정보 리드            
                 objStreamWriter.Flush();
                 objStreamReader.BaseStream.Seek(0, SeekOrigin.Begin);
+                objStreamReader.DiscardBufferedData();
 
                 string strFileSave = objStreamReader.ReadToEnd();
                 strArrayFile = strFileSave.Split('\n');
@@ -261,6 +262,7 @@ namespace CalnoRix
                 if (arrString_Buffer == null)
                 {
                     objStreamReader.BaseStream.Seek(0, SeekOrigin.Begin);
+                    objStreamReader.DiscardBufferedData();
 
                     strFileData = objStreamReader.ReadToEnd();
                     strFileData = strFileData.TrimEnd('\n');
@@ -379,6 +381,7 @@ namespace CalnoRix
 
                 objStreamReader.BaseStream.Flush();
                 objStreamReader.BaseStream.Position = 0;
+                objStreamReader.DiscardBufferedData();
 
                 strFileIn = objStreamReader.ReadToEnd();
                 GetString_Buffer = strFileIn.Split('\n');
@@ -663,7 +666,11 @@ namespace CalnoRix
 
                 arrBuffer = new byte[size];
                 objQueryFileStream.Position = iIndex * arrBuffer.Length;
-                objQueryFileStream.Read(arrBuffer, 0, arrBuffer.Length);
+                if (objQueryFileStream.Read(arrBuffer, 0, arrBuffer.Length) < arrBuffer.Length)
+                {
+                    bSuccess = false;
+                    return null;
+                }
                 bSuccess = true;
                 return BytesToStruct(arrBuffer, anyType);
             }

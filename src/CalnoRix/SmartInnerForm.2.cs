@@ -194,7 +194,11 @@ namespace CalnoRix
 
 			if (runMode == RUNMODE.DEVELOPER && backImage == null)
 			{
-				e.Graphics.DrawString("Developer Mode - SmartInnerForm", new Font("굴림체", 7, FontStyle.Regular), new SolidBrush(Color.Blue), 10, 0);
+				using (Font font = new Font("굴림체", 7, FontStyle.Regular))
+				using (SolidBrush brush = new SolidBrush(Color.Blue))
+				{
+					e.Graphics.DrawString("Developer Mode - SmartInnerForm", font, brush, 10, 0);
+				}
 			}
 		}
 

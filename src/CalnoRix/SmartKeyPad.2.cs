@@ -2107,11 +2107,16 @@ namespace CalnoRix
             switch (this.licenseResult)
             {
                 case LicenseGuard.LoadResult.KeyDesign:
+                    Bitmap oldBitmap = this.bufferBitmap;
                     this.bufferBitmap = new Bitmap(base.Width, base.Height);
                     if (this.drawGraphics != null)
                     {
                         this.drawGraphics.Dispose();
                         this.drawGraphics = null;
+                    }
+                    if (oldBitmap != null)
+                    {
+                        oldBitmap.Dispose();
                     }
                     this.drawGraphics = Graphics.FromImage(this.bufferBitmap);
                     break;
@@ -2133,6 +2138,7 @@ namespace CalnoRix
             {
                 Bitmap bmp = new Bitmap(image);
                 Color pixel00 = bmp.GetPixel(0, 0);
+                bmp.Dispose();
                 ia = new ImageAttributes();
                 ia.SetColorKey(pixel00, pixel00);
             }
@@ -2199,6 +2205,7 @@ namespace CalnoRix
 
                 SolidBrush sb = new SolidBrush(color);
                 drawGraphics.DrawString(text, font, sb, (float)(int)((float)x + f), (float)(int)((float)y + f2));
+                sb.Dispose();
             }
         }
 
@@ -2301,6 +2308,7 @@ namespace CalnoRix
                 drawGraphics.DrawImage(keyPadBackImage, destRec,
                     0, 0, keyPadBackImage.Width, keyPadBackImage.Height,
                     GraphicsUnit.Pixel, imgAttr);
+                imgAttr.Dispose();
             }
 
 
@@ -2312,7 +2320,9 @@ namespace CalnoRix
             }
             else
             {
-                drawGraphics.DrawString("SmartKeyPad Form Designer mode", new Font(this.Font.Name, 8f, FontStyle.Regular), new SolidBrush(Color.Navy), 3, 3);
+                using (Font textFont = new Font(this.Font.Name, 8f, FontStyle.Regular))
+                using (SolidBrush textBrush = new SolidBrush(Color.Navy))
+                    drawGraphics.DrawString("SmartKeyPad Form Designer mode", textFont, textBrush, 3, 3);
             }
         }
 

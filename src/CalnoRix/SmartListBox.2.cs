@@ -201,6 +201,11 @@ namespace CalnoRix
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                if (doubleGraphics != null) doubleGraphics.Dispose();
+                if (member_MyImage != null) member_MyImage.Dispose();
+            }
             base.Dispose(disposing);
         }
         #region Component Designer generated code
@@ -415,8 +420,10 @@ namespace CalnoRix
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            Bitmap oldImage = null;
             if (doubleSurface == LicenseGuard.LoadResult.FULL)
             {
+                oldImage = member_MyImage;
                 member_MyImage = new Bitmap(this.Width, this.Height);
             }
             if (doubleGraphics != null)
@@ -424,6 +431,8 @@ namespace CalnoRix
                 doubleGraphics.Dispose();
                 doubleGraphics = null;
             }
+            if (oldImage != null)
+                oldImage.Dispose();
 
             if (doubleSurface == LicenseGuard.LoadResult.FULL) // Draw All.
             {
@@ -467,6 +476,7 @@ namespace CalnoRix
                             }
                             // Returns early, so a tap on the already selected row keeps it
                             // selected and raises no event.
+                            isMouseTracking = false;
                             base.OnMouseUp(e);
                             return;
                         }
@@ -633,13 +643,15 @@ namespace CalnoRix
             i1ItemWidth = Width - MEMBER_ITEM_OFFSETX * 2;
             if (member_selectedIsFill == true)
             {
-                doubleGraphics.FillRectangle(new SolidBrush(selectedColor), (int)iItemX, (int)iItemY, i1ItemWidth, i1ItemHeight);
+                using (SolidBrush selBrush = new SolidBrush(selectedColor))
+                    doubleGraphics.FillRectangle(selBrush, (int)iItemX, (int)iItemY, i1ItemWidth, i1ItemHeight);
             }
             else
             {
                 // In outline mode the frame is moved 3 pixels in and made 7 pixels narrower than
                 // the filled bar.
-                doubleGraphics.DrawRectangle(new Pen(selectedColor), iItemX + 3, iItemY, i1ItemWidth - 7, i1ItemHeight);
+                using (Pen selPen = new Pen(selectedColor))
+                    doubleGraphics.DrawRectangle(selPen, iItemX + 3, iItemY, i1ItemWidth - 7, i1ItemHeight);
             }
 
             // The text Y is taken from the bare row top so the selected text lands where
@@ -647,14 +659,17 @@ namespace CalnoRix
             iItemY = member_localControlBeginY + (MEMBER_GAP + member_maxFontHeight) * member_selectedIndex;
             int iItemStringY = iItemY + MEMBER_GAP / 2;
 
-            if (array_columnOffset == null)
+            using (SolidBrush selFontBrush = new SolidBrush(penSelectTextColor))
             {
-                doubleGraphics.DrawString(array_contents[member_listIndex + member_selectedIndex], Font, new SolidBrush(penSelectTextColor), iItemX, iItemStringY);
-            }
-            else
-            {
-                String strItem = array_contents[member_listIndex + member_selectedIndex];
-                DrawMultiColumnString(strItem, (int)iItemX, iItemStringY, new SolidBrush(penSelectTextColor));
+                if (array_columnOffset == null)
+                {
+                    doubleGraphics.DrawString(array_contents[member_listIndex + member_selectedIndex], Font, selFontBrush, iItemX, iItemStringY);
+                }
+                else
+                {
+                    String strItem = array_contents[member_listIndex + member_selectedIndex];
+                    DrawMultiColumnString(strItem, (int)iItemX, iItemStringY, selFontBrush);
+                }
             }
             screenGraphics.DrawImage(member_MyImage, 0, 0);
         }

@@ -731,6 +731,16 @@ namespace CalnoRix
                 {
                     this.components.Dispose();
                 }
+                if (g != null)
+                {
+                    g.Dispose();
+                    g = null;
+                }
+                if (_LBrush != null)
+                {
+                    _LBrush.Dispose();
+                    _LBrush = null;
+                }
             }
 
             base.Dispose(disposing);
@@ -899,6 +909,7 @@ namespace CalnoRix
                     }
 
                     g.DrawString(text, _Font, _LBrush, layoutRect, format);
+                    format.Dispose();
                 }
             }
             catch (Exception)
@@ -918,11 +929,13 @@ namespace CalnoRix
         protected override void OnPaint(PaintEventArgs e)
         {
             DrawContent();
+            base.OnPaint(e);
         }
 
         protected override void OnResize(EventArgs e)
         {
             RefreshLayout();
+            base.OnResize(e);
         }
 
         private void DoButtonDecClick(object sender, EventArgs e)
@@ -1049,7 +1062,7 @@ namespace CalnoRix
                     smartButDec.Top = 0;
                     smartButDec.Left = smartButInc.Left + smartButInc.Width;
                     _TextLabelHeight = base.Height;
-                    _TextLabelWidth = this.Width - smartButInc.Width;
+                    _TextLabelWidth = this.Width - smartButInc.Width * 2;
                     this.Font = new Font(base.Font.Name, (float)GetFontSizeForHeight(base.Font, _TextLabelHeight), base.Font.Style);
                     break;
 
