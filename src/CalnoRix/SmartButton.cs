@@ -650,9 +650,9 @@ namespace CalnoRix
             // bEnabled mirrors base.Enabled and is the flag every press path checks.
             bEnabled = base.Enabled;
             // When NestedClickEventPrevent is on, the click paths toggle Enabled around each
-            // click. Returning here skips the face swap and base.OnEnabledChanged, so no redraw or
-            // EnabledChanged event follows any Enabled change while the option is on.
-            if (bDisableColor)
+            // click. Returning here skips the face swap and base.OnEnabledChanged for those
+            // internal toggles only.
+            if (bNestedToggle)
             {
                 return;
             }
@@ -724,6 +724,13 @@ namespace CalnoRix
             {
                 bDisableColor = value;
             }
+        }
+
+        private void SetNestedEnabled(bool value)
+        {
+            bNestedToggle = true;
+            base.Enabled = value;
+            bNestedToggle = false;
         }
 
         public void ButtonUp()
@@ -1083,9 +1090,9 @@ namespace CalnoRix
                 if (bDisableColor)
                 {
                     //防止巢狀的Click
-                    base.Enabled = false;
+                    SetNestedEnabled(false);
                     base.OnClick(e);
-                    base.Enabled = true;
+                    SetNestedEnabled(true);
                 }
                 else
                 {
@@ -1102,9 +1109,9 @@ namespace CalnoRix
                 if (bDisableColor)
                 {
                     //防止巢狀的Click
-                    base.Enabled = false;
+                    SetNestedEnabled(false);
                     base.OnClick(e);
-                    base.Enabled = true;
+                    SetNestedEnabled(true);
                 }
                 else
                 {
@@ -1256,9 +1263,9 @@ namespace CalnoRix
                                 if (bDisableColor)
                                 {
                                     //防止巢狀的Click
-                                    base.Enabled = false;
+                                    SetNestedEnabled(false);
                                     base.OnClick(e);
-                                    base.Enabled = true;
+                                    SetNestedEnabled(true);
                                 }
                                 else
                                 {
@@ -1283,9 +1290,9 @@ namespace CalnoRix
                                     if (bDisableColor)
                                     {
                                         //防止巢狀的Click
-                                        base.Enabled = false;
+                                        SetNestedEnabled(false);
                                         base.OnClick(e);
-                                        base.Enabled = true;
+                                        SetNestedEnabled(true);
                                     }
                                     else
                                     {
@@ -1317,9 +1324,9 @@ namespace CalnoRix
                                 if (bDisableColor)
                                 {
                                     //防止巢狀的Click
-                                    base.Enabled = false;
+                                    SetNestedEnabled(false);
                                     base.OnClick(e);
-                                    base.Enabled = true;
+                                    SetNestedEnabled(true);
                                 }
                                 else
                                 {
@@ -1343,9 +1350,9 @@ namespace CalnoRix
                                 if (bDisableColor)
                                 {
                                     //防止巢狀的Click
-                                    base.Enabled = false;
+                                    SetNestedEnabled(false);
                                     base.OnClick(e);
-                                    base.Enabled = true;
+                                    SetNestedEnabled(true);
                                 }
                                 else
                                 {
@@ -1366,6 +1373,8 @@ namespace CalnoRix
                 if (butMode == BUTTONMODE.NORMAL)
                 {
                     butStatus = BUTSTATUS.UP;
+                    ResetRepeatAcceleration();
+                    repeatTimer.SetRunning(false);
                 }
             }
         }
@@ -1527,6 +1536,7 @@ namespace CalnoRix
                                         GraphicsDobuleBufferedIsInvalidate.Width, GraphicsDobuleBufferedIsInvalidate.Height,
                                         GraphicsUnit.Pixel, imageAttributes);
                         }
+                        imageAttributes.Dispose();
                     }
                     else
                     {
@@ -1841,9 +1851,10 @@ namespace CalnoRix
         private Color textColor;
         private int iSafeInterval;
         /// <summary>
-        /// Backs NestedClickEventPrevent and is also checked by OnEnabledChanged.
+        /// Backs NestedClickEventPrevent.
         /// </summary>
         private bool bDisableColor;
+        private bool bNestedToggle;
         /// <summary>
         /// Set by repeat ticks and cleared on a REPT press; mouse up reads it to avoid a second
         /// click.
@@ -1975,6 +1986,14 @@ namespace CalnoRix
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                buttonBrush.Dispose();
+                textBrush.Dispose();
+                textDownBrush.Dispose();
+                lightPen.Dispose();
+                darkPen.Dispose();
             }
             base.Dispose(disposing);
         }
