@@ -1654,15 +1654,19 @@ namespace CalnoRix
             // 180-pixel form.
             int iHeadHeight = this.Height / 3;
             //draw outline
-            System.Drawing.Pen penBorder = new Pen(_titleTextColor, 1);
-            // An outer one-pixel frame in _titleTextColor; width and height minus one keep its
-            // right and bottom edges on the last pixel column and row of the bitmap.
-            g.DrawRectangle(penBorder, (int)0, (int)0, (int)(this.Width - 1), (int)(this.Height - 1));
+            using (System.Drawing.Pen penBorder = new Pen(_titleTextColor, 1))
+            {
+                // An outer one-pixel frame in _titleTextColor; width and height minus one keep its
+                // right and bottom edges on the last pixel column and row of the bitmap.
+                g.DrawRectangle(penBorder, (int)0, (int)0, (int)(this.Width - 1), (int)(this.Height - 1));
+            }
             //draw outline in light 
-            System.Drawing.Pen lighPen = new Pen(_borderColorInLight, 1);
-            // A highlight frame one pixel inside the outer one, shrunk by three so that both
-            // frames stay inside the form.
-            g.DrawRectangle(lighPen, (int)1, (int)1, (int)(this.Width - 3), (int)(this.Height - 3));
+            using (System.Drawing.Pen lighPen = new Pen(_borderColorInLight, 1))
+            {
+                // A highlight frame one pixel inside the outer one, shrunk by three so that both
+                // frames stay inside the form.
+                g.DrawRectangle(lighPen, (int)1, (int)1, (int)(this.Width - 3), (int)(this.Height - 3));
+            }
             //draw headarea-gradient
             IntPtr hdc = g.GetHdc();
             // GetHdc hands the Graphics to native drawing, so the gradient is painted from (2, 2)
@@ -1675,16 +1679,22 @@ namespace CalnoRix
             // the panel.
             g.ReleaseHdc(hdc);
             //draw body - solid
-            g.FillRectangle(new SolidBrush(_borderColor), (int)2, iHeadHeight, (int)(this.Width - 4), (int)(this.Height - (iHeadHeight + 2)));
+            using (SolidBrush bodyBrush = new SolidBrush(_borderColor))
+                g.FillRectangle(bodyBrush, (int)2, iHeadHeight, (int)(this.Width - 4), (int)(this.Height - (iHeadHeight + 2)));
             //draw content - solid
-            g.FillRectangle(new SolidBrush(_bodyColor), 10, 30, this.Width - 20, this.Height - 40);
+            using (SolidBrush contentBrush = new SolidBrush(_bodyColor))
+                g.FillRectangle(contentBrush, 10, 30, this.Width - 20, this.Height - 40);
             //correct line in color_white
-            if (_borderColor == Color.White)
-                g.FillRectangle(new SolidBrush(_fillColor), 11, this.Height - 10 - 42 - 9, this.Width - 22, 52);
-            else
-                g.FillRectangle(new SolidBrush(_fillColor), 10, this.Height - 10 - 42 - 9, this.Width - 20, 53);
+            using (SolidBrush fillBrush = new SolidBrush(_fillColor))
+            {
+                if (_borderColor.ToArgb() == Color.White.ToArgb())
+                    g.FillRectangle(fillBrush, 11, this.Height - 10 - 42 - 9, this.Width - 22, 52);
+                else
+                    g.FillRectangle(fillBrush, 10, this.Height - 10 - 42 - 9, this.Width - 20, 53);
+            }
             //draw fillrectangle-2
-            g.DrawRectangle(new System.Drawing.Pen(_titleTextColor, 1), 11, 31, this.Width - 23, this.Height - 41);
+            using (System.Drawing.Pen framePen = new System.Drawing.Pen(_titleTextColor, 1))
+                g.DrawRectangle(framePen, 11, 31, this.Width - 23, this.Height - 41);
 
             // Buttons sit 56 pixels above the bottom edge, are 42 pixels high and are spaced 4
             // pixels apart. Their width splits Width - 36 by the count: on a 240-wide form, three
@@ -1752,7 +1762,8 @@ namespace CalnoRix
             }
 
             //set caption
-            g.DrawString(m_headText, _captionFont, new SolidBrush(_btnColorMode), 12f, 9);
+            using (SolidBrush captionBrush = new SolidBrush(_btnColorMode))
+                g.DrawString(m_headText, _captionFont, captionBrush, 12f, 9);
 
             //set contentArea
             int caWidth;
@@ -1773,10 +1784,13 @@ namespace CalnoRix
             int ch = (this.Height - 86) / 2 - (int)(contentHeight) / 2 + 28;
             // Without an icon the text starts at x 25; with one it starts at 38 plus the icon
             // width, which leaves a 13-pixel gap after an icon drawn at x 25.
-            if (m_contentIcon == CMsgBoxIcon.None)
-                DrawMsgString(m_contentText, _messageFont, new SolidBrush(_textColor), 10 + 6 + 9, ch, caWidth, g);
-            else
-                DrawMsgString(m_contentText, _messageFont, new SolidBrush(_textColor), 16 + 6 + 16 + ImageResources.ImageResources2.asterisk_information.Width, ch, caWidth, g);
+            using (SolidBrush textBrush = new SolidBrush(_textColor))
+            {
+                if (m_contentIcon == CMsgBoxIcon.None)
+                    DrawMsgString(m_contentText, _messageFont, textBrush, 10 + 6 + 9, ch, caWidth, g);
+                else
+                    DrawMsgString(m_contentText, _messageFont, textBrush, 16 + 6 + 16 + ImageResources.ImageResources2.asterisk_information.Width, ch, caWidth, g);
+            }
             //set contentImage
             ch = (this.Height - 86) / 2 - ImageResources.ImageResources2.asterisk_information.Height / 2 + 28;
             // The icon is centred on the same band as the text using the asterisk image's height
@@ -1870,7 +1884,7 @@ namespace CalnoRix
             if (strText.Length <= 3)
                 height = g.MeasureString("", font).Height;
             else
-                height = g.MeasureString(strText.Substring(0, 3), font).Height;
+                height = g.MeasureString(strText.Substring(0, 3).Replace('\r', ' ').Replace('\n', ' '), font).Height;
 
             // The split comes from the same CalcMsgString call that CalcMsgHeight makes, so the
             // number of drawn lines equals the number that were counted.
@@ -1899,7 +1913,7 @@ namespace CalnoRix
             if (strText.Length <= 3)
                 height = g.MeasureString("", font).Height;
             else
-                height = g.MeasureString(strText.Substring(0, 3), font).Height;
+                height = g.MeasureString(strText.Substring(0, 3).Replace('\r', ' ').Replace('\n', ' '), font).Height;
 
             strArray = CalcMsgString(strText, _innerWidth, font, g);
             // The total is the line count times the line height, since the interval is zero, and
@@ -1926,7 +1940,8 @@ namespace CalnoRix
             pos_x = (Width - strWidth) / 2;
             pos_y = (Height - strHeight) / 2;
 
-            g.DrawString(btnText, _buttonFont, new SolidBrush(txtColor), pos_x, pos_y);
+            using (SolidBrush textBrush = new SolidBrush(txtColor))
+                g.DrawString(btnText, _buttonFont, textBrush, pos_x, pos_y);
         }
         private void SmartMessageBoxForm_Load(object sender, System.EventArgs e)
         {
