@@ -462,6 +462,7 @@ namespace CalnoRix
                 // copy steps in DrawKey and DrawKeyPad are skipped in this state.
                 this.bufferGraphics = base.CreateGraphics();
             }
+            base.OnResize(e);
         }
 
         /// <summary>
@@ -789,7 +790,9 @@ namespace CalnoRix
             {
                 // In this state the keys are not drawn; the fixed text is written at (3, 3) in an
                 // 8-point font of the control's font family.
-                this.bufferGraphics.DrawString("calnorix40", new Font(this.Font.Name, 8f, System.Drawing.FontStyle.Regular), new SolidBrush(System.Drawing.Color.Navy), 3f, 3f);
+                using (Font textFont = new Font(this.Font.Name, 8f, System.Drawing.FontStyle.Regular))
+                using (SolidBrush textBrush = new SolidBrush(System.Drawing.Color.Navy))
+                    this.bufferGraphics.DrawString("calnorix40", textFont, textBrush, 3f, 3f);
             }
         }
 

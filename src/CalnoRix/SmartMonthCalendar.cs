@@ -1091,6 +1091,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
       }
       this.graphics = this.CreateGraphics();
     }
+    base.OnResize(e);
   }
 
   /// <summary>
@@ -1272,6 +1273,8 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
       this.graphics.DrawRectangle(pen, this.nextButtonX, this.buttonY, this.buttonWidth, this.buttonHeight);
       this.DrawText(">", this.header1Font, this.header1ButtonTextColor, this.nextButtonX, this.buttonY, this.buttonWidth, this.buttonHeight, SmartMonthCalendar.TextHAlign.CENTER, SmartMonthCalendar.TextVAlign.VCENTER);
     }
+    solidBrush.Dispose();
+    pen.Dispose();
     // Mouse handlers call this outside a paint, so on EVC4 the buffer is copied to the screen at
     // once. With option 3 the caller is DrawCalendar, which copies the buffer itself at the end.
     if (this.platform != LicenseChecker.ExtractResult.EVC4 || updateOption == 3)
@@ -1335,6 +1338,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
             this.graphics.DrawRectangle(pen1, num7 + iItemWidth - 1, num8 + iItemHeight, 1, 1);
             break;
         }
+        pen1.Dispose();
         break;
       default:
         // The image's top-left pixel colour is used as the transparency key, so every pixel of
@@ -1345,6 +1349,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
         ImageAttributes imageAttributes = new ImageAttributes();
         imageAttributes.SetColorKey(pixel, pixel);
         this.graphics.DrawImage(iMarkerImage, new Rectangle(iPosX, iPosY, iMarkerImage.Width, iMarkerImage.Height), 0, 0, iMarkerImage.Width, iMarkerImage.Height, GraphicsUnit.Pixel, imageAttributes);
+        imageAttributes.Dispose();
         break;
     }
   }
@@ -1358,6 +1363,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
     SolidBrush solidBrush = new SolidBrush(this.header1Color);
     if (this.header1Color != Color.Transparent)
       this.graphics.FillRectangle((Brush) solidBrush, 1, 1, this.Width - 2, this.header1Height);
+    solidBrush.Dispose();
     this.DrawText(string.Concat((object) this.currentDate.Year, (object) "년 ", (object) this.currentDate.Month, (object) "월"), this.header1Font, this.header1TextColor, 1, 1, this.Width - 2, this.header1Height, SmartMonthCalendar.TextHAlign.CENTER, SmartMonthCalendar.TextVAlign.VCENTER);
     this.DrawHeaderButtons(false, 3);
   }
@@ -1373,6 +1379,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
     SolidBrush solidBrush = new SolidBrush(this.header2Color);
     if (this.header2Color != Color.Transparent)
       this.graphics.FillRectangle((Brush) solidBrush, 1, 1 + this.header1Height, this.Width - 2, this.header2Height);
+    solidBrush.Dispose();
     for (int index = 0; index < 7; ++index)
     {
       Color color;
@@ -1663,6 +1670,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
       if (this.separateHorLineVisible)
         this.graphics.DrawLine(pen, 1, num3 + this.cellHeight, this.Width - 2, num3 + this.cellHeight);
     }
+    pen.Dispose();
     // The pen is centred on the rectangle edge, so insetting by half its width keeps the stroke
     // inside the control. For width 3: num = 1 and the size is Width - 3. On EVC4 even widths
     // shrink by one more pixel.
@@ -1671,17 +1679,20 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
       if (this.platform != LicenseChecker.ExtractResult.EVC4)
       {
         int num = this.borderLineWidth / 2;
-        this.graphics.DrawRectangle(new Pen(this.borderColor, (float) this.borderLineWidth), num, num, this.Width - this.borderLineWidth, this.Height - this.borderLineWidth);
+        using (Pen borderPen = new Pen(this.borderColor, (float) this.borderLineWidth))
+          this.graphics.DrawRectangle(borderPen, num, num, this.Width - this.borderLineWidth, this.Height - this.borderLineWidth);
       }
       else if (this.borderLineWidth % 2 == 1)
       {
         int num = this.borderLineWidth / 2;
-        this.graphics.DrawRectangle(new Pen(this.borderColor, (float) this.borderLineWidth), num, num, this.Width - this.borderLineWidth, this.Height - this.borderLineWidth);
+        using (Pen borderPen = new Pen(this.borderColor, (float) this.borderLineWidth))
+          this.graphics.DrawRectangle(borderPen, num, num, this.Width - this.borderLineWidth, this.Height - this.borderLineWidth);
       }
       else
       {
         int num = this.borderLineWidth / 2;
-        this.graphics.DrawRectangle(new Pen(this.borderColor, (float) this.borderLineWidth), num, num, this.Width - (1 + this.borderLineWidth), this.Height - (1 + this.borderLineWidth));
+        using (Pen borderPen = new Pen(this.borderColor, (float) this.borderLineWidth))
+          this.graphics.DrawRectangle(borderPen, num, num, this.Width - (1 + this.borderLineWidth), this.Height - (1 + this.borderLineWidth));
       }
     }
     // On EVC4 the finished frame is copied to the screen in a single draw.

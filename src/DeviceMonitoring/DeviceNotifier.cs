@@ -238,6 +238,11 @@ namespace DeviceMonitoring
 				listenerThread = new Thread(ListenThread);
 				listenerThread.Start();
 			}
+			else if (msgQueue != IntPtr.Zero)
+			{
+				CloseMsgQueue(msgQueue);
+				msgQueue = IntPtr.Zero;
+			}
 		}
 		//---------------------------------------------------------------
 		/// <summary>

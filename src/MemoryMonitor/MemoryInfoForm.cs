@@ -266,8 +266,16 @@ namespace MemoryMonitor
         protected override void Dispose(bool disposing)
         {
             if (disposing)
+            {
                 if (this.components != null)
                     this.components.Dispose();
+                if (this.timer != null)
+                    this.timer.Dispose();
+                this.f1.Dispose();
+                this.f2.Dispose();
+                this.brush1.Dispose();
+                this.brush2.Dispose();
+            }
 
             base.Dispose(disposing);
         }
