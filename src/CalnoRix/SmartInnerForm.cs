@@ -245,8 +245,7 @@ namespace CalnoRix
                         }
                         else
                         {
-                            base.Width = this.customWidth;
-                            base.Height = this.customHeight;
+                            base.Size = new Size(this.customWidth, this.customHeight);
                         }
                     }
                     else if (this.lcdSize != SmartInnerForm.LCDRESOLUTION.CUSTOMIZING)
@@ -256,15 +255,18 @@ namespace CalnoRix
                     }
                     else
                     {
-                        base.Width = this.customHeight;
-                        base.Height = this.customWidth;
+                        base.Size = new Size(this.customHeight, this.customWidth);
                     }
                 }
                 // Shows a placeholder label only in developer mode while no background image is
                 // set.
                 if ((this.runMode == SmartInnerForm.RUNMODE.DEVELOPER) && (this.backImage == null))
                 {
-                    e.Graphics.DrawString("INNER FORM(Named : Panel)", new Font("MS Gothic", (float)7f, FontStyle.Regular), new SolidBrush(System.Drawing.Color.Blue), 10f, 0f);
+                    using (Font font = new Font("MS Gothic", (float)7f, FontStyle.Regular))
+                    using (SolidBrush brush = new SolidBrush(System.Drawing.Color.Blue))
+                    {
+                        e.Graphics.DrawString("INNER FORM(Named : Panel)", font, brush, 10f, 0f);
+                    }
                 }
             }
             else
@@ -300,20 +302,27 @@ namespace CalnoRix
                 }
                 if ((this.runMode == SmartInnerForm.RUNMODE.DEVELOPER) && (this.backImage == null))
                 {
-                    e.Graphics.DrawString("INNER FORM(Named : Panel)", new Font("MS Gothic", (float)7f, FontStyle.Regular), new SolidBrush(System.Drawing.Color.Blue), 10f, 0f);
+                    using (Font font = new Font("MS Gothic", (float)7f, FontStyle.Regular))
+                    using (SolidBrush brush = new SolidBrush(System.Drawing.Color.Blue))
+                    {
+                        e.Graphics.DrawString("INNER FORM(Named : Panel)", font, brush, 10f, 0f);
+                    }
                 }
             }
         }
 
         /// <summary>
-        /// Only stores the values. The new size is drawn after the layout flags are cleared, which
-        /// only the LCDSize and LCDDirection setters do.
+        /// Stores the values and clears the layout flags, as the LCDSize and LCDDirection setters
+        /// do, so the next paint applies the new size.
         /// </summary>
         public void SetInnerFormSize(int iWidth, int iHeight)
         {
             this.lcdSize = SmartInnerForm.LCDRESOLUTION.CUSTOMIZING;
             this.customWidth = iWidth;
             this.customHeight = iHeight;
+            this.layoutApplied = false;
+            this.taskBarLayoutApplied = false;
+            base.Invalidate();
         }
 
         /// <summary>
@@ -394,11 +403,16 @@ namespace CalnoRix
 
         private void RestoreTaskBar()
         {
-            // Starts the taskbar program only when no HHTaskBar window exists at all. A window
-            // that exists but is hidden is left as it is.
-            if (FindWindow("HHTaskBar", string.Empty) == IntPtr.Zero)
+            // Starts the taskbar program when no HHTaskBar window exists, and shows a hidden one
+            // again.
+            IntPtr ptr = FindWindow("HHTaskBar", string.Empty);
+            if (ptr == IntPtr.Zero)
             {
                 Process.Start("\\Windows\\taskbar.exe", "");
+            }
+            else
+            {
+                ShowWindow(ptr, 5);
             }
         }
 
