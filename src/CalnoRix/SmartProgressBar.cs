@@ -253,11 +253,11 @@ namespace CalnoRix
 			logFont.Height = (int)(font.Size * 102.0f / 72.0f);
 			logFont.CharSet = Convert.ToByte(FontCharSet.DEFAULT_CHARSET);
 			logFont.FaceName = font.Name;
-			// Each style flag is set only when Style equals that single style exactly.
-			logFont.Underline = (font.Style == FontStyle.Underline ? (byte)1 : (byte)0);
-			logFont.StrikeOut = (font.Style == FontStyle.Strikeout ? (byte)1 : (byte)0);
-			logFont.Italic = (font.Style == FontStyle.Italic ? (byte)1 : (byte)0);
-			logFont.Weight = (font.Style == FontStyle.Bold ? 
+			// Each style flag is set when Style includes that style.
+			logFont.Underline = ((font.Style & FontStyle.Underline) != 0 ? (byte)1 : (byte)0);
+			logFont.StrikeOut = ((font.Style & FontStyle.Strikeout) != 0 ? (byte)1 : (byte)0);
+			logFont.Italic = ((font.Style & FontStyle.Italic) != 0 ? (byte)1 : (byte)0);
+			logFont.Weight = ((font.Style & FontStyle.Bold) != 0 ? 
 				Convert.ToInt32(FontWeight.FW_BOLD) : 
 				Convert.ToInt32(FontWeight.FW_NORMAL));
 			// LOGFONT angles are in tenths of a degree, so 900 turns the baseline through 90
@@ -301,10 +301,10 @@ namespace CalnoRix
 			logFont.Height = (int)(font.Size * 102.0f / 72.0f);
 			logFont.CharSet = Convert.ToByte(FontCharSet.DEFAULT_CHARSET);
 			logFont.FaceName = font.Name;
-			logFont.Underline = (font.Style == FontStyle.Underline ? (byte)1 : (byte)0);
-			logFont.StrikeOut = (font.Style == FontStyle.Strikeout ? (byte)1 : (byte)0);
-			logFont.Italic = (font.Style == FontStyle.Italic ? (byte)1 : (byte)0);
-			logFont.Weight = (font.Style == FontStyle.Bold ? 
+			logFont.Underline = ((font.Style & FontStyle.Underline) != 0 ? (byte)1 : (byte)0);
+			logFont.StrikeOut = ((font.Style & FontStyle.Strikeout) != 0 ? (byte)1 : (byte)0);
+			logFont.Italic = ((font.Style & FontStyle.Italic) != 0 ? (byte)1 : (byte)0);
+			logFont.Weight = ((font.Style & FontStyle.Bold) != 0 ? 
 				Convert.ToInt32(FontWeight.FW_BOLD) : 
 				Convert.ToInt32(FontWeight.FW_NORMAL));
 			logFont.Escapement = 0;
@@ -415,22 +415,22 @@ namespace CalnoRix
 			else
 				logFont.Height = (int)(font.Size*96/67*9);
 
-			if( style == FontStyle.Bold )
+			if( (style & FontStyle.Bold) != 0 )
 				logFont.Weight = LogFontWeight.Bold;
 			else
 				logFont.Weight = LogFontWeight.Normal;
 
-			if( style == FontStyle.Italic )
+			if( (style & FontStyle.Italic) != 0 )
 				logFont.Italic = Convert.ToByte(true);
 			else
 				logFont.Italic = Convert.ToByte(false);
 
-			if( style == FontStyle.Strikeout )
+			if( (style & FontStyle.Strikeout) != 0 )
 				logFont.StrikeOut = Convert.ToByte(true);
 			else
 				logFont.StrikeOut = Convert.ToByte(false);
 
-			if( style == FontStyle.Underline )
+			if( (style & FontStyle.Underline) != 0 )
 				logFont.Underline = Convert.ToByte(true);
 			else
 				logFont.Underline = Convert.ToByte(false);
@@ -769,7 +769,10 @@ namespace CalnoRix
 							text=directText;
 						// Draws through the cached graphics rather than pe.Graphics. NoClip lets
 						// the rotated text go past the layout point.
-						graphics.DrawString( text, rotatedFont, new SolidBrush( this.ForeColor ), textX, textY, new StringFormat( StringFormatFlags.NoWrap | StringFormatFlags.NoClip )) ;
+						using (SolidBrush textBrush = new SolidBrush( this.ForeColor ))
+						using (StringFormat textFormat = new StringFormat( StringFormatFlags.NoWrap | StringFormatFlags.NoClip ))
+							graphics.DrawString( text, rotatedFont, textBrush, textX, textY, textFormat ) ;
+						rotatedFont.Dispose();
 					}
 					else
 					{
@@ -1140,10 +1143,11 @@ namespace CalnoRix
                 return direction;
             }
             set {
+                if (direction == value)
+                    return;
                 direction = value;
 
-				// The swap runs on every assignment, so setting the same direction twice returns
-				// the control to its original size.
+				// Width and Height are swapped only when the direction changes.
 				int workVal= Height;
 				Height = Width;
 				Width = workVal;
