@@ -204,16 +204,15 @@ namespace CalnoRix
                 if (used2)
                     return;
 
-                // A non-null picture box with no Image still sets used0 and blocks the other
-                // sources, but BackImg is left as it was.
+                // A non-null picture box is stored and blocks the other sources; the control
+                // repaints only when the box already holds an Image.
                 if (value != null)
                 {
                     used0 = true;
+                    BackImg = value;
 
                     if (value.Image != null)
                     {
-                        BackImg = value;
-
                         Invalidate();
                     }
 
@@ -531,9 +530,8 @@ namespace CalnoRix
 
         protected override void OnDoubleClick(EventArgs e)
         {
-            // A double tap raises Click twice through the base method, skipping the licence
+            // A double tap raises Click once more through the base method, skipping the licence
             // message in the override, and then raises DoubleClick.
-            base.OnClick(e);
             base.OnClick(e);
             base.OnDoubleClick(e);
         }

@@ -279,9 +279,8 @@ namespace CalnoRix
         }
 
         /// <summary>
-        /// Ignored while a SmartInnerForm or SmartGroupBox source is held. A non-null box without
-        /// an image still sets the lock flag but leaves BackPictureBox_1 unchanged, and null clears
-        /// both the flag and the image.
+        /// Ignored while a SmartInnerForm or SmartGroupBox source is held. A non-null box is stored
+        /// and sets the lock flag, and null clears both the flag and the image.
         /// </summary>
         public PictureBox BackPictureBox
         {
@@ -297,9 +296,9 @@ namespace CalnoRix
                 if (value != null)
                 {
                     this.canUse_BackPictureBox_2 = true;
+                    this.BackPictureBox_1 = value;
                     if (value.Image != null)
                     {
-                        this.BackPictureBox_1 = value;
                         Invalidate();
                     }
                 }
