@@ -522,9 +522,8 @@ namespace CalnoRix
             get
             {
                 string[] strGetValue = new string[2];
-                // For static addressing, returns the second NameServer entry. If that read fails,
-                // it falls back to reading NameServer as a plain string, and returns empty if that
-                // also throws. Under DHCP the result is always empty.
+                // For static addressing, returns the second NameServer entry, or empty when there
+                // is none, as SecondaryDNS does. Under DHCP the result is always empty.
                 if (m_bIsDHCP == false)
                 {
                     try
@@ -534,14 +533,6 @@ namespace CalnoRix
                     }
                     catch (System.Exception)
                     {
-                        try
-                        {
-                            return (string)Registry.GetValue(ReplaceNetCFG(@"HKEY_LOCAL_MACHINE\System\CurrentControlSet\Services\NetBt\Parameters\Interfaces\Tcpip_%NetCFG%"), "NameServer", "");
-                        }
-                        catch (System.Exception)
-                        {
-                        }
-
                         return "";
                     }
                 }
