@@ -235,6 +235,7 @@ namespace CalnoRix
                 // Pending writer output is flushed first so the read below includes it.
                 writer.Flush();
                 reader.BaseStream.Seek((long)0, SeekOrigin.Begin);
+                reader.DiscardBufferedData();
                 text = reader.ReadToEnd();
                 lines = text.Split('\n');
                 lines[lineNumber] = line;
@@ -310,6 +311,7 @@ namespace CalnoRix
                 if (pendingLines == null)
                 {
                     reader.BaseStream.Seek((long)0, SeekOrigin.Begin);
+                    reader.DiscardBufferedData();
                     text = reader.ReadToEnd();
                     text = text.TrimEnd(new char[] { '\n' });
                     text= text.TrimEnd(new char[] { '\r' });
@@ -429,6 +431,7 @@ namespace CalnoRix
             {
                 reader.BaseStream.Flush();
                 reader.BaseStream.Position = (long)0;
+                reader.DiscardBufferedData();
                 text = reader.ReadToEnd();
                 bufferedLines = text.Split('\n');
                 string firstLine;
@@ -492,6 +495,7 @@ namespace CalnoRix
             {
                 reader.BaseStream.Flush();
                 reader.BaseStream.Position = (long)0;
+                reader.DiscardBufferedData();
                 text = reader.ReadToEnd();
                 string[] lines = text.Split('\n');
                 text = lines[iLineNum].TrimEnd(new char[] { '\n', '\r' });
@@ -723,7 +727,11 @@ namespace CalnoRix
                 int size = Marshal.SizeOf(anyType);
                 data = new byte[size];
                 fileStream.Position = (long)(iIndex * data.Length);
-                fileStream.Read(data, 0, data.Length);
+                if (fileStream.Read(data, 0, data.Length) < data.Length)
+                {
+                    bSuccess = false;
+                    return null;
+                }
                 bSuccess = true;
                 return BytesToStructure(data, anyType);
             }
@@ -754,7 +762,11 @@ namespace CalnoRix
                 byte[] data;
                 int size = Marshal.SizeOf(anyType);
                 data = new byte[size];
-                fileStream.Read(data, 0, data.Length);
+                if (fileStream.Read(data, 0, data.Length) < data.Length)
+                {
+                    bSuccess = false;
+                    return null;
+                }
                 bSuccess = true;
                 return BytesToStructure(data, anyType);
             }
@@ -803,10 +815,11 @@ namespace CalnoRix
                 return -1;
             }
             long position = reader.BaseStream.Position;
+            StreamReader countReader = new StreamReader(reader.BaseStream, reader.CurrentEncoding);
             reader.BaseStream.Seek(0, SeekOrigin.Begin);
             do
             {
-                if (reader.ReadLine() == null)
+                if (countReader.ReadLine() == null)
                 {
                     break;
                 }
@@ -957,6 +970,7 @@ namespace CalnoRix
             // excludes.
             lines = System.Text.RegularExpressions.Regex.Split(content, "\r\n");
             bool sectionFound = false;
+            bool headerSeen = false;
             string result = "";
             int lineCount = 0;
             if (lines[lines.Length - 1] == "")
@@ -970,10 +984,11 @@ namespace CalnoRix
             for (i = 0; i < (lineCount); i++)
             {
                 trimmedLine = lines[i].Trim();
-                // Copying starts only at header lines, so lines before the first header are not
-                // carried into result.
+                // Lines before the first header are copied as they are; after it, copying goes
+                // section by section from each header line.
                 if (trimmedLine.Length > 0 && trimmedLine[0] == '[' && trimmedLine[trimmedLine.Length - 1] == ']')
                 {
+                    headerSeen = true;
                     // Entries are joined with CRLF, and no terminator follows the final line.
                     if (result == "")
                     {
@@ -1049,6 +1064,10 @@ namespace CalnoRix
                             result = result + "\r\n" + lines[j].ToString();
                         }
                     }
+                }
+                else if (headerSeen == false)
+                {
+                    result = (i == 0) ? lines[i] : result + "\r\n" + lines[i];
                 }
             }
             if (sectionFound == false)
