@@ -72,6 +72,7 @@ namespace MemoryMonitor
                 return;
 
             this.smartMemory.MemoryStatusInfomationClose_Internel();
+            this.Close();
         }
         #endregion
 

@@ -103,9 +103,10 @@ namespace MemoryMonitor
             // Yes is the default button. A No answer changes nothing.
             if (System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(Licensing.ProtectedAssembly.DecodeString(4470), Licensing.ProtectedAssembly.DecodeString(4558), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1))
             {
-                // Stops further repaints. This handler never calls Close itself.
+                // Stops further repaints, releases the monitor and closes the form.
                 refreshTimer.Enabled = false;
                 memory.MemoryStatusInfomationClose_Internel();
+                Close();
             }
         }
         private void OnFormLoad(object e, EventArgs o)
