@@ -131,6 +131,13 @@ namespace CalnoRix.Tests
                     Assert.Equal(Lime, Ui.ScreenShot(button).GetPixel(40, 15).ToArgb());
                     Tap(button);
                     Assert.Equal(0, raised);
+
+                    // NestedClickEventPrevent only holds back the button's own toggles around a click.
+                    button.Enabled = true;
+                    button.NestedClickEventPrevent = true;
+                    Assert.Equal(Red, Ui.ScreenShot(button).GetPixel(40, 15).ToArgb());
+                    button.Enabled = false;
+                    Assert.Equal(Lime, Ui.ScreenShot(button).GetPixel(40, 15).ToArgb());
                 }
             });
         }

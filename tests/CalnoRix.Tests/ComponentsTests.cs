@@ -60,6 +60,16 @@ namespace CalnoRix.Tests
                 Assert.DoesNotContain(ui, workerOn);
                 Assert.Equal(ui, endedOn);
                 Assert.Equal(SmartThread.ThreadState.Stopped, thread.State);
+
+                // End on the UI thread while the worker waits there to run the UI callback.
+                var busy = new SmartThread();
+                busy.UIThreadFunction += a => { };
+                busy.Start();
+                Ui.Pump(100);
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                busy.End();
+                Assert.InRange(watch.ElapsedMilliseconds, 0, 5000);
+                Assert.Equal(SmartThread.ThreadState.Stopped, busy.State);
             });
         }
 

@@ -136,6 +136,11 @@ namespace CalnoRix.Tests
                     Assert.Equal("[Net]\r\nPort = 80Net]\r\nPort=81", File.ReadAllText(ini));
                     Assert.True(SmartFile.GetPrivateProfileString("Net", "Port", "none", out value, ini));
                     Assert.Equal(" 80Net]", value);
+
+                    // Lines before the first header are kept.
+                    File.WriteAllText(ini, "; note\r\n[Net]\r\nPort = 80\r\n");
+                    Assert.True(SmartFile.WritePrivateProfileString("Net", "Port", "81", ini));
+                    Assert.Equal("; note\r\n[Net]\r\nPort = 80Net]\r\nPort=81", File.ReadAllText(ini));
                 }
                 finally { Directory.Delete(dir, true); }
             });
@@ -305,6 +310,7 @@ namespace CalnoRix.Tests
                     upDown.LayoutStyle = SmartUpDown.LAYOUTSTYPES.RIGHT2;
                     Assert.Equal(0, upDown.IncButLocation.Y);
                     Assert.Equal(upDown.IncButLocation.X + upDown.IncButSize.Width, upDown.DecButLocation.X);
+                    Assert.Equal(upDown.Width - 2 * upDown.IncButSize.Width, upDown.TextLabelWidth);
                 }
             });
         }

@@ -321,6 +321,9 @@ namespace CalnoRix.Tests
                 wlan.SecondaryWINS = "10.0.0.9";
                 Assert.Equal(new[] { "192.168.1.30" }, Registry.GetValue(Interfaces + "Ndis0765c1", "IPAddress", null));
                 Assert.Equal(new[] { "10.0.0.1", "10.0.0.9" }, Registry.GetValue(NetBt + "Ndis0765c1", "NameServer", null));
+                // A single WINS server is the primary one only.
+                Seed(NetBt + "Ndis0765c1", "NameServer", "10.0.0.5");
+                Assert.Equal(new[] { "10.0.0.5", "" }, new[] { wlan.PrimaryWINS, wlan.SecondaryWINS });
                 wlan.Save();
                 wlan.SetApply();
             });
@@ -398,6 +401,25 @@ namespace CalnoRix.Tests
                         Assert.True(CountPixels(monitor, Color.Red) > 0);     // free figures and CPU (the other rows are white on white)
                         Assert.True(CountPixels(info, Color.Black) > 0);      // totals and used figures
                         Assert.True(CountPixels(info, Color.Blue) > 0);       // free figures and CPU
+
+                        // A double-click answered Yes ends the monitoring and closes the form.
+                        var answer = new System.Windows.Forms.Timer { Interval = 100 };
+                        answer.Tick += (s, e) =>
+                        {
+                            foreach (Form box in Application.OpenForms)
+                                if (box.Visible && box.Text == "SmartMemory - Developer Mode")
+                                    foreach (Control yes in box.Controls)
+                                        if (yes is Button && yes.Text == "Yes")
+                                        {
+                                            answer.Dispose();
+                                            ((Button)yes).PerformClick();
+                                            return;
+                                        }
+                        };
+                        answer.Start();
+                        typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .Invoke(info, new object[] { EventArgs.Empty });
+                        Assert.True(info.IsDisposed);
                     }
                     Assert.Empty(errors);
                 }

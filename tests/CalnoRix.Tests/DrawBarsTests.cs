@@ -249,6 +249,8 @@ namespace CalnoRix.Tests
                     Assert.Equal(new Size(250, 26), bar.Size);
                     bar.Direction = SmartProgressBar.DIR.Vertical;
                     Assert.Equal(new Size(26, 250), bar.Size);
+                    bar.Direction = SmartProgressBar.DIR.Vertical;
+                    Assert.Equal(new Size(26, 250), bar.Size);
 
                     // Every style, square corners, rotated and level vertical text, and direct text
                     // all draw through the gdi32/user32 stand-ins.

@@ -110,6 +110,12 @@ namespace CalnoRix.Tests
                     Assert.False(child.Visible);
                     Assert.True(hidden.Visible);
                     Assert.Equal(new[] { 1, 0 }, changes);
+
+                    // A page past the list throws, and the page lock is free again for another thread.
+                    Assert.Throws<ArgumentOutOfRangeException>(() => smartForm.Show(5));
+                    var other = new System.Threading.Thread(() => smartForm.Show(0)) { IsBackground = true };
+                    other.Start();
+                    Assert.True(other.Join(2000));
                 }
             });
         }
@@ -397,6 +403,7 @@ namespace CalnoRix.Tests
                 Assert.Empty(Application.OpenForms.OfType<SplashScreen.SplashForm>());
                 Assert.Equal("", splash.LoadingImagePathname);
                 splash.Finish();
+                Assert.Equal("", splash.LoadingImagePathname);
             });
         }
     }
