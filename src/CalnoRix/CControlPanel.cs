@@ -81,6 +81,7 @@ namespace CalnoRix
             // exited or the timeout expired.
             CIPSetting oIP = new CIPSetting(3);
             oIP.Save();
+            oApp.Close();
             return bReturnValue;
         }
         #endregion 터치 보정
@@ -110,6 +111,7 @@ namespace CalnoRix
             {
                 bReturnValue = oApp.WaitForExit(iTimeOutMilliseconds);
             }
+            oApp.Close();
             return bReturnValue;
         }
         #endregion
@@ -137,6 +139,7 @@ namespace CalnoRix
             {
                 bReturnValue = oApp.WaitForExit(iTimeOutMilliseconds);
             }
+            oApp.Close();
             return bReturnValue;
         }
         #endregion
@@ -161,6 +164,7 @@ namespace CalnoRix
             {
                 bReturnValue = oApp.WaitForExit(iTimeOutMilliseconds);
             }
+            oApp.Close();
             return bReturnValue;
         }
         #endregion

@@ -205,6 +205,7 @@ namespace CalnoRix
             {
                 bReturnValue = oApp.WaitForExit(iTimeOutMilliseconds);
             }
+            oApp.Close();
             return bReturnValue;
         }
 
