@@ -187,8 +187,7 @@ namespace CalnoRix
                 // A null value is ignored, so the image cannot be cleared here. Setting Width and
                 // Height to the image size runs OnResize when the size changes, which rebuilds the
                 // drawing buffer before Invalidate repaints.
-                bool flag = value != null;
-                if (flag)
+                if (value != null)
                 {
                     base.Width = value.Width;
                     base.Height = value.Height;
@@ -227,16 +226,13 @@ namespace CalnoRix
             {
                 // Ignored while an inner form or group box source is active; that source must be
                 // set to null first.
-                bool flag = this.useInnerForm;
-                if (!flag)
+                if (!this.useInnerForm)
                 {
-                    bool flag2 = this.useGroupBox;
-                    if (!flag2)
+                    if (!this.useGroupBox)
                     {
                         // usePictureBox follows whether a box was given, so assigning null here
                         // frees the other two setters again.
-                        bool flag3 = value != null;
-                        if (flag3)
+                        if (value != null)
                         {
                             this.usePictureBox = true;
                         }
@@ -265,31 +261,26 @@ namespace CalnoRix
 
             set
             {
-                bool flag = this.usePictureBox;
-                if (!flag)
+                if (!this.usePictureBox)
                 {
-                    bool flag2 = this.useGroupBox;
-                    if (!flag2)
+                    if (!this.useGroupBox)
                     {
                         this.backInnerForm = value;
                         try
                         {
                             // A box is created only when none exists. A box left by an earlier
                             // source is reused and its Image is overwritten.
-                            bool flag3 = this.backPictureBox == null;
-                            if (flag3)
+                            if (this.backPictureBox == null)
                             {
                                 this.backPictureBox = new PictureBox();
                             }
-                            bool flag4 = this.backInnerForm != null;
-                            if (flag4)
+                            if (this.backInnerForm != null)
                             {
                                 this.useInnerForm = true;
                                 // Without a BackImage the mode is still switched on, but
                                 // backPictureBox keeps whatever image it already had. DrawKeyPad
                                 // clears with BackColor only if that image is null.
-                                bool flag5 = this.backInnerForm.BackImage != null;
-                                if (flag5)
+                                if (this.backInnerForm.BackImage != null)
                                 {
                                     this.backPictureBox.Image = this.backInnerForm.BackImage;
                                     base.Invalidate();
@@ -328,28 +319,23 @@ namespace CalnoRix
 
             set
             {
-                bool flag = this.usePictureBox;
-                if (!flag)
+                if (!this.usePictureBox)
                 {
-                    bool flag2 = this.useInnerForm;
-                    if (!flag2)
+                    if (!this.useInnerForm)
                     {
                         this.backGroupBox = value;
                         try
                         {
-                            bool flag3 = this.backPictureBox == null;
-                            if (flag3)
+                            if (this.backPictureBox == null)
                             {
                                 this.backPictureBox = new PictureBox();
                             }
-                            bool flag4 = this.backGroupBox != null;
-                            if (flag4)
+                            if (this.backGroupBox != null)
                             {
                                 this.useGroupBox = true;
                                 // With an image, DrawKeyPad offsets only by the keypad's own
                                 // position. Without one, it also adds the parent's position.
-                                bool flag5 = this.backGroupBox.Image != null;
-                                if (flag5)
+                                if (this.backGroupBox.Image != null)
                                 {
                                     this.groupBoxHasImage = true;
                                     this.backPictureBox.Image = this.backGroupBox.Image;
@@ -385,8 +371,7 @@ namespace CalnoRix
         /// </summary>
         public void UserNotSupported_SetImage(Image img)
         {
-            bool flag = this.useGroupBox;
-            if (flag)
+            if (this.useGroupBox)
             {
                 this.backPictureBox.Image = img;
                 this.groupBoxHasImage = true;
@@ -431,13 +416,11 @@ namespace CalnoRix
         {
             // In the licensed state the frame is drawn into a bitmap of the current size and then
             // copied to the screen in one DrawImage call.
-            bool flag = this.licenseState == LicenseChecker.ExtractResult.Licensed;
-            if (flag)
+            if (this.licenseState == LicenseChecker.ExtractResult.Licensed)
             {
                 Bitmap oldBitmap = this.bufferBitmap;
                 this.bufferBitmap = new Bitmap(base.Width, base.Height);
-                bool flag2 = this.bufferGraphics != null;
-                if (flag2)
+                if (this.bufferGraphics != null)
                 {
                     // The previous Graphics wraps the old bitmap or window, so it is disposed
                     // before being replaced.
@@ -452,8 +435,7 @@ namespace CalnoRix
             }
             else
             {
-                bool flag3 = this.bufferGraphics != null;
-                if (flag3)
+                if (this.bufferGraphics != null)
                 {
                     this.bufferGraphics.Dispose();
                     this.bufferGraphics = null;
@@ -473,9 +455,8 @@ namespace CalnoRix
         /// </summary>
         private ImageAttributes CreateKeyImageAttributes(int l, int t, Image i)
         {
-            bool flag = i == null;
             ImageAttributes result;
-            if (flag)
+            if (i == null)
             {
                 result = null;
             }
@@ -587,21 +568,18 @@ namespace CalnoRix
         /// </summary>
         private void DrawKeys(int iLayer)
         {
-            bool flag = this.keyInfos == null;
-            if (!flag)
+            if (this.keyInfos != null)
             {
                 // The color-key attributes are recomputed on each full draw from the first key in
                 // the list, whatever its layer, or from the common up image when that key has no
                 // own image. DrawKey reuses the result for single-key redraws.
-                bool flag2 = this.transparentKeyImage;
-                if (flag2)
+                if (this.transparentKeyImage)
                 {
                     if (this.keyImageAttributes != null)
                     {
                         this.keyImageAttributes.Dispose();
                     }
-                    bool flag3 = this.keyInfos.Count != 0 && this.keyInfos[0].KeyUpImage != null;
-                    if (flag3)
+                    if (this.keyInfos.Count != 0 && this.keyInfos[0].KeyUpImage != null)
                     {
                         this.keyImageAttributes = this.CreateKeyImageAttributes(0, 0, this.keyInfos[0].KeyUpImage);
                     }
@@ -612,14 +590,12 @@ namespace CalnoRix
                 }
                 foreach (SmartKeyPad.KeyInfo Key in this.keyInfos)
                 {
-                    bool flag4 = Key.Layer == this.currentLayer;
-                    if (flag4)
+                    if (Key.Layer == this.currentLayer)
                     {
                         // A key's own up image takes priority. Otherwise the common up image is
                         // used, and with neither the key is not drawn. The label box is the size
                         // of the image actually drawn, so the text centers on it.
-                        bool flag5 = Key.KeyUpImage != null;
-                        if (flag5)
+                        if (Key.KeyUpImage != null)
                         {
                             this.DrawKeyImage(Key.Left, Key.Top, Key.KeyUpImage);
                             bool textVisible = this.keyTextVisible;
@@ -630,8 +606,7 @@ namespace CalnoRix
                         }
                         else
                         {
-                            bool flag6 = this.keyUpImageCommonField != null;
-                            if (flag6)
+                            if (this.keyUpImageCommonField != null)
                             {
                                 this.DrawKeyImage(Key.Left, Key.Top, this.keyUpImageCommonField);
                                 bool textVisible2 = this.keyTextVisible;
@@ -653,13 +628,11 @@ namespace CalnoRix
         /// </summary>
         private void DrawKey(SmartKeyPad.KeyInfo key, bool bDown)
         {
-            bool flag = bDown;
-            if (flag)
+            if (bDown)
             {
                 // Pressed state uses the key's own KeyDownImage, then keyDownImageCommon, and
                 // draws nothing when both are null.
-                bool flag2 = key.KeyDownImage != null;
-                if (flag2)
+                if (key.KeyDownImage != null)
                 {
                     this.DrawKeyImage(key.Left, key.Top, key.KeyDownImage);
                     bool textVisible = this.keyTextVisible;
@@ -670,8 +643,7 @@ namespace CalnoRix
                 }
                 else
                 {
-                    bool flag3 = this.keyDownImageCommonField != null;
-                    if (flag3)
+                    if (this.keyDownImageCommonField != null)
                     {
                         this.DrawKeyImage(key.Left, key.Top, this.keyDownImageCommonField);
                         bool textVisible2 = this.keyTextVisible;
@@ -698,8 +670,7 @@ namespace CalnoRix
                 }
                 else
                 {
-                    bool flag4 = this.keyUpImageCommonField != null;
-                    if (flag4)
+                    if (this.keyUpImageCommonField != null)
                     {
                         this.DrawKeyImage(key.Left, key.Top, this.keyUpImageCommonField);
                         bool textVisible4 = this.keyTextVisible;
@@ -712,8 +683,7 @@ namespace CalnoRix
             }
             // In the other state bufferGraphics already draws on the control, so there is nothing
             // to copy.
-            bool flag5 = this.licenseState == LicenseChecker.ExtractResult.Licensed;
-            if (flag5)
+            if (this.licenseState == LicenseChecker.ExtractResult.Licensed)
             {
                 this.screenGraphics.DrawImage(this.bufferBitmap, 0, 0);
             }
@@ -729,8 +699,7 @@ namespace CalnoRix
         {
             // The background picture is drawn shifted by the keypad's offset from it, so the
             // pixels behind the keypad line up with the picture shown around it.
-            bool flag = this.backPictureBox != null && this.backPictureBox.Image != null;
-            if (flag)
+            if (this.backPictureBox != null && this.backPictureBox.Image != null)
             {
                 int y;
                 int x;
@@ -771,8 +740,7 @@ namespace CalnoRix
                 // erases the previous frame.
                 this.bufferGraphics.Clear(base.BackColor);
             }
-            bool flag2 = this.keyPadBackImage != null;
-            if (flag2)
+            if (this.keyPadBackImage != null)
             {
                 // Keyed by its own top-left pixel color, separately from the key images.
                 ImageAttributes imageAttributes = this.CreateKeyImageAttributes(0, 0, this.keyPadBackImage);
@@ -780,8 +748,7 @@ namespace CalnoRix
                 this.bufferGraphics.DrawImage(this.keyPadBackImage, screen_rect, 0, 0, this.keyPadBackImage.Width, this.keyPadBackImage.Height, GraphicsUnit.Pixel, imageAttributes);
                 imageAttributes.Dispose();
             }
-            bool flag3 = this.licenseState == LicenseChecker.ExtractResult.Licensed;
-            if (flag3)
+            if (this.licenseState == LicenseChecker.ExtractResult.Licensed)
             {
                 this.DrawKeys(this.currentLayer);
                 this.screenGraphics.DrawImage(this.bufferBitmap, 0, 0);
@@ -806,38 +773,32 @@ namespace CalnoRix
         {
             foreach (SmartKeyPad.KeyInfo Key in this.keyInfos)
             {
-                bool flag = Key.Layer == this.currentLayer;
-                if (flag)
+                if (Key.Layer == this.currentLayer)
                 {
-                    bool flag2 = Key.KeyUpImage != null;
-                    if (flag2)
+                    if (Key.KeyUpImage != null)
                     {
                         // A key with its own image is tested only against that image's size. A
                         // miss moves on to the next key without trying the common image.
-                        bool flag3 = !this.HitTest(x, y, Key.Left, Key.Top, Key.KeyUpImage.Width, Key.KeyUpImage.Height);
-                        if (flag3)
+                        if (!this.HitTest(x, y, Key.Left, Key.Top, Key.KeyUpImage.Width, Key.KeyUpImage.Height))
                         {
                             continue;
                         }
                         this.DrawKey(Key, eType);
                         // Typing happens on release and before OnKeyButtonUp is raised, so the key
                         // has already been sent when the up handler runs.
-                        bool flag4 = !eType;
-                        if (flag4)
+                        if (!eType)
                         {
                             this.KeyInput(Key.Code);
                         }
                         // The down handler fires only on a press and the up handler only on a
                         // release. Each is skipped when nobody has subscribed.
-                        bool flag5 = eType && this.keyButtonDownHandler != null;
-                        if (flag5)
+                        if (eType && this.keyButtonDownHandler != null)
                         {
                             this.keyButtonDownHandler(Key.Text, this.currentLayer, this.targetControl);
                         }
                         else
                         {
-                            bool flag6 = !eType && this.keyButtonUpHandler != null;
-                            if (flag6)
+                            if (!eType && this.keyButtonUpHandler != null)
                             {
                                 this.keyButtonUpHandler(Key.Text, this.currentLayer, this.targetControl);
                             }
@@ -848,24 +809,20 @@ namespace CalnoRix
                     }
                     // Keys without their own image use the common up image's size. With neither
                     // image they can never be hit.
-                    bool flag7 = this.keyUpImageCommonField != null && this.HitTest(x, y, Key.Left, Key.Top, this.keyUpImageCommonField.Width, this.keyUpImageCommonField.Height);
-                    if (flag7)
+                    if (this.keyUpImageCommonField != null && this.HitTest(x, y, Key.Left, Key.Top, this.keyUpImageCommonField.Width, this.keyUpImageCommonField.Height))
                     {
                         this.DrawKey(Key, eType);
-                        bool flag8 = !eType;
-                        if (flag8)
+                        if (!eType)
                         {
                             this.KeyInput(Key.Code);
                         }
-                        bool flag9 = eType && this.keyButtonDownHandler != null;
-                        if (flag9)
+                        if (eType && this.keyButtonDownHandler != null)
                         {
                             this.keyButtonDownHandler(Key.Text, this.currentLayer, this.targetControl);
                         }
                         else
                         {
-                            bool flag10 = !eType && this.keyButtonUpHandler != null;
-                            if (flag10)
+                            if (!eType && this.keyButtonUpHandler != null)
                             {
                                 this.keyButtonUpHandler(Key.Text, this.currentLayer, this.targetControl);
                             }
@@ -916,16 +873,14 @@ namespace CalnoRix
 
             set
             {
-                bool flag = value != null;
-                if (flag)
+                if (value != null)
                 {
                     this.targetControl = value;
                     base.BringToFront();
                     this.targetControl.BringToFront();
                     // A TextBox target receives keystrokes directly, because SendKeyText focuses
                     // it before each key.
-                    bool flag2 = this.targetControl is TextBox;
-                    if (flag2)
+                    if (this.targetControl is TextBox)
                     {
                         this.targetIsTextBox = true;
                     }
@@ -935,8 +890,7 @@ namespace CalnoRix
                         // which is focused and then sent a press and release of virtual key 35.
                         // Later keys go into inputLabel, and SendKeyText copies its text back to
                         // the target after each one.
-                        bool flag3 = value != null;
-                        if (flag3)
+                        if (value != null)
                         {
                             this.inputLabel.Text = value.Text;
                             this.inputLabel.Focus();
@@ -955,8 +909,7 @@ namespace CalnoRix
         /// </summary>
         public void KeyInput(SmartKeyPad.KeyCode eKeyName)
         {
-            bool flag = eKeyName != SmartKeyPad.KeyCode.None;
-            if (flag)
+            if (eKeyName != SmartKeyPad.KeyCode.None)
             {
                 this.SendKeyCode(eKeyName);
             }
@@ -973,24 +926,20 @@ namespace CalnoRix
         {
             foreach (SmartKeyPad.KeyBinding item in this.keyBindings)
             {
-                bool flag = item.Key == eKeyName;
-                if (flag)
+                if (item.Key == eKeyName)
                 {
-                    bool flag2 = item.IsStateless;
-                    if (!flag2)
+                    if (!item.IsStateless)
                     {
                         // Shift is a latch, not a momentary press. It is toggled only when the
                         // binding needs the other state, so typing Q then W sends Shift once, and
                         // typing q afterwards sends it again to release it.
-                        bool flag3 = item.NeedsShift != SmartKeyPad.isShiftDown;
-                        if (flag3)
+                        if (item.NeedsShift != SmartKeyPad.isShiftDown)
                         {
                             this.SendKeyText("Shift");
                         }
                         // Common keys never switch language. English and Korean keys flip Korean
                         // mode whenever isKoreanMode does not match their group.
-                        bool flag4 = (item.Group == SmartKeyPad.KeyGroup.English && SmartKeyPad.isKoreanMode) || (item.Group == SmartKeyPad.KeyGroup.Korean && !SmartKeyPad.isKoreanMode);
-                        if (flag4)
+                        if ((item.Group == SmartKeyPad.KeyGroup.English && SmartKeyPad.isKoreanMode) || (item.Group == SmartKeyPad.KeyGroup.Korean && !SmartKeyPad.isKoreanMode))
                         {
                             this.SendKeyText("한/영");
                         }
@@ -1015,8 +964,7 @@ namespace CalnoRix
         /// </summary>
         private void SendKeyText(string str)
         {
-            bool flag = this.targetControl != null;
-            if (flag)
+            if (this.targetControl != null)
             {
                 try
                 {
@@ -1033,8 +981,7 @@ namespace CalnoRix
                     }
                     // Names are compared case-insensitively by upper-casing both sides, so shift,
                     // SHIFT and Shift all match.
-                    bool flag2 = str.ToUpper() == "Shift".ToUpper();
-                    if (flag2)
+                    if (str.ToUpper() == "Shift".ToUpper())
                     {
                         // Shift toggles: it is pressed if it was up and released if it was down.
                         // isShiftDown is static, so the state is shared by every keypad.
@@ -1054,8 +1001,7 @@ namespace CalnoRix
                     }
                     else
                     {
-                        bool flag3 = str.ToUpper() == "Alt".ToUpper();
-                        if (flag3)
+                        if (str.ToUpper() == "Alt".ToUpper())
                         {
                             // Alt is pressed and held. The next key other than Alt releases it at
                             // the end of this method, and a second Alt tap also releases it.
@@ -1075,8 +1021,7 @@ namespace CalnoRix
                         }
                         else
                         {
-                            bool flag4 = str.ToUpper() == "Ctrl".ToUpper();
-                            if (flag4)
+                            if (str.ToUpper() == "Ctrl".ToUpper())
                             {
                                 // Ctrl follows the same hold-until-next-key rule as Alt and is
                                 // sent with a zero scan byte.
@@ -1099,8 +1044,7 @@ namespace CalnoRix
                                 // All three spellings toggle the language. isKoreanMode is flipped
                                 // each time this key is sent, and SendKeyCode relies on it to
                                 // decide when to send the key again.
-                                bool flag5 = str.ToUpper() == "한/영".ToUpper() || str.ToUpper() == "한_영".ToUpper() || str.ToUpper() == "한영".ToUpper();
-                                if (flag5)
+                                if (str.ToUpper() == "한/영".ToUpper() || str.ToUpper() == "한_영".ToUpper() || str.ToUpper() == "한영".ToUpper())
                                 {
                                     SmartKeyPad.isKoreanMode = !SmartKeyPad.isKoreanMode;
                                     SmartKeyPad.KeybdEvent(21, 0, 0, 0);
@@ -1110,8 +1054,7 @@ namespace CalnoRix
                                 {
                                     // From here on, each named key sends a press and release of
                                     // one fixed virtual-key code and then raises OnKeyDown.
-                                    bool flag6 = str.ToUpper() == "Backspace".ToUpper();
-                                    if (flag6)
+                                    if (str.ToUpper() == "Backspace".ToUpper())
                                     {
                                         SmartKeyPad.KeybdEvent(8, 0, 0, 0);
                                         SmartKeyPad.KeybdEvent(8, 0, 2, 0);
@@ -1120,8 +1063,7 @@ namespace CalnoRix
                                     }
                                     else
                                     {
-                                        bool flag7 = str.ToUpper() == "Tab".ToUpper();
-                                        if (flag7)
+                                        if (str.ToUpper() == "Tab".ToUpper())
                                         {
                                             SmartKeyPad.KeybdEvent(9, 0, 0, 0);
                                             SmartKeyPad.KeybdEvent(9, 0, 2, 0);
@@ -1130,8 +1072,7 @@ namespace CalnoRix
                                         }
                                         else
                                         {
-                                            bool flag8 = str.ToUpper() == "Enter".ToUpper();
-                                            if (flag8)
+                                            if (str.ToUpper() == "Enter".ToUpper())
                                             {
                                                 SmartKeyPad.KeybdEvent(13, 0, 0, 0);
                                                 SmartKeyPad.KeybdEvent(13, 0, 2, 0);
@@ -1140,8 +1081,7 @@ namespace CalnoRix
                                             }
                                             else
                                             {
-                                                bool flag9 = str.ToUpper() == "Esc".ToUpper();
-                                                if (flag9)
+                                                if (str.ToUpper() == "Esc".ToUpper())
                                                 {
                                                     SmartKeyPad.KeybdEvent(27, 0, 0, 0);
                                                     SmartKeyPad.KeybdEvent(27, 0, 2, 0);
@@ -1153,8 +1093,7 @@ namespace CalnoRix
                                                     // Arrow labels are compared without converting the
                                                     // right side, because upper-casing leaves these
                                                     // symbols unchanged.
-                                                    bool flag10 = str.ToUpper() == "◀";
-                                                    if (flag10)
+                                                    if (str.ToUpper() == "◀")
                                                     {
                                                         SmartKeyPad.KeybdEvent(37, 0, 0, 0);
                                                         SmartKeyPad.KeybdEvent(37, 0, 2, 0);
@@ -1163,8 +1102,7 @@ namespace CalnoRix
                                                     }
                                                     else
                                                     {
-                                                        bool flag11 = str.ToUpper() == "▶";
-                                                        if (flag11)
+                                                        if (str.ToUpper() == "▶")
                                                         {
                                                             SmartKeyPad.KeybdEvent(39, 0, 0, 0);
                                                             SmartKeyPad.KeybdEvent(39, 0, 2, 0);
@@ -1173,8 +1111,7 @@ namespace CalnoRix
                                                         }
                                                         else
                                                         {
-                                                            bool flag12 = str.ToUpper() == "▲";
-                                                            if (flag12)
+                                                            if (str.ToUpper() == "▲")
                                                             {
                                                                 SmartKeyPad.KeybdEvent(38, 0, 0, 0);
                                                                 SmartKeyPad.KeybdEvent(38, 0, 2, 0);
@@ -1183,8 +1120,7 @@ namespace CalnoRix
                                                             }
                                                             else
                                                             {
-                                                                bool flag13 = str.ToUpper() == "▼";
-                                                                if (flag13)
+                                                                if (str.ToUpper() == "▼")
                                                                 {
                                                                     SmartKeyPad.KeybdEvent(40, 0, 0, 0);
                                                                     SmartKeyPad.KeybdEvent(40, 0, 2, 0);
@@ -1197,8 +1133,7 @@ namespace CalnoRix
                                                                     // therefore one code, so the Shift state that
                                                                     // SendKeyCode set up decides which of the two
                                                                     // characters appears.
-                                                                    bool flag14 = str.ToUpper() == "-" || str.ToUpper() == "_";
-                                                                    if (flag14)
+                                                                    if (str.ToUpper() == "-" || str.ToUpper() == "_")
                                                                     {
                                                                         SmartKeyPad.KeybdEvent(189, 0, 0, 0);
                                                                         SmartKeyPad.KeybdEvent(189, 0, 2, 0);
@@ -1207,8 +1142,7 @@ namespace CalnoRix
                                                                     }
                                                                     else
                                                                     {
-                                                                        bool flag15 = str.ToUpper() == "[" || str.ToUpper() == "{";
-                                                                        if (flag15)
+                                                                        if (str.ToUpper() == "[" || str.ToUpper() == "{")
                                                                         {
                                                                             SmartKeyPad.KeybdEvent(219, 0, 0, 0);
                                                                             SmartKeyPad.KeybdEvent(219, 0, 2, 0);
@@ -1217,8 +1151,7 @@ namespace CalnoRix
                                                                         }
                                                                         else
                                                                         {
-                                                                            bool flag16 = str.ToUpper() == "]" || str.ToUpper() == "}";
-                                                                            if (flag16)
+                                                                            if (str.ToUpper() == "]" || str.ToUpper() == "}")
                                                                             {
                                                                                 SmartKeyPad.KeybdEvent(221, 0, 0, 0);
                                                                                 SmartKeyPad.KeybdEvent(221, 0, 2, 0);
@@ -1227,8 +1160,7 @@ namespace CalnoRix
                                                                             }
                                                                             else
                                                                             {
-                                                                                bool flag17 = str.ToUpper() == ";" || str.ToUpper() == ":";
-                                                                                if (flag17)
+                                                                                if (str.ToUpper() == ";" || str.ToUpper() == ":")
                                                                                 {
                                                                                     SmartKeyPad.KeybdEvent(186, 0, 0, 0);
                                                                                     SmartKeyPad.KeybdEvent(186, 0, 2, 0);
@@ -1237,8 +1169,7 @@ namespace CalnoRix
                                                                                 }
                                                                                 else
                                                                                 {
-                                                                                    bool flag18 = str.ToUpper() == "\u0027" || str.ToUpper() == "\"";
-                                                                                    if (flag18)
+                                                                                    if (str.ToUpper() == "\u0027" || str.ToUpper() == "\"")
                                                                                     {
                                                                                         SmartKeyPad.KeybdEvent(222, 0, 0, 0);
                                                                                         SmartKeyPad.KeybdEvent(222, 0, 2, 0);
@@ -1247,8 +1178,7 @@ namespace CalnoRix
                                                                                     }
                                                                                     else
                                                                                     {
-                                                                                        bool flag19 = str.ToUpper() == "￦" || str.ToUpper() == "|";
-                                                                                        if (flag19)
+                                                                                        if (str.ToUpper() == "￦" || str.ToUpper() == "|")
                                                                                         {
                                                                                             SmartKeyPad.KeybdEvent(220, 0, 0, 0);
                                                                                             SmartKeyPad.KeybdEvent(220, 0, 2, 0);
@@ -1257,8 +1187,7 @@ namespace CalnoRix
                                                                                         }
                                                                                         else
                                                                                         {
-                                                                                            bool flag20 = str.ToUpper() == "," || str.ToUpper() == "<";
-                                                                                            if (flag20)
+                                                                                            if (str.ToUpper() == "," || str.ToUpper() == "<")
                                                                                             {
                                                                                                 SmartKeyPad.KeybdEvent(188, 0, 0, 0);
                                                                                                 SmartKeyPad.KeybdEvent(188, 0, 2, 0);
@@ -1267,8 +1196,7 @@ namespace CalnoRix
                                                                                             }
                                                                                             else
                                                                                             {
-                                                                                                bool flag21 = str.ToUpper() == "." || str.ToUpper() == ">";
-                                                                                                if (flag21)
+                                                                                                if (str.ToUpper() == "." || str.ToUpper() == ">")
                                                                                                 {
                                                                                                     SmartKeyPad.KeybdEvent(190, 0, 0, 0);
                                                                                                     SmartKeyPad.KeybdEvent(190, 0, 2, 0);
@@ -1277,8 +1205,7 @@ namespace CalnoRix
                                                                                                 }
                                                                                                 else
                                                                                                 {
-                                                                                                    bool flag22 = str.ToUpper() == "/" || str.ToUpper() == "?";
-                                                                                                    if (flag22)
+                                                                                                    if (str.ToUpper() == "/" || str.ToUpper() == "?")
                                                                                                     {
                                                                                                         SmartKeyPad.KeybdEvent(191, 0, 0, 0);
                                                                                                         SmartKeyPad.KeybdEvent(191, 0, 2, 0);
@@ -1287,8 +1214,7 @@ namespace CalnoRix
                                                                                                     }
                                                                                                     else
                                                                                                     {
-                                                                                                        bool flag23 = str.ToUpper() == "`" || str.ToUpper() == "~";
-                                                                                                        if (flag23)
+                                                                                                        if (str.ToUpper() == "`" || str.ToUpper() == "~")
                                                                                                         {
                                                                                                             SmartKeyPad.KeybdEvent(192, 0, 0, 0);
                                                                                                             SmartKeyPad.KeybdEvent(192, 0, 2, 0);
@@ -1297,8 +1223,7 @@ namespace CalnoRix
                                                                                                         }
                                                                                                         else
                                                                                                         {
-                                                                                                            bool flag24 = str.ToUpper() == "=" || str.ToUpper() == "+";
-                                                                                                            if (flag24)
+                                                                                                            if (str.ToUpper() == "=" || str.ToUpper() == "+")
                                                                                                             {
                                                                                                                 SmartKeyPad.KeybdEvent(187, 0, 0, 0);
                                                                                                                 SmartKeyPad.KeybdEvent(187, 0, 2, 0);
@@ -1311,8 +1236,7 @@ namespace CalnoRix
                                                                                                                 // are each typed as their digit key. Example: !
                                                                                                                 // becomes 1 and is sent as code 49, so the symbol
                                                                                                                 // appears only if Shift is already held.
-                                                                                                                bool flag25 = str.ToUpper() == "!";
-                                                                                                                if (flag25)
+                                                                                                                if (str.ToUpper() == "!")
                                                                                                                 {
                                                                                                                     str = "1";
                                                                                                                     // Encoding.ASCII gives one byte per character, so
@@ -1325,8 +1249,7 @@ namespace CalnoRix
                                                                                                                 }
                                                                                                                 else
                                                                                                                 {
-                                                                                                                    bool flag26 = str.ToUpper() == "@";
-                                                                                                                    if (flag26)
+                                                                                                                    if (str.ToUpper() == "@")
                                                                                                                     {
                                                                                                                         str = "2";
                                                                                                                         byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1337,8 +1260,7 @@ namespace CalnoRix
                                                                                                                     }
                                                                                                                     else
                                                                                                                     {
-                                                                                                                        bool flag27 = str.ToUpper() == "#";
-                                                                                                                        if (flag27)
+                                                                                                                        if (str.ToUpper() == "#")
                                                                                                                         {
                                                                                                                             str = "3";
                                                                                                                             byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1349,8 +1271,7 @@ namespace CalnoRix
                                                                                                                         }
                                                                                                                         else
                                                                                                                         {
-                                                                                                                            bool flag28 = str.ToUpper() == "$";
-                                                                                                                            if (flag28)
+                                                                                                                            if (str.ToUpper() == "$")
                                                                                                                             {
                                                                                                                                 str = "4";
                                                                                                                                 byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1361,8 +1282,7 @@ namespace CalnoRix
                                                                                                                             }
                                                                                                                             else
                                                                                                                             {
-                                                                                                                                bool flag29 = str.ToUpper() == "%";
-                                                                                                                                if (flag29)
+                                                                                                                                if (str.ToUpper() == "%")
                                                                                                                                 {
                                                                                                                                     str = "5";
                                                                                                                                     byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1373,8 +1293,7 @@ namespace CalnoRix
                                                                                                                                 }
                                                                                                                                 else
                                                                                                                                 {
-                                                                                                                                    bool flag30 = str.ToUpper() == "^";
-                                                                                                                                    if (flag30)
+                                                                                                                                    if (str.ToUpper() == "^")
                                                                                                                                     {
                                                                                                                                         str = "6";
                                                                                                                                         byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1385,8 +1304,7 @@ namespace CalnoRix
                                                                                                                                     }
                                                                                                                                     else
                                                                                                                                     {
-                                                                                                                                        bool flag31 = str.ToUpper() == "&";
-                                                                                                                                        if (flag31)
+                                                                                                                                        if (str.ToUpper() == "&")
                                                                                                                                         {
                                                                                                                                             str = "7";
                                                                                                                                             byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1397,8 +1315,7 @@ namespace CalnoRix
                                                                                                                                         }
                                                                                                                                         else
                                                                                                                                         {
-                                                                                                                                            bool flag32 = str.ToUpper() == "*";
-                                                                                                                                            if (flag32)
+                                                                                                                                            if (str.ToUpper() == "*")
                                                                                                                                             {
                                                                                                                                                 str = "8";
                                                                                                                                                 byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1409,8 +1326,7 @@ namespace CalnoRix
                                                                                                                                             }
                                                                                                                                             else
                                                                                                                                             {
-                                                                                                                                                bool flag33 = str.ToUpper() == "(";
-                                                                                                                                                if (flag33)
+                                                                                                                                                if (str.ToUpper() == "(")
                                                                                                                                                 {
                                                                                                                                                     str = "9";
                                                                                                                                                     byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1421,8 +1337,7 @@ namespace CalnoRix
                                                                                                                                                 }
                                                                                                                                                 else
                                                                                                                                                 {
-                                                                                                                                                    bool flag34 = str.ToUpper() == ")";
-                                                                                                                                                    if (flag34)
+                                                                                                                                                    if (str.ToUpper() == ")")
                                                                                                                                                     {
                                                                                                                                                         str = "0";
                                                                                                                                                         byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1433,8 +1348,7 @@ namespace CalnoRix
                                                                                                                                                     }
                                                                                                                                                     else
                                                                                                                                                     {
-                                                                                                                                                        bool flag35 = str.ToUpper() == "_";
-                                                                                                                                                        if (flag35)
+                                                                                                                                                        if (str.ToUpper() == "_")
                                                                                                                                                         {
                                                                                                                                                             str = "-";
                                                                                                                                                             byte[] bytes = Encoding.ASCII.GetBytes(str);
@@ -1492,8 +1406,7 @@ namespace CalnoRix
                     // Every key other than Alt ends a held Alt, so Alt applies to exactly one
                     // following key. OnKeyDown with Keys.Alt is raised here whether or not Alt was
                     // held.
-                    bool flag36 = str.ToUpper() != "Alt".ToUpper();
-                    if (flag36)
+                    if (str.ToUpper() != "Alt".ToUpper())
                     {
                         bool altDown2 = this.isAltDown;
                         if (altDown2)
@@ -1506,8 +1419,7 @@ namespace CalnoRix
                     }
                     // The same one-key rule applies to Ctrl. Example: Ctrl then c sends C while
                     // Ctrl is down and then releases Ctrl.
-                    bool flag37 = str.ToUpper() != "Ctrl".ToUpper();
-                    if (flag37)
+                    if (str.ToUpper() != "Ctrl".ToUpper())
                     {
                         bool ctrlDown2 = this.isCtrlDown;
                         if (ctrlDown2)
@@ -1520,8 +1432,7 @@ namespace CalnoRix
                     }
                     // The synthesized keys are queued input. DoEvents lets inputLabel process
                     // them, so its Text includes them before it is copied to the target.
-                    bool flag38 = !this.targetIsTextBox;
-                    if (flag38)
+                    if (!this.targetIsTextBox)
                     {
                         Application.DoEvents();
                         this.targetControl.Text = this.inputLabel.Text;
@@ -1581,8 +1492,7 @@ namespace CalnoRix
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }
@@ -1650,8 +1560,7 @@ namespace CalnoRix
         {
             foreach (SmartKeyPad.KeyBinding item in this.keyBindings)
             {
-                bool flag = item.Key == KeyCode;
-                if (flag)
+                if (item.Key == KeyCode)
                 {
                     return item.Text;
                 }
@@ -1985,8 +1894,7 @@ namespace CalnoRix
             this.inputLabel.KeyPress += new KeyPressEventHandler(this.InputLabel_KeyPress);
             // Only in the licensed state is the key list created and the same Shift release that
             // SendKeyText uses sent, so the system Shift state matches isShiftDown being false.
-            bool flag = this.licenseState == LicenseChecker.ExtractResult.Licensed;
-            if (flag)
+            if (this.licenseState == LicenseChecker.ExtractResult.Licensed)
             {
                 this.keyInfos = new System.Collections.Generic.List<SmartKeyPad.KeyInfo>();
                 SmartKeyPad.KeybdEvent(160, 69, 2, 0);
@@ -1999,8 +1907,7 @@ namespace CalnoRix
         /// </summary>
         private void InputLabel_KeyPress(object sender, KeyPressEventArgs e)
         {
-            bool flag = this.labelKeyDownHandler != null;
-            if (flag)
+            if (this.labelKeyDownHandler != null)
             {
                 this.labelKeyDownHandler(this.targetControl, e);
             }
