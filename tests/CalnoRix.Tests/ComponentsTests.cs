@@ -12,7 +12,7 @@ using Xunit;
 
 namespace CalnoRix.Tests
 {
-    /// <summary>SmartThread, SmartTCPClient, SmartModbusSlave, SmartTimer, SmartPrint and SmartPlayer (issue 8).</summary>
+    /// <summary>SmartThread, SmartTCPClient, SmartModbusSlave, SmartTimer, SmartPrint and SmartPlayer.</summary>
     public class ComponentsTests
     {
         private static int Tid => Thread.CurrentThread.ManagedThreadId;

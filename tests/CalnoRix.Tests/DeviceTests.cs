@@ -13,7 +13,7 @@ using Xunit;
 namespace CalnoRix.Tests
 {
     /// <summary>
-    /// Device classes, SmartMemory, the memory monitor forms and DeviceNotifier (issue 9). The registry is Mono's
+    /// Device classes, SmartMemory, the memory monitor forms and DeviceNotifier. The registry is Mono's
     /// file store: HKEY_LOCAL_MACHINE goes to the folder named by MONO_REGISTRY_PATH, read once at the first registry
     /// call of the process, so these tests point it at a new folder beside the test assembly before any registry use.
     /// </summary>

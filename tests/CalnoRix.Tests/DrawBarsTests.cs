@@ -9,7 +9,7 @@ using Xunit;
 namespace CalnoRix.Tests
 {
     /// <summary>
-    /// SmartDraw, SmartProgressBar and SmartTrackBar with the licence refused (issue 7): drawing reaches
+    /// SmartDraw, SmartProgressBar and SmartTrackBar with the licence refused: drawing reaches
     /// the plain GDI stand-ins, so what is checked is each control's own logic and what it paints itself.
     /// </summary>
     public class DrawBarsTests

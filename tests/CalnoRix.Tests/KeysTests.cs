@@ -8,7 +8,7 @@ using Xunit;
 
 namespace CalnoRix.Tests
 {
-    /// <summary>SmartKeyPad, SmartKeyboard and InputPanelCon (issue 6), with the licence refused.</summary>
+    /// <summary>SmartKeyPad, SmartKeyboard and InputPanelCon, with the licence refused.</summary>
     public class KeysTests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -68,7 +68,7 @@ namespace CalnoRix.Tests
             return form;
         }
 
-        // Job 1 (also issue 3): typing into a TextBox through keybd_event and X.
+        // Typing into a TextBox through keybd_event and X.
         [Fact]
         public void KeyInputWithTwoKeysTypesThoseTwoCharactersIntoTheBoundTextBox()
         {
