@@ -2315,7 +2315,7 @@ namespace CalnoRix
 
             if (licenseResult == LicenseGuard.LoadResult.KeyDesign)
             {
-                aUso5UP2pH(currentLayer);
+                DrawKeys(currentLayer);
                 screenGraphics.DrawImage(this.bufferBitmap, 0, 0);
             }
             else
