@@ -1183,9 +1183,9 @@ namespace CalnoRix
                 // The font size goes in as the LOGFONT height. A width of 0 lets GDI choose a
                 // matching width.
                 logFont.Height = (int)iFontSize;
-                logFont.Width = (int)0;
-                logFont.Escapement = (int)0;
-                logFont.Orientation = (int)0;
+                logFont.Width = 0;
+                logFont.Escapement = 0;
+                logFont.Orientation = 0;
                 logFont.Italic = Convert.ToByte(bItalic);
 
                 logFont.Weight = bBold ?

@@ -234,16 +234,16 @@ namespace CalnoRix
                 }
                 // Pending writer output is flushed first so the read below includes it.
                 writer.Flush();
-                reader.BaseStream.Seek((long)0, SeekOrigin.Begin);
+                reader.BaseStream.Seek(0, SeekOrigin.Begin);
                 reader.DiscardBufferedData();
                 text = reader.ReadToEnd();
                 lines = text.Split('\n');
                 lines[lineNumber] = line;
                 // Truncating to zero before the rewrite removes any tail left when the new text is
                 // shorter than the old.
-                writer.BaseStream.SetLength((long)0);
+                writer.BaseStream.SetLength(0);
                 writer.Flush();
-                writer.BaseStream.Seek((long)0, SeekOrigin.Begin);
+                writer.BaseStream.Seek(0, SeekOrigin.Begin);
                 // The last split piece is treated as the remainder after the final newline and is
                 // written only when it is the replaced line.
                 if (lineNumber == (lines.Length - 1))
@@ -254,7 +254,7 @@ namespace CalnoRix
                 {
                     lineCount = lines.Length - 1;
                 }
-                writer.BaseStream.Position = (long)0;
+                writer.BaseStream.Position = 0;
                 for (int i = 0; i < lineCount; i++)
                 {
                     // Splitting on '\n' leaves '\r' on CRLF lines. Trimming it before WriteLine
@@ -310,7 +310,7 @@ namespace CalnoRix
                 }
                 if (pendingLines == null)
                 {
-                    reader.BaseStream.Seek((long)0, SeekOrigin.Begin);
+                    reader.BaseStream.Seek(0, SeekOrigin.Begin);
                     reader.DiscardBufferedData();
                     text = reader.ReadToEnd();
                     text = text.TrimEnd(new char[] { '\n' });
@@ -343,7 +343,7 @@ namespace CalnoRix
                 {
                     return false;
                 }
-                writer.BaseStream.Seek((long)0, SeekOrigin.End);
+                writer.BaseStream.Seek(0, SeekOrigin.End);
                 writer.WriteLine(line);
                 if (flush == true)
                 {
@@ -399,9 +399,9 @@ namespace CalnoRix
             if (pendingLines != null)
             {
                 string line;
-                writer.BaseStream.SetLength((long)0);
+                writer.BaseStream.SetLength(0);
                 writer.Flush();
-                writer.BaseStream.Seek((long)0, SeekOrigin.Begin);
+                writer.BaseStream.Seek(0, SeekOrigin.Begin);
                 for (int i = 0; i < pendingLines.Length; i++)
                 {
 
@@ -430,7 +430,7 @@ namespace CalnoRix
             try
             {
                 reader.BaseStream.Flush();
-                reader.BaseStream.Position = (long)0;
+                reader.BaseStream.Position = 0;
                 reader.DiscardBufferedData();
                 text = reader.ReadToEnd();
                 bufferedLines = text.Split('\n');
@@ -494,7 +494,7 @@ namespace CalnoRix
             try
             {
                 reader.BaseStream.Flush();
-                reader.BaseStream.Position = (long)0;
+                reader.BaseStream.Position = 0;
                 reader.DiscardBufferedData();
                 text = reader.ReadToEnd();
                 string[] lines = text.Split('\n');
@@ -608,7 +608,7 @@ namespace CalnoRix
                 {
                     data = StructureToSharedBuffer(structure);
                 }
-                fileStream.Seek((long)0, SeekOrigin.End);
+                fileStream.Seek(0, SeekOrigin.End);
                 fileStream.Write(data, 0, data.Length);
                 if (flush == true)
                 {
@@ -668,7 +668,7 @@ namespace CalnoRix
             try
             {
                 fileStream.Flush();
-                fileStream.Position = (long)0;
+                fileStream.Position = 0;
                 long length = fileStream.Length;
                 if (length == 0)
                 {

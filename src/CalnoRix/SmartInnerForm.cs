@@ -262,7 +262,7 @@ namespace CalnoRix
                 // set.
                 if ((this.runMode == SmartInnerForm.RUNMODE.DEVELOPER) && (this.backImage == null))
                 {
-                    using (Font font = new Font("MS Gothic", (float)7f, FontStyle.Regular))
+                    using (Font font = new Font("MS Gothic", 7f, FontStyle.Regular))
                     using (SolidBrush brush = new SolidBrush(System.Drawing.Color.Blue))
                     {
                         e.Graphics.DrawString("INNER FORM(Named : Panel)", font, brush, 10f, 0f);
@@ -302,7 +302,7 @@ namespace CalnoRix
                 }
                 if ((this.runMode == SmartInnerForm.RUNMODE.DEVELOPER) && (this.backImage == null))
                 {
-                    using (Font font = new Font("MS Gothic", (float)7f, FontStyle.Regular))
+                    using (Font font = new Font("MS Gothic", 7f, FontStyle.Regular))
                     using (SolidBrush brush = new SolidBrush(System.Drawing.Color.Blue))
                     {
                         e.Graphics.DrawString("INNER FORM(Named : Panel)", font, brush, 10f, 0f);

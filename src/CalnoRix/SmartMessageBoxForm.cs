@@ -637,15 +637,15 @@ namespace CalnoRix
                 // visible.
                 case THEMECOLOR.DRATATRA:
                     _borderColor = Color.FromArgb(30, 40, 75);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)30, (int)40, (int)75);
-                    _btnEndColor = Color.FromArgb((int)22, (int)50, (int)93);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(30, 40, 75);
+                    _btnEndColor = Color.FromArgb(22, 50, 93);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -654,16 +654,16 @@ namespace CalnoRix
                 // white. Only the grey band (153, 153, 153) and the light grey pressed fill give
                 // contrast, and caption and label text switch to black.
                 case THEMECOLOR.WHITE:
-                    _borderColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 255, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)153, (int)153, (int)153);
-                    _btnStartColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnEndColor = Color.FromArgb((int)224, (int)224, (int)224);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(153, 153, 153);
+                    _btnStartColor = Color.FromArgb(255, 255, 255);
+                    _btnEndColor = Color.FromArgb(224, 224, 224);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
@@ -671,31 +671,31 @@ namespace CalnoRix
                 // _fillColor equals _bodyColor here, both (255, 255, 255), so the button band
                 // blends into the content panel and only the buttons stand out.
                 case THEMECOLOR.LIGHTGRAY:
-                    _borderColor = Color.FromArgb((int)224, (int)224, (int)224);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(224, 224, 224);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)224, (int)224, (int)224);
-                    _btnEndColor = Color.FromArgb((int)192, (int)192, (int)192);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(224, 224, 224);
+                    _btnEndColor = Color.FromArgb(192, 192, 192);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.SILVER:
-                    _borderColor = Color.FromArgb((int)192, (int)192, (int)192);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(192, 192, 192);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)192, (int)192, (int)192);
-                    _btnEndColor = Color.FromArgb((int)128, (int)128, (int)128);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(192, 192, 192);
+                    _btnEndColor = Color.FromArgb(128, 128, 128);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
 					_btnColorMode = Color.Black;
@@ -703,16 +703,16 @@ namespace CalnoRix
                 // The pressed fill halves each channel, from 128 to 64, so a pressed button
                 // darkens.
                 case THEMECOLOR.GRAY:
-                    _borderColor = Color.FromArgb((int)128, (int)128, (int)128);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(128, 128, 128);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)128, (int)128, (int)128);
-                    _btnEndColor = Color.FromArgb((int)64, (int)64, (int)64);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(128, 128, 128);
+                    _btnEndColor = Color.FromArgb(64, 64, 64);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -720,31 +720,31 @@ namespace CalnoRix
                 // Unlike most dark themes, the pressed fill (128) is lighter than the normal fill
                 // (64), so a pressed button brightens.
                 case THEMECOLOR.DARKGRAY:
-                    _borderColor = Color.FromArgb((int)64, (int)64, (int)64);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(64, 64, 64);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)64, (int)64, (int)64);
-                    _btnEndColor = Color.FromArgb((int)128, (int)128, (int)128);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(64, 64, 64);
+                    _btnEndColor = Color.FromArgb(128, 128, 128);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.BLACK:
-                    _borderColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 0, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _btnEndColor = Color.FromArgb((int)64, (int)64, (int)64);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 0, 0);
+                    _btnEndColor = Color.FromArgb(64, 64, 64);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -752,16 +752,16 @@ namespace CalnoRix
                 // As in LIGHTGRAY, the band is white like the panel, and the pressed fill (128,
                 // 128, 255) is darker than the normal one.
                 case THEMECOLOR.LIGHTPURPLE:
-                    _borderColor = Color.FromArgb((int)192, (int)192, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(192, 192, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)192, (int)192, (int)255);
-                    _btnEndColor = Color.FromArgb((int)128, (int)128, (int)255);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(192, 192, 255);
+                    _btnEndColor = Color.FromArgb(128, 128, 255);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
@@ -769,92 +769,92 @@ namespace CalnoRix
                 // The pressed fill (192, 192, 255) is lighter than the normal (128, 128, 255), the
                 // reverse of LIGHTPURPLE.
                 case THEMECOLOR.MEDIUMPURPLE:
-                    _borderColor = Color.FromArgb((int)128, (int)128, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(128, 128, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)128, (int)128, (int)255);
-                    _btnEndColor = Color.FromArgb((int)192, (int)192, (int)255);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(128, 128, 255);
+                    _btnEndColor = Color.FromArgb(192, 192, 255);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
 
                     break;
                 case THEMECOLOR.BLUE:
-                    _borderColor = Color.FromArgb((int)0, (int)0, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 0, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)0, (int)255);
-                    _btnEndColor = Color.FromArgb((int)0, (int)0, (int)150);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 0, 255);
+                    _btnEndColor = Color.FromArgb(0, 0, 150);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.DEEPBLUE:
-                    _borderColor = Color.FromArgb((int)0, (int)0, (int)192);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 0, 192);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)0, (int)192);
-                    _btnEndColor = Color.FromArgb((int)0, (int)0, (int)128);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 0, 192);
+                    _btnEndColor = Color.FromArgb(0, 0, 128);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.NAVY:
-                    _borderColor = Color.FromArgb((int)0, (int)0, (int)128);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 0, 128);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)0, (int)128);
-                    _btnEndColor = Color.FromArgb((int)0, (int)0, (int)64);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 0, 128);
+                    _btnEndColor = Color.FromArgb(0, 0, 64);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.INDIGO:
-                    _borderColor = Color.FromArgb((int)0, (int)0, (int)64);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 0, 64);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)0, (int)64);
-                    _btnEndColor = Color.FromArgb((int)15, (int)15, (int)137);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 0, 64);
+                    _btnEndColor = Color.FromArgb(15, 15, 137);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.LIGHTBLUE:
-                    _borderColor = Color.FromArgb((int)192, (int)224, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(192, 224, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)192, (int)224, (int)255);
-                    _btnEndColor = Color.FromArgb((int)154, (int)203, (int)251);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(192, 224, 255);
+                    _btnEndColor = Color.FromArgb(154, 203, 251);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
@@ -862,106 +862,106 @@ namespace CalnoRix
                 // The band is tinted (225, 225, 255) rather than neutral grey, and pressing
                 // lightens the button from (128, 192, 255) to (192, 224, 255).
                 case THEMECOLOR.SKYBLUE:
-                    _borderColor = Color.FromArgb((int)128, (int)192, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(128, 192, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)255);
-                    _btnStartColor = Color.FromArgb((int)128, (int)192, (int)255);
-                    _btnEndColor = Color.FromArgb((int)192, (int)224, (int)255);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 255);
+                    _btnStartColor = Color.FromArgb(128, 192, 255);
+                    _btnEndColor = Color.FromArgb(192, 224, 255);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.LIGHTSKYBLUE:
-                    _borderColor = Color.FromArgb((int)0, (int)128, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 128, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)255);
-                    _btnStartColor = Color.FromArgb((int)0, (int)128, (int)255);
-                    _btnEndColor = Color.FromArgb((int)7, (int)115, (int)222);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 255);
+                    _btnStartColor = Color.FromArgb(0, 128, 255);
+                    _btnEndColor = Color.FromArgb(7, 115, 222);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.ROYALBLUE:
-                    _borderColor = Color.FromArgb((int)0, (int)64, (int)192);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 64, 192);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)255);
-                    _btnStartColor = Color.FromArgb((int)0, (int)64, (int)192);
-                    _btnEndColor = Color.FromArgb((int)20, (int)54, (int)122);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 255);
+                    _btnStartColor = Color.FromArgb(0, 64, 192);
+                    _btnEndColor = Color.FromArgb(20, 54, 122);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.DARKBLUE:
-                    _borderColor = Color.FromArgb((int)0, (int)64, (int)128);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 64, 128);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)255);
-                    _btnStartColor = Color.FromArgb((int)0, (int)64, (int)128);
-                    _btnEndColor = Color.FromArgb((int)11, (int)43, (int)107);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 255);
+                    _btnStartColor = Color.FromArgb(0, 64, 128);
+                    _btnEndColor = Color.FromArgb(11, 43, 107);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.VIOLET:
-                    _borderColor = Color.FromArgb((int)64, (int)64, (int)128);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(64, 64, 128);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)255);
-                    _btnStartColor = Color.FromArgb((int)64, (int)64, (int)128);
-                    _btnEndColor = Color.FromArgb((int)48, (int)48, (int)108);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 255);
+                    _btnStartColor = Color.FromArgb(64, 64, 128);
+                    _btnEndColor = Color.FromArgb(48, 48, 108);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.PALETURQUOISE:
-                    _borderColor = Color.FromArgb((int)192, (int)255, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(192, 255, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)192, (int)255, (int)255);
-                    _btnEndColor = Color.FromArgb((int)128, (int)255, (int)255);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(192, 255, 255);
+                    _btnEndColor = Color.FromArgb(128, 255, 255);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.AQUAMARINE:
-                    _borderColor = Color.FromArgb((int)128, (int)255, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(128, 255, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)128, (int)255, (int)255);
-                    _btnEndColor = Color.FromArgb((int)0, (int)255, (int)255);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(128, 255, 255);
+                    _btnEndColor = Color.FromArgb(0, 255, 255);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
@@ -970,121 +970,121 @@ namespace CalnoRix
                 // The pressed fill (193, 254, 255) is much lighter than the pure cyan normal fill,
                 // and the labels are black for contrast.
                 case THEMECOLOR.CYAN:
-                    _borderColor = Color.FromArgb((int)0, (int)255, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 255, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)255, (int)255);
-                    _btnEndColor = Color.FromArgb((int)193, (int)254, (int)255);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 255, 255);
+                    _btnEndColor = Color.FromArgb(193, 254, 255);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.TURQUOISE:
-                    _borderColor = Color.FromArgb((int)0, (int)192, (int)192);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 192, 192);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)192, (int)192);
-                    _btnEndColor = Color.FromArgb((int)4, (int)158, (int)157);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 192, 192);
+                    _btnEndColor = Color.FromArgb(4, 158, 157);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.TEAL:
-                    _borderColor = Color.FromArgb((int)0, (int)128, (int)128);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 128, 128);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)128, (int)128);
-                    _btnEndColor = Color.FromArgb((int)0, (int)101, (int)102);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 128, 128);
+                    _btnEndColor = Color.FromArgb(0, 101, 102);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.DARKSLATEGRAY:
-                    _borderColor = Color.FromArgb((int)0, (int)64, (int)64);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 64, 64);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)64, (int)64);
-                    _btnEndColor = Color.FromArgb((int)1, (int)44, (int)44);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 64, 64);
+                    _btnEndColor = Color.FromArgb(1, 44, 44);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.LIGHTGREEN:
-                    _borderColor = Color.FromArgb((int)192, (int)255, (int)192);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(192, 255, 192);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)192, (int)255, (int)192);
-                    _btnEndColor = Color.FromArgb((int)129, (int)255, (int)129);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(192, 255, 192);
+                    _btnEndColor = Color.FromArgb(129, 255, 129);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.PALEGREEN:
-                    _borderColor = Color.FromArgb((int)128, (int)255, (int)128);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(128, 255, 128);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)128, (int)255, (int)128);
-                    _btnEndColor = Color.FromArgb((int)81, (int)245, (int)81);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(128, 255, 128);
+                    _btnEndColor = Color.FromArgb(81, 245, 81);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.LIME:
-                    _borderColor = Color.FromArgb((int)0, (int)255, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 255, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)255, (int)0);
-                    _btnEndColor = Color.FromArgb((int)11, (int)224, (int)11);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 255, 0);
+                    _btnEndColor = Color.FromArgb(11, 224, 11);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.MEDIUMSEAGREEN:
-                    _borderColor = Color.FromArgb((int)0, (int)192, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 192, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)192, (int)0);
-                    _btnEndColor = Color.FromArgb((int)4, (int)150, (int)3);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 192, 0);
+                    _btnEndColor = Color.FromArgb(4, 150, 3);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -1092,31 +1092,31 @@ namespace CalnoRix
                 // The border and button colour carries a blue channel of 1 rather than 0; pressing
                 // roughly halves the green, from 128 to 65.
                 case THEMECOLOR.GREEN:
-                    _borderColor = Color.FromArgb((int)0, (int)128, (int)1);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 128, 1);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)128, (int)1);
-                    _btnEndColor = Color.FromArgb((int)0, (int)65, (int)1);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 128, 1);
+                    _btnEndColor = Color.FromArgb(0, 65, 1);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.DARKGREEN:
-                    _borderColor = Color.FromArgb((int)0, (int)64, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(0, 64, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)0, (int)64, (int)0);
-                    _btnEndColor = Color.FromArgb((int)3, (int)43, (int)3);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(0, 64, 0);
+                    _btnEndColor = Color.FromArgb(3, 43, 3);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -1124,76 +1124,76 @@ namespace CalnoRix
                 // The band (219, 220, 144) is the one coloured, non-grey band among the light
                 // themes, and pressing darkens the button to (191, 191, 78).
                 case THEMECOLOR.LEMONCHIFFON:
-                    _borderColor = Color.FromArgb((int)255, (int)255, (int)192);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 255, 192);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)219, (int)220, (int)144);
-                    _btnStartColor = Color.FromArgb((int)255, (int)255, (int)192);
-                    _btnEndColor = Color.FromArgb((int)191, (int)191, (int)78);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(219, 220, 144);
+                    _btnStartColor = Color.FromArgb(255, 255, 192);
+                    _btnEndColor = Color.FromArgb(191, 191, 78);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.LIGHTGOLDENROD:
-                    _borderColor = Color.FromArgb((int)255, (int)255, (int)128);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 255, 128);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)255, (int)255, (int)128);
-                    _btnEndColor = Color.FromArgb((int)255, (int)255, (int)1);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(255, 255, 128);
+                    _btnEndColor = Color.FromArgb(255, 255, 1);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.YELLOW:
-                    _borderColor = Color.FromArgb((int)255, (int)255, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 255, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)255, (int)255, (int)0);
-                    _btnEndColor = Color.FromArgb((int)255, (int)255, (int)192);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(255, 255, 0);
+                    _btnEndColor = Color.FromArgb(255, 255, 192);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.KHAKI:
-                    _borderColor = Color.FromArgb((int)192, (int)192, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(192, 192, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)192, (int)192, (int)0);
-                    _btnEndColor = Color.FromArgb((int)138, (int)139, (int)2);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(192, 192, 0);
+                    _btnEndColor = Color.FromArgb(138, 139, 2);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.OLIVE:
-                    _borderColor = Color.FromArgb((int)128, (int)128, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(128, 128, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)128, (int)128, (int)0);
-                    _btnEndColor = Color.FromArgb((int)88, (int)88, (int)2);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(128, 128, 0);
+                    _btnEndColor = Color.FromArgb(88, 88, 2);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -1201,198 +1201,198 @@ namespace CalnoRix
                 // A dark olive frame with white text; pressing darkens the button further, from
                 // (64, 64, 0) to (44, 44, 1).
                 case THEMECOLOR.DARKOLIVER:
-                    _borderColor = Color.FromArgb((int)64, (int)64, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(64, 64, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)64, (int)64, (int)0);
-                    _btnEndColor = Color.FromArgb((int)44, (int)44, (int)1);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(64, 64, 0);
+                    _btnEndColor = Color.FromArgb(44, 44, 1);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
 
                     break;
                 case THEMECOLOR.PALEPINK:
-                    _borderColor = Color.FromArgb((int)255, (int)192, (int)192);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 192, 192);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)255, (int)192, (int)192);
-                    _btnEndColor = Color.FromArgb((int)254, (int)128, (int)129);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(255, 192, 192);
+                    _btnEndColor = Color.FromArgb(254, 128, 129);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.LIGHTCORAL:
-                    _borderColor = Color.FromArgb((int)255, (int)128, (int)128);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 128, 128);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)255, (int)128, (int)128);
-                    _btnEndColor = Color.FromArgb((int)242, (int)93, (int)94);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(255, 128, 128);
+                    _btnEndColor = Color.FromArgb(242, 93, 94);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.RED:
-                    _borderColor = Color.FromArgb((int)255, (int)0, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 0, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)255, (int)0, (int)0);
-                    _btnEndColor = Color.FromArgb((int)193, (int)0, (int)0);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(255, 0, 0);
+                    _btnEndColor = Color.FromArgb(193, 0, 0);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.BLUSH:
-                    _borderColor = Color.FromArgb((int)192, (int)0, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(192, 0, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)192, (int)0, (int)0);
-                    _btnEndColor = Color.FromArgb((int)128, (int)0, (int)0);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(192, 0, 0);
+                    _btnEndColor = Color.FromArgb(128, 0, 0);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.MAROON:
-                    _borderColor = Color.FromArgb((int)128, (int)0, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(128, 0, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)128, (int)0, (int)0);
-                    _btnEndColor = Color.FromArgb((int)64, (int)0, (int)0);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(128, 0, 0);
+                    _btnEndColor = Color.FromArgb(64, 0, 0);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.FIREBRICK:
-                    _borderColor = Color.FromArgb((int)64, (int)0, (int)0);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(64, 0, 0);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)64, (int)0, (int)0);
-                    _btnEndColor = Color.FromArgb((int)40, (int)1, (int)1);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(64, 0, 0);
+                    _btnEndColor = Color.FromArgb(40, 1, 1);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.PINK:
-                    _borderColor = Color.FromArgb((int)255, (int)192, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 192, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _btnStartColor = Color.FromArgb((int)255, (int)192, (int)255);
-                    _btnEndColor = Color.FromArgb((int)255, (int)128, (int)255);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(255, 255, 255);
+                    _btnStartColor = Color.FromArgb(255, 192, 255);
+                    _btnEndColor = Color.FromArgb(255, 128, 255);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
 
                     break;
                 case THEMECOLOR.MAGENTA:
-                    _borderColor = Color.FromArgb((int)255, (int)128, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 128, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)255, (int)128, (int)255);
-                    _btnEndColor = Color.FromArgb((int)255, (int)0, (int)255);
-                    _btnTextColor = Color.FromArgb((int)0, (int)0, (int)0);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(255, 128, 255);
+                    _btnEndColor = Color.FromArgb(255, 0, 255);
+                    _btnTextColor = Color.FromArgb(0, 0, 0);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.Black;
                     break;
                 case THEMECOLOR.FUCHSIA:
-                    _borderColor = Color.FromArgb((int)255, (int)0, (int)255);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(255, 0, 255);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)255, (int)0, (int)255);
-                    _btnEndColor = Color.FromArgb((int)192, (int)0, (int)192);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(255, 0, 255);
+                    _btnEndColor = Color.FromArgb(192, 0, 192);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.ORCHID:
-                    _borderColor = Color.FromArgb((int)192, (int)0, (int)192);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(192, 0, 192);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)192, (int)0, (int)192);
-                    _btnEndColor = Color.FromArgb((int)128, (int)0, (int)128);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(192, 0, 192);
+                    _btnEndColor = Color.FromArgb(128, 0, 128);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.PURPLE:
-                    _borderColor = Color.FromArgb((int)128, (int)0, (int)128);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(128, 0, 128);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)128, (int)0, (int)128);
-                    _btnEndColor = Color.FromArgb((int)64, (int)0, (int)64);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(128, 0, 128);
+                    _btnEndColor = Color.FromArgb(64, 0, 64);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.DARKPURPLE:
-                    _borderColor = Color.FromArgb((int)64, (int)0, (int)64);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(64, 0, 64);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)64, (int)0, (int)64);
-                    _btnEndColor = Color.FromArgb((int)45, (int)1, (int)44);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(64, 0, 64);
+                    _btnEndColor = Color.FromArgb(45, 1, 44);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -1400,16 +1400,16 @@ namespace CalnoRix
                 // The pressed fill (25, 47, 126) is brighter than the normal (16, 28, 76), so
                 // pressing lightens the button.
                 case THEMECOLOR.MIDNIGHTBLUE:
-                    _borderColor = Color.FromArgb((int)16, (int)28, (int)76);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(16, 28, 76);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)16, (int)28, (int)76);
-                    _btnEndColor = Color.FromArgb((int)25, (int)47, (int)126);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(16, 28, 76);
+                    _btnEndColor = Color.FromArgb(25, 47, 126);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -1417,31 +1417,31 @@ namespace CalnoRix
                 // The pressed fill (22, 205, 23) is far brighter than the normal (11, 49, 10),
                 // which gives a strong flash on press.
                 case THEMECOLOR.PINEGREEN:
-                    _borderColor = Color.FromArgb((int)11, (int)49, (int)10);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(11, 49, 10);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)11, (int)49, (int)10);
-                    _btnEndColor = Color.FromArgb((int)22, (int)205, (int)23);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(11, 49, 10);
+                    _btnEndColor = Color.FromArgb(22, 205, 23);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
                     break;
                 case THEMECOLOR.DEEPNAVY:
-                    _borderColor = Color.FromArgb((int)39, (int)72, (int)105);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(39, 72, 105);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)39, (int)72, (int)105);
-                    _btnEndColor = Color.FromArgb((int)61, (int)109, (int)158);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(39, 72, 105);
+                    _btnEndColor = Color.FromArgb(61, 109, 158);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -1450,16 +1450,16 @@ namespace CalnoRix
                 // A near-black frame; the pressed fill (70, 57, 57) has a slight red cast, unlike
                 // the neutral normal fill.
                 case THEMECOLOR.NEUTRALGRAY:
-                    _borderColor = Color.FromArgb((int)32, (int)32, (int)32);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(32, 32, 32);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)32, (int)32, (int)32);
-                    _btnEndColor = Color.FromArgb((int)70, (int)57, (int)57);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(32, 32, 32);
+                    _btnEndColor = Color.FromArgb(70, 57, 57);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -1467,16 +1467,16 @@ namespace CalnoRix
                 // Deep purple with white text; pressing lightens the button from (51, 0, 101) to
                 // (98, 19, 176).
                 case THEMECOLOR.DEEPPURPLE:
-                    _borderColor = Color.FromArgb((int)51, (int)0, (int)101);
-                    _titleTextColor = Color.FromArgb((int)0, (int)0, (int)0);
-                    _borderColorInLight = Color.FromArgb((int)255, (int)255, (int)255);
+                    _borderColor = Color.FromArgb(51, 0, 101);
+                    _titleTextColor = Color.FromArgb(0, 0, 0);
+                    _borderColorInLight = Color.FromArgb(255, 255, 255);
                     _backStartColor = _borderColor;
-                    _backEndColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _bodyColor = Color.FromArgb((int)255, (int)255, (int)255);
-                    _fillColor = Color.FromArgb((int)225, (int)225, (int)225);
-                    _btnStartColor = Color.FromArgb((int)51, (int)0, (int)101);
-                    _btnEndColor = Color.FromArgb((int)98, (int)19, (int)176);
-                    _btnTextColor = Color.FromArgb((int)255, (int)255, (int)255);
+                    _backEndColor = Color.FromArgb(255, 255, 255);
+                    _bodyColor = Color.FromArgb(255, 255, 255);
+                    _fillColor = Color.FromArgb(225, 225, 225);
+                    _btnStartColor = Color.FromArgb(51, 0, 101);
+                    _btnEndColor = Color.FromArgb(98, 19, 176);
+                    _btnTextColor = Color.FromArgb(255, 255, 255);
                     _textColor = Color.Black;
 
                     _btnColorMode = Color.White;
@@ -1658,14 +1658,14 @@ namespace CalnoRix
             {
                 // An outer one-pixel frame in _titleTextColor; width and height minus one keep its
                 // right and bottom edges on the last pixel column and row of the bitmap.
-                g.DrawRectangle(penBorder, (int)0, (int)0, (int)(this.Width - 1), (int)(this.Height - 1));
+                g.DrawRectangle(penBorder, 0, 0, (int)(this.Width - 1), (int)(this.Height - 1));
             }
             //draw outline in light 
             using (System.Drawing.Pen lighPen = new Pen(_borderColorInLight, 1))
             {
                 // A highlight frame one pixel inside the outer one, shrunk by three so that both
                 // frames stay inside the form.
-                g.DrawRectangle(lighPen, (int)1, (int)1, (int)(this.Width - 3), (int)(this.Height - 3));
+                g.DrawRectangle(lighPen, 1, 1, (int)(this.Width - 3), (int)(this.Height - 3));
             }
             //draw headarea-gradient
             IntPtr hdc = g.GetHdc();
@@ -1680,7 +1680,7 @@ namespace CalnoRix
             g.ReleaseHdc(hdc);
             //draw body - solid
             using (SolidBrush bodyBrush = new SolidBrush(_borderColor))
-                g.FillRectangle(bodyBrush, (int)2, iHeadHeight, (int)(this.Width - 4), (int)(this.Height - (iHeadHeight + 2)));
+                g.FillRectangle(bodyBrush, 2, iHeadHeight, (int)(this.Width - 4), (int)(this.Height - (iHeadHeight + 2)));
             //draw content - solid
             using (SolidBrush contentBrush = new SolidBrush(_bodyColor))
                 g.FillRectangle(contentBrush, 10, 30, this.Width - 20, this.Height - 40);

@@ -198,7 +198,7 @@ namespace CalnoRix
 
 			// Builds txt as "0"; this runs before licenseResult is read, so the setter sees the
 			// field's default.
-			this.Value = (long)0;
+			this.Value = 0;
 
 			thisGraphics = this.CreateGraphics();
 
