@@ -674,7 +674,7 @@ namespace CalnoRix
                         m_tempGraphicsDraw.Dispose();
                         m_tempGraphicsDraw = null;
                     }
-                    m_tempGraphicsDraw = Graphics.FromImage((Image)m_DrawingFrontViewMap);
+                    m_tempGraphicsDraw = Graphics.FromImage(m_DrawingFrontViewMap);
                     m_hMemMemDC = m_tempGraphicsDraw.GetHdc();
 
                     m_AmpplingMap = new Bitmap(Width, Height);
@@ -687,7 +687,7 @@ namespace CalnoRix
                         m_DrawingBackGraphics.Dispose();
                         m_DrawingBackGraphics = null;
                     }
-                    m_DrawingBackGraphics = Graphics.FromImage((Image)m_DrawingBackViewMap);
+                    m_DrawingBackGraphics = Graphics.FromImage(m_DrawingBackViewMap);
                     m_hMemPen = m_DrawingBackGraphics.GetHdc();
 
 
@@ -1083,7 +1083,7 @@ namespace CalnoRix
                 if (m_hMemPen != IntPtr.Zero)
                     DeleteObject(m_hMemPen);
 
-                m_DrawingBackGraphics = Graphics.FromImage((Image)m_DrawingBackViewMap);
+                m_DrawingBackGraphics = Graphics.FromImage(m_DrawingBackViewMap);
                 m_hMemPen = m_DrawingBackGraphics.GetHdc();
             }
         }
@@ -1098,7 +1098,7 @@ namespace CalnoRix
                 // handle, then paints the result to the screen.
                 m_DrawingFrontViewMap.Dispose();
                 m_DrawingFrontViewMap = (Bitmap)m_DrawingBackViewMap.Clone();
-                m_tempGraphicsDraw = Graphics.FromImage((Image)m_DrawingFrontViewMap);
+                m_tempGraphicsDraw = Graphics.FromImage(m_DrawingFrontViewMap);
 
                 //删除指定绘图设备的图形,跟据dc重新取得d
                 DeleteObject(m_hMemMemDC);
@@ -1111,7 +1111,7 @@ namespace CalnoRix
 
 
                 //desk dc draw back
-                m_DrawingFrontGraphics.DrawImage((Image)m_DrawingFrontViewMap, 0, 0);
+                m_DrawingFrontGraphics.DrawImage(m_DrawingFrontViewMap, 0, 0);
             }
         }
 
@@ -1131,7 +1131,7 @@ namespace CalnoRix
             if (m_hMemPen != IntPtr.Zero)
                 DeleteObject(m_hMemPen);
 
-            m_DrawingBackGraphics = Graphics.FromImage((Image)m_DrawingBackViewMap);
+            m_DrawingBackGraphics = Graphics.FromImage(m_DrawingBackViewMap);
             m_hMemPen = m_DrawingBackGraphics.GetHdc();
 
             m_DrawingBackGraphics.Clear(bColor);

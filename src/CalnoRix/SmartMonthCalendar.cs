@@ -1077,7 +1077,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
         this.graphics.Dispose();
         this.graphics = (Graphics) null;
       }
-      this.graphics = Graphics.FromImage((Image) this.backBuffer);
+      this.graphics = Graphics.FromImage(this.backBuffer);
       if (oldBuffer != null)
         oldBuffer.Dispose();
       this.CalculateLayout();
@@ -1243,7 +1243,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
     }
     SolidBrush solidBrush = new SolidBrush(iTextColor);
     // The final position is truncated to whole pixels. A new brush is created on every call.
-    this.graphics.DrawString(iText, iFont, (Brush) solidBrush, (float) ((int) ((double) iPosX + (double) num1)), (float) ((int) ((double) iPosY + (double) num2)));
+    this.graphics.DrawString(iText, iFont, solidBrush, (float) ((int) ((double) iPosX + (double) num1)), (float) ((int) ((double) iPosY + (double) num2)));
     solidBrush.Dispose();
   }
 
@@ -1262,14 +1262,14 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
     if (updateOption == 1 || updateOption == 3)
     {
       if (color != Color.Transparent)
-        this.graphics.FillRectangle((Brush) solidBrush, this.prevButtonX, this.buttonY, this.buttonWidth, this.buttonHeight);
+        this.graphics.FillRectangle(solidBrush, this.prevButtonX, this.buttonY, this.buttonWidth, this.buttonHeight);
       this.graphics.DrawRectangle(pen, this.prevButtonX, this.buttonY, this.buttonWidth, this.buttonHeight);
       this.DrawText("<", this.header1Font, this.header1ButtonTextColor, this.prevButtonX, this.buttonY, this.buttonWidth, this.buttonHeight, SmartMonthCalendar.TextHAlign.CENTER, SmartMonthCalendar.TextVAlign.VCENTER);
     }
     if (updateOption == 2 || updateOption == 3)
     {
       if (color != Color.Transparent)
-        this.graphics.FillRectangle((Brush) solidBrush, this.nextButtonX, this.buttonY, this.buttonWidth, this.buttonHeight);
+        this.graphics.FillRectangle(solidBrush, this.nextButtonX, this.buttonY, this.buttonWidth, this.buttonHeight);
       this.graphics.DrawRectangle(pen, this.nextButtonX, this.buttonY, this.buttonWidth, this.buttonHeight);
       this.DrawText(">", this.header1Font, this.header1ButtonTextColor, this.nextButtonX, this.buttonY, this.buttonWidth, this.buttonHeight, SmartMonthCalendar.TextHAlign.CENTER, SmartMonthCalendar.TextVAlign.VCENTER);
     }
@@ -1279,7 +1279,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
     // once. With option 3 the caller is DrawCalendar, which copies the buffer itself at the end.
     if (this.platform != LicenseChecker.ExtractResult.EVC4 || updateOption == 3)
       return;
-    this.screenGraphics.DrawImage((Image) this.backBuffer, 0, 0);
+    this.screenGraphics.DrawImage(this.backBuffer, 0, 0);
   }
 
   /// <summary>
@@ -1362,7 +1362,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
   {
     SolidBrush solidBrush = new SolidBrush(this.header1Color);
     if (this.header1Color != Color.Transparent)
-      this.graphics.FillRectangle((Brush) solidBrush, 1, 1, this.Width - 2, this.header1Height);
+      this.graphics.FillRectangle(solidBrush, 1, 1, this.Width - 2, this.header1Height);
     solidBrush.Dispose();
     this.DrawText(string.Concat((object) this.currentDate.Year, (object) "년 ", (object) this.currentDate.Month, (object) "월"), this.header1Font, this.header1TextColor, 1, 1, this.Width - 2, this.header1Height, SmartMonthCalendar.TextHAlign.CENTER, SmartMonthCalendar.TextVAlign.VCENTER);
     this.DrawHeaderButtons(false, 3);
@@ -1378,7 +1378,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
     int num2 = this.header1Height + 1;
     SolidBrush solidBrush = new SolidBrush(this.header2Color);
     if (this.header2Color != Color.Transparent)
-      this.graphics.FillRectangle((Brush) solidBrush, 1, 1 + this.header1Height, this.Width - 2, this.header2Height);
+      this.graphics.FillRectangle(solidBrush, 1, 1 + this.header1Height, this.Width - 2, this.header2Height);
     solidBrush.Dispose();
     for (int index = 0; index < 7; ++index)
     {
@@ -1423,16 +1423,16 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
       if (iSolidBrush == null)
         return;
       if (iWidth == iHeight)
-        this.graphics.FillEllipse((Brush) iSolidBrush, iX, iY, iWidth, iHeight);
+        this.graphics.FillEllipse(iSolidBrush, iX, iY, iWidth, iHeight);
       else if (iWidth < iHeight)
       {
         int num5 = (iHeight - iWidth) / 2;
-        this.graphics.FillEllipse((Brush) iSolidBrush, iX, iY + num5, iWidth, iWidth);
+        this.graphics.FillEllipse(iSolidBrush, iX, iY + num5, iWidth, iWidth);
       }
       else
       {
         int num6 = (iWidth - iHeight) / 2;
-        this.graphics.FillEllipse((Brush) iSolidBrush, iX + num6, iY, iHeight, iHeight);
+        this.graphics.FillEllipse(iSolidBrush, iX + num6, iY, iHeight, iHeight);
       }
     }
   }
@@ -1463,7 +1463,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
       switch (iShapeStyle)
       {
         case SmartMonthCalendar.SelectShape.Rectangle:
-          this.graphics.FillRectangle((Brush) solidBrush, iX + 1, iY + 1, iWidth - 1, iHeight - 1);
+          this.graphics.FillRectangle(solidBrush, iX + 1, iY + 1, iWidth - 1, iHeight - 1);
           break;
         case SmartMonthCalendar.SelectShape.Circle:
           this.DrawCircle((Pen) null, solidBrush, iX + 1, iY + 1, iWidth - 1, iHeight - 1);
@@ -1660,7 +1660,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
           if (flag)
           {
             if (iMarkerImageIndex == 0)
-              this.DrawMarker(num5 + this.markerOffsetX, num3 + this.markerOffsetY, this.cellWidth, this.cellHeight, this.markerColor, this.markerSize, (Image) null);
+              this.DrawMarker(num5 + this.markerOffsetX, num3 + this.markerOffsetY, this.cellWidth, this.cellHeight, this.markerColor, this.markerSize, null);
             else if (iMarkerImageIndex > 0)
               this.DrawMarker(num5 + this.markerOffsetX, num3 + this.markerOffsetY, this.cellWidth, this.cellHeight, this.markerColor, this.markerSize, this.markerImages[iMarkerImageIndex - 1]);
           }
@@ -1698,7 +1698,7 @@ public partial class SmartMonthCalendar : Control, SuspendLayoutInitial, IUserIm
     // On EVC4 the finished frame is copied to the screen in a single draw.
     if (this.platform != LicenseChecker.ExtractResult.EVC4)
       return;
-    this.screenGraphics.DrawImage((Image) this.backBuffer, 0, 0);
+    this.screenGraphics.DrawImage(this.backBuffer, 0, 0);
   }
 
   /// <summary>

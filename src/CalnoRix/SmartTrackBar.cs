@@ -673,7 +673,7 @@ namespace CalnoRix
                     this.Invalidate();
                     if (this.valueChanged == null)
                         return;
-                    this.valueChanged((object)this, new EventArgs());
+                    this.valueChanged(this, new EventArgs());
                 }
                 else
                 {
@@ -683,7 +683,7 @@ namespace CalnoRix
                     this.Invalidate();
                     if (this.valueChanged == null)
                         return;
-                    this.valueChanged((object)this, new EventArgs());
+                    this.valueChanged(this, new EventArgs());
                 }
             }
         }
@@ -949,7 +949,7 @@ namespace CalnoRix
             this.groupBoxHasImage = true;
             this.backPictureBox.Image = img;
             this.backBitmap = new Bitmap(this.backPictureBox.Image);
-            this.backGraphics = Graphics.FromImage((Image)this.backBitmap);
+            this.backGraphics = Graphics.FromImage(this.backBitmap);
             this.backHdc = this.backGraphics.GetHdc();
             this.backHBitmap = this.backBitmap.GetHbitmap();
             if (this.platform == LicenseChecker.ExtractResult.Brig)
@@ -1363,7 +1363,7 @@ namespace CalnoRix
                     this.bufferGraphics.Dispose();
                     this.bufferGraphics = (Graphics)null;
                 }
-                this.bufferGraphics = Graphics.FromImage((Image)this.bufferBitmap);
+                this.bufferGraphics = Graphics.FromImage(this.bufferBitmap);
                 this.drawHdc = this.bufferGraphics.GetHdc();
             }
             base.OnResize(e);
@@ -1434,7 +1434,7 @@ namespace CalnoRix
         protected Bitmap CopyBitmap(Image source, int iX, int iY, int iWidth, int iHeight)
         {
             Bitmap bitmap = new Bitmap(iWidth, iHeight);
-            Graphics graphics = Graphics.FromImage((Image)bitmap);
+            Graphics graphics = Graphics.FromImage(bitmap);
             Rectangle srcRect = new Rectangle(0, 0, iWidth, iHeight);
             Rectangle destRect = new Rectangle(iX, iY, iWidth, iHeight);
             graphics.DrawImage(source, srcRect, destRect, GraphicsUnit.Pixel);
@@ -1488,7 +1488,7 @@ namespace CalnoRix
                         SmartTrackBar.DeleteObjectCE(this.backHBitmap);
                         SmartTrackBar.DeleteDCCE(this.backHdc);
                     }
-                    this.backGraphics = Graphics.FromImage((Image)this.backBitmap);
+                    this.backGraphics = Graphics.FromImage(this.backBitmap);
                     this.backHdc = this.backGraphics.GetHdc();
                     this.backHBitmap = this.backBitmap.GetHbitmap();
                     this.oldBackBitmap = SmartTrackBar.SelectObjectCE(this.backHdc, this.backHBitmap);
@@ -1530,7 +1530,7 @@ namespace CalnoRix
                 this.DrawButton(this.position, this.buttonWidth, this.Height - 1, this.Width - 1, (this.Width - 1) / 2, this.drawHdc);
             }
             // Presents the finished frame in a single draw.
-            this.controlGraphics.DrawImage((Image)this.bufferBitmap, 0, 0);
+            this.controlGraphics.DrawImage(this.bufferBitmap, 0, 0);
         }
 
         /// <summary>
@@ -1572,7 +1572,7 @@ namespace CalnoRix
                         SmartTrackBar.DeleteObjectDesktop(this.backHBitmap);
                         SmartTrackBar.DeleteDCDesktop(this.backHdc);
                     }
-                    this.backGraphics = Graphics.FromImage((Image)this.backBitmap);
+                    this.backGraphics = Graphics.FromImage(this.backBitmap);
                     this.backHdc = this.backGraphics.GetHdc();
                     this.backHBitmap = this.backBitmap.GetHbitmap();
                     this.oldBackBitmap = SmartTrackBar.SelectObjectDesktop(this.backHdc, this.backHBitmap);
@@ -1731,7 +1731,7 @@ namespace CalnoRix
             }
             if (this.valueChanged == null)
                 return;
-            this.valueChanged((object)this, new EventArgs());
+            this.valueChanged(this, new EventArgs());
         }
 
         /// <summary>
@@ -1761,7 +1761,7 @@ namespace CalnoRix
             this.Redraw();
             if (this.valueChanged == null)
                 return;
-            this.valueChanged((object)this, new EventArgs());
+            this.valueChanged(this, new EventArgs());
         }
 
         /// <summary>
@@ -1841,7 +1841,7 @@ namespace CalnoRix
             this.Redraw();
             if (this.valueChanged == null)
                 return;
-            this.valueChanged((object)this, new EventArgs());
+            this.valueChanged(this, new EventArgs());
         }
 
         /// <summary>
