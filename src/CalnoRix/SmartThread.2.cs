@@ -120,31 +120,6 @@ namespace CalnoRix
                     }
                 }
             }
-            catch (TimeoutException ex)
-            {
-                if (m_bStop == true)
-                {
-                    m_event.Set();
-                    m_state = ThreadState.Stopped;
-                    if (OnEnding != null)
-                    {
-                        Object[] args2 = new Object[1];
-                        args2[0] = (Object)e;
-                        m_parent.Invoke(OnEnding, args2);
-                    }
-                }
-                else
-                {
-                    m_event.Set();
-                    m_state = ThreadState.Stopped;
-                    if (OnEnding != null)
-                    {
-                        Object[] args2 = new Object[1];
-                        args2[0] = (Object)e;
-                        m_parent.Invoke(OnEnding, args2);
-                    }
-                }
-            }
             catch (Exception ex)
             {
                 m_event.Set();

@@ -231,29 +231,10 @@ namespace CalnoRix
                     _ctlOwner.Invoke(_onEnding, new object[] { e });
                 _threadSynchronizer.Set(); 
             }
-            catch (System.TimeoutException)
-            {
-                // A TimeoutException ends the thread whether or not _bEnd is already set.
-                if (_bEnd == true)
-                {
-                    _threadSynchronizer.Set();
-                    _state = ThreadState.Stopped;
-                    if (_onEnding != null)
-                        _ctlOwner.Invoke(_onEnding, new object[] { e });
-                    return;
-                }
-                else
-                {
-                    _threadSynchronizer.Set();
-                    _state = ThreadState.Stopped;
-                    if (_onEnding != null)
-                        _ctlOwner.Invoke(_onEnding, new object[] { e });
-                }
-            }
             catch (System.Exception )
             {
-                // Any other exception ends the thread the same way a normal stop does: it signals
-                // the event, marks the state Stopped and runs OnEnding.
+                // Any exception, a TimeoutException too, ends the thread the same way a normal stop
+                // does: it signals the event, marks the state Stopped and runs OnEnding.
                 _threadSynchronizer.Set();
                 _state = ThreadState.Stopped;
                 if (_onEnding != null)
