@@ -24,8 +24,8 @@ namespace CalnoRix
     public class SmartModbusSlave : System.ComponentModel.Component
     {
         /// <summary>
-        /// Designer container, created in InitializeComponent; it is the only member that Dispose
-        /// releases.
+        /// Designer container, created in InitializeComponent; Dispose releases it and closes the
+        /// port.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
         /// <summary>
@@ -456,12 +456,10 @@ namespace CalnoRix
             if (_Serial.IsOpen == true)
                 return false;
 
-            // Framing is fixed at 8 data bits, one stop bit, no parity and no handshake, which is
-            // 10 bits per character. This sets the timing behind the 50 ms frame gap in
-            // RecvDataFlush.
+            // Framing is 8 data bits and no handshake, with the parity and stop bits set through
+            // Parity and StopBits (none and one unless set): 10 bits per character by default.
+            // This sets the timing behind the 50 ms frame gap in RecvDataFlush.
             _Serial.DataBits = 8;
-            _Serial.StopBits = System.IO.Ports.StopBits.One;
-            _Serial.Parity = System.IO.Ports.Parity.None;
             _Serial.Handshake = Handshake.None;
             _Serial.ReadBufferSize = 2048;
             // The port number enum is converted to its number, so COM7 gives 7. That number is
@@ -502,6 +500,8 @@ namespace CalnoRix
             // A new thread is created on each call. The reference is kept so EndThread can tell
             // whether one was ever started and can abort it.
             RecvThread = new Thread(new ThreadStart(RecvThreadFunction));
+            // A background thread, so a read still blocked does not keep the process alive.
+            RecvThread.IsBackground = true;
             RecvThread.Start();
         }
         #endregion
@@ -518,12 +518,12 @@ namespace CalnoRix
         /// </summary>
         public void Start()
         {
-            // Opens the port only when it is closed, then starts the receive thread unless EndRecv
-            // is still set from an End whose wait did not complete.
+            // Opens the port only when it is closed, then starts the receive thread unless one is
+            // already running or EndRecv is still set from an End whose wait did not complete.
             if (_Serial.IsOpen == false)
                 OpenPort();
 
-            if (EndRecv == false)
+            if (EndRecv == false && _IsStart == false)
                 StartRecvThread();
 
             _IsStart = true;
@@ -544,8 +544,8 @@ namespace CalnoRix
         // Private function
         private void EndThread()
         {
-            // End before any Start returns at once.
-            if (RecvThread == null)
+            // End before any Start, or after an End, returns at once.
+            if (RecvThread == null || _IsStart == false)
                 return;
 
             // Order matters here. EndRecv must be set before the port is closed, so that when the
@@ -1334,11 +1334,12 @@ namespace CalnoRix
         // Dispose - resource
         protected override void Dispose(bool disposing)
         {
-            // When called with disposing true, releases the designer container, then lets the base
-            // class finish.
+            // When called with disposing true, releases the designer container and closes the port,
+            // then lets the base class finish.
             if (disposing && components != null)
             {
                 components.Dispose();
+                ClosePort();
             }
             base.Dispose(disposing);
         }

@@ -142,6 +142,8 @@ namespace CalnoRix
             }
             catch (System.Exception )
             {
+                // A failed connect also ends the receive thread, which closes the socket.
+                _bEnd = true;
                 if (_OnConnectedHandler != null)
                     _ctlOwner.Invoke(_OnConnectedHandler, new object[] { false });
             }
@@ -254,9 +256,12 @@ namespace CalnoRix
             {
                 while (true)
                 {
-                    // While an asynchronous connect is pending, the thread waits in 10 ms steps.
+                    // While an asynchronous connect is pending, the thread waits in 10 ms steps
+                    // until the connect succeeds, fails or Close is called.
                     if (_bBlocking == false && _bIsConnected == false)
                     {
+                        if (_bEnd == true)
+                            break;
                         System.Threading.Thread.Sleep(10);
                         continue;
                     }

@@ -398,24 +398,24 @@ namespace CalnoRix {
       switch (formatNo) {
         // H_M shows total hours, not hours within a day; only the D_ cases below divide by 24.
         case FORMATTYPENO.H_M:
-          strReturn = this.m__stcTimeFormat.dwHour.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwMinute.ToString("00#");
+          strReturn = this.m__stcTimeFormat.dwHour.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwMinute.ToString("00");
 
           break;
 
         case FORMATTYPENO.H_M_S:
           strReturn =
-            this.m__stcTimeFormat.dwHour.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwMinute.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwSec.ToString("00#");
+            this.m__stcTimeFormat.dwHour.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwMinute.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwSec.ToString("00");
 
           break;
 
         case FORMATTYPENO.H_M_S_MS:
           strReturn =
-            this.m__stcTimeFormat.dwHour.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwMinute.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwSec.ToString("00#") + ":" +
+            this.m__stcTimeFormat.dwHour.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwMinute.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwSec.ToString("00") + ":" +
             this.m__stcTimeFormat.dwMillisecond.ToString("000");
 
           break;
@@ -423,15 +423,15 @@ namespace CalnoRix {
         // The minute-based formats drop the hour part, so 3,723,004 ms shows minute 2 and second 3
         // and loses the hour.
         case FORMATTYPENO.M_S:
-          strReturn = this.m__stcTimeFormat.dwMinute.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwSec.ToString("00#");
+          strReturn = this.m__stcTimeFormat.dwMinute.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwSec.ToString("00");
 
           break;
 
         case FORMATTYPENO.M_S_MS:
           strReturn =
-            this.m__stcTimeFormat.dwMinute.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwSec.ToString("00#") + ":" +
+            this.m__stcTimeFormat.dwMinute.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwSec.ToString("00") + ":" +
             this.m__stcTimeFormat.dwMillisecond.ToString("000");
 
           break;
@@ -442,9 +442,9 @@ namespace CalnoRix {
 
           lDay  = this.m__stcTimeFormat.dwHour / 24;
           lHour = this.m__stcTimeFormat.dwHour % 24;
-          strReturn = lDay.ToString("00#") + ":" +
-            lHour.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwMinute.ToString("00#");
+          strReturn = lDay.ToString("00") + ":" +
+            lHour.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwMinute.ToString("00");
 
           break;
 
@@ -452,9 +452,9 @@ namespace CalnoRix {
           lDay  = this.m__stcTimeFormat.dwHour / 24;
           lHour = this.m__stcTimeFormat.dwHour % 24;
           strReturn =
-            lDay.ToString("00#") + ":" + lHour.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwMinute.ToString("00#") + ":" +
-            this.m__stcTimeFormat.dwSec.ToString("00#");
+            lDay.ToString("00") + ":" + lHour.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwMinute.ToString("00") + ":" +
+            this.m__stcTimeFormat.dwSec.ToString("00");
 
           break;
       }
@@ -485,35 +485,35 @@ namespace CalnoRix {
 
       switch (formatNo) {
         case FORMATTYPENO.H_M:
-          strReturn = stcReturn.dwHour.ToString("00#") + ":" +
-            stcReturn.dwMinute.ToString("00#");
+          strReturn = stcReturn.dwHour.ToString("00") + ":" +
+            stcReturn.dwMinute.ToString("00");
 
           break;
 
         case FORMATTYPENO.H_M_S:
           strReturn =
-            stcReturn.dwHour.ToString("00#") + ":" + stcReturn.dwMinute.ToString("00#") +
-              ":" + stcReturn.dwSec.ToString("00#");
+            stcReturn.dwHour.ToString("00") + ":" + stcReturn.dwMinute.ToString("00") +
+              ":" + stcReturn.dwSec.ToString("00");
 
           break;
 
         case FORMATTYPENO.H_M_S_MS:
           strReturn =
-            stcReturn.dwHour.ToString("00#") + ":" + stcReturn.dwMinute.ToString("00#") +
-              ":" + stcReturn.dwSec.ToString("00#") + ":" +
+            stcReturn.dwHour.ToString("00") + ":" + stcReturn.dwMinute.ToString("00") +
+              ":" + stcReturn.dwSec.ToString("00") + ":" +
               stcReturn.dwMillisecond.ToString("000");
 
           break;
 
         case FORMATTYPENO.M_S:
-          strReturn = stcReturn.dwMinute.ToString("00#") + ":" +
-            stcReturn.dwSec.ToString("00#");
+          strReturn = stcReturn.dwMinute.ToString("00") + ":" +
+            stcReturn.dwSec.ToString("00");
 
           break;
 
         case FORMATTYPENO.M_S_MS:
           strReturn =
-            stcReturn.dwMinute.ToString("00#") + ":" + stcReturn.dwSec.ToString("00#") +
+            stcReturn.dwMinute.ToString("00") + ":" + stcReturn.dwSec.ToString("00") +
               ":" + stcReturn.dwMillisecond.ToString("000");
 
           break;
@@ -523,9 +523,9 @@ namespace CalnoRix {
 
           lDay  = stcReturn.dwHour / 24;
           lHour = stcReturn.dwHour % 24;
-          strReturn = lDay.ToString("00#") + ":" +
-            lHour.ToString("00#") + ":" +
-            stcReturn.dwMinute.ToString("00#");
+          strReturn = lDay.ToString("00") + ":" +
+            lHour.ToString("00") + ":" +
+            stcReturn.dwMinute.ToString("00");
 
           break;
 
@@ -533,8 +533,8 @@ namespace CalnoRix {
           lDay  = stcReturn.dwHour / 24;
           lHour = stcReturn.dwHour % 24;
           strReturn =
-            lDay.ToString("00#") + ":" + lHour.ToString("00#") + ":" +
-            stcReturn.dwMinute.ToString("00#") + ":" + stcReturn.dwSec.ToString("00#");
+            lDay.ToString("00") + ":" + lHour.ToString("00") + ":" +
+            stcReturn.dwMinute.ToString("00") + ":" + stcReturn.dwSec.ToString("00");
 
           break;
       }

@@ -171,6 +171,17 @@ namespace CalnoRix.Tests
                     }
                 }
                 finally { client.Close(); server.Stop(); }
+
+                // A refused connect reports false and ends the receive thread without Close.
+                var refused = new SmartTCPClient { ServerIPAddress = "127.0.0.1", Port = client.Port };
+                bool? refusedOk = null;
+                refused.OnConnected += ok => refusedOk = ok;
+                refused.SetBlocking(false);
+                Assert.True(refused.Connect());
+                var worker = (Thread)typeof(SmartTCPClient).GetField("_MyTCPClientThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(refused);
+                PumpUntil(() => refusedOk != null && !worker.IsAlive);
+                Assert.False(refusedOk);
+                Assert.False(worker.IsAlive);
             });
         }
 
@@ -210,9 +221,12 @@ namespace CalnoRix.Tests
         {
             Ui.Run(() =>
             {
-                var slave = new SmartModbusSlave { PortNo = SmartModbusSlave.COMPORTNO.COM1, SlaveAddress = 1 };
+                var slave = new SmartModbusSlave { PortNo = SmartModbusSlave.COMPORTNO.COM1, SlaveAddress = 1, Parity = System.IO.Ports.Parity.Even, StopBits = System.IO.Ports.StopBits.Two };
                 // The port name is string.Format(DecodeString(4816), 1): empty here, so the PortName setter refuses it.
                 Assert.Throws<ArgumentException>(() => slave.Start());
+                // The framing set before Start is the framing the port is opened with.
+                Assert.Equal(System.IO.Ports.Parity.Even, slave.Parity);
+                Assert.Equal(System.IO.Ports.StopBits.Two, slave.StopBits);
                 Assert.False(slave.IsStart);
                 Assert.False(slave.IsOpen);
                 slave.End();
@@ -278,7 +292,7 @@ namespace CalnoRix.Tests
                     Assert.False(timer.IsStart);
                     Assert.Equal(0, events);
                     Assert.Equal(1500, timer.NowMillisecond);
-                    Assert.Equal("000:000:000", timer.GetNowTimeFormatString(SmartTimer.FORMATTYPENO.M_S_MS));
+                    Assert.Equal("00:00:000", timer.GetNowTimeFormatString(SmartTimer.FORMATTYPENO.M_S_MS));
                     Assert.Equal(0, timer.NowFormatTime);
                     timer.Pause();
                     timer.Stop();
@@ -294,8 +308,8 @@ namespace CalnoRix.Tests
             {
                 using (var timer = new SmartTimer())
                 {
-                    Assert.Equal("000:001:500", timer.GetTimeFormatString(1500, SmartTimer.FORMATTYPENO.M_S_MS));
-                    Assert.Equal("002:002:000:003", timer.GetTimeFormatString(50 * 3600000L + 3000, SmartTimer.FORMATTYPENO.D_H_M_S));
+                    Assert.Equal("00:01:500", timer.GetTimeFormatString(1500, SmartTimer.FORMATTYPENO.M_S_MS));
+                    Assert.Equal("02:02:00:03", timer.GetTimeFormatString(50 * 3600000L + 3000, SmartTimer.FORMATTYPENO.D_H_M_S));
 
                     timer.StartWatch();
                     Thread.Sleep(100);
