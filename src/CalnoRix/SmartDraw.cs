@@ -1340,6 +1340,10 @@ namespace CalnoRix
         /// </summary>
         protected void TransparentImageDraw(Image img, int iXpos, int iYpos, int iWidth, int iHeight, Color cTransparentColor, bool bBackDraw)
         {
+            // Before OnResize has built the buffers, nothing is drawn, as in ImageDraw.
+            if (m_DrawingFrontGraphics == null)
+                return;
+
             if (my_baskImage != null)
             {
                 if (my_baskImage.Image != null)

@@ -86,10 +86,10 @@ namespace CalnoRix.Tests
                     using (Bitmap shot = Snapshot(draw))
                         Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(2, 2).ToArgb());
 
-                    // ImageDraw skips without buffers; TransparentImageDraw has no such test and
-                    // throws on the missing front Graphics, which only the licensed OnResize makes.
+                    // ImageDraw and TransparentImageDraw skip without the buffers that only the
+                    // licensed OnResize makes.
                     draw.ImageDraw(red, 0, 0);
-                    Assert.Throws<NullReferenceException>(() => draw.TransparentImageDraw(red, 0, 0, Color.White));
+                    draw.TransparentImageDraw(red, 0, 0, Color.White);
                 }
             });
         }
