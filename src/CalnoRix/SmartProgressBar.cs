@@ -1301,10 +1301,13 @@ namespace CalnoRix
             if (disposing && components != null)
             {
                 components.Dispose();
-                // Gives back the HDC the constructor took, once: Mono refuses to free a
-                // Graphics whose HDC is held.
+                // Gives back the HDC and the Graphics the constructor took, once: Mono refuses
+                // to free a Graphics whose HDC is held.
                 if (!IsDisposed)
+                {
                     graphics.ReleaseHdc(hdc);
+                    graphics.Dispose();
+                }
             }
             base.Dispose(disposing);
         }

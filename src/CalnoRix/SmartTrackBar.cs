@@ -362,10 +362,12 @@ namespace CalnoRix
         {
             if (disposing && this.components != null)
                 this.components.Dispose();
-            // Gives back the HDC the constructor took, once: Mono refuses to free a Graphics
-            // whose HDC is held.
+            // Gives back the HDC and the Graphics the constructor took, once: Mono refuses to
+            // free a Graphics whose HDC is held.
             if (disposing && this.platform != LicenseChecker.ExtractResult.Brig && !this.IsDisposed)
                 this.controlGraphics.ReleaseHdc(this.drawHdc);
+            if (disposing && !this.IsDisposed)
+                this.controlGraphics.Dispose();
             base.Dispose(disposing);
         }
 

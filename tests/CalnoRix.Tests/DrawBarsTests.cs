@@ -323,7 +323,7 @@ namespace CalnoRix.Tests
                 foreach (var (control, field) in new (Control, string)[] { (bar, "graphics"), (track, "controlGraphics") })
                 {
                     var graphics = (Graphics)control.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
-                    graphics.Dispose();
+                    Assert.Throws<ArgumentException>(() => graphics.GetHdc()); // disposed with its control
                 }
             });
         }
