@@ -481,7 +481,7 @@ namespace CalnoRix
 		{
 			// Call after the setters, so the adapter is rebound with the values now in the
 			// registry.
-			NDISDriverReBind(@"Drivers\\BuiltIn\\NE2000_PCI1");
+			NDISDriverReBind("Drivers\\BuiltIn\\NE2000_PCI1");
 		}
 
 		#endregion
